@@ -1,0 +1,8 @@
+namespace Else.Base.AppData
+{
+    public enum ClientImplementationKind
+    {
+        WebClientImplementation,
+        HttpClientImplementation,
+    };
+}

@@ -1,0 +1,17 @@
+namespace Else.Base.Cryptography
+{
+    public enum CryptographyErrorCode
+    {
+        Undefined = 0,
+
+        InvalidKeyFile,
+
+        WrongKeyOrPassword,
+
+        DecryptionFailed,
+
+        WrongFileFormat,
+
+        IntegrityCheckFailed,
+    }
+}

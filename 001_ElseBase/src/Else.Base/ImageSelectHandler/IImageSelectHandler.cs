@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Else.Base.ImageSelectHandler
+{
+    public interface IImageSelectHandler
+    {
+        Task<ImageData> SelectImage(ImageData previousData);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace Else.Base.Model
+{
+    public interface IDynamicDisplayClassNameProvider
+    {
+        string GetDisplayClassNameResourceKey();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Else.Base.Model
+{
+    public interface IDynamicPropertyGroup
+    {
+        object GetPropertyGroupKey(string propertyName);
+    }
+}

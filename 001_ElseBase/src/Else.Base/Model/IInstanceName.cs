@@ -1,0 +1,7 @@
+namespace Else.Base.Model
+{
+    public interface IInstanceName
+    {
+        string InstanceName { get; }
+    }
+}

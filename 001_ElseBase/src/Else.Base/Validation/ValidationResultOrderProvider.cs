@@ -1,0 +1,29 @@
+using System;
+using Else.Base.Utils;
+
+namespace Else.Base.Validation
+{
+    public static class ValidationResultOrderUtils
+    {
+        private static WeakReference<IValidationResultOrderProvider> _validationResultOrderProvider;
+
+        public static IValidationResultOrderProvider ValidationResultOrderProvider
+        {
+            get
+            {
+                IValidationResultOrderProvider target = null;
+                if (_validationResultOrderProvider != null)
+                {
+                    _validationResultOrderProvider.TryGetTarget(out target);
+                }
+
+                return target;
+            }
+            set
+            {
+                _validationResultOrderProvider = value != null ? new WeakReference<IValidationResultOrderProvider>(value) : null;
+            }
+        }
+    }
+
+}

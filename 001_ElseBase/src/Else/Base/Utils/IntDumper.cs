@@ -1,0 +1,7 @@
+namespace Else.Base.Utils
+{
+	public interface IntDumper
+	{
+			string Dump(int number);
+	}
+}

@@ -1,0 +1,8 @@
+namespace Else.Model.Types
+{
+	public enum MasterDataChangedReason
+	{
+		Undefined,
+		PersonKindChanged
+	}
+}

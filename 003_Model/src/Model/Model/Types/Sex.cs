@@ -1,0 +1,12 @@
+using Else.Model.MasterData;
+
+namespace Else.Model.Types
+{
+	public enum Sex
+	{
+		Undefined,
+		Female,
+		Male,
+		Diverse
+	}
+}

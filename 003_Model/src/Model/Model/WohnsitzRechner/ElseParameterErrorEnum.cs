@@ -1,0 +1,13 @@
+namespace Else.Model.WohnsitzRechner
+{
+	public enum ElseParameterError
+	{
+		Undefined,
+		FileNotFound,
+		LoadFailed,
+		SealedParameterModified,
+		InvalidData,
+		SaveBeforeEnter,
+		ScriptError
+	};
+}

@@ -1,0 +1,8 @@
+namespace Else.ViewModel.Interfaces
+{
+    public interface IShellBase
+    {
+        void SuspendValidateItemOnHasErrorsChanged();
+        void ResumeValidateItemOnHasErrorsChanged();
+    }
+}

@@ -1,0 +1,12 @@
+using Else.ViewModel.Framework;
+using Else.ViewModel.ScreenGroup;
+
+namespace Else.ViewModel.Interfaces
+{
+    public interface IWeiterePersonalien : Caliburn.Micro.IScreen, Caliburn.Micro.IHaveDisplayName, System.ComponentModel.INotifyPropertyChanged, Caliburn.Micro.IActivate, Caliburn.Micro.IDeactivate, Caliburn.Micro.IGuardClose, Caliburn.Micro.IClose, Caliburn.Micro.INotifyPropertyChangedEx, IModelContainer, IErgaenzendeAngabenProvider
+    {
+        System.Nullable<bool> Entfaellt { get; set; }
+        ViewModelModelCollection<Else.ViewModel.ViewModels.WeiterePersonViewModel, Else.Model.Models.WeiterePersonModel, System.Collections.Generic.List<Else.Model.Models.WeiterePersonModel>> WeiterePersonen { get; }
+        string DocumentId { get; set; }
+    }
+}

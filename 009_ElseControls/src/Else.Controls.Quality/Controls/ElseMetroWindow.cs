@@ -1,0 +1,8 @@
+using MahApps.Metro.Controls;
+
+namespace Else.Controls
+{
+    public class ElseMetroWindow : MetroWindow
+    {
+    }
+}

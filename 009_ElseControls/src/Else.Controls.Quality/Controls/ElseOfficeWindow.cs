@@ -1,0 +1,8 @@
+using Fluent;
+
+namespace Else.Controls
+{
+    public class ElseOfficeWindow : RibbonWindow
+    {
+    }
+}

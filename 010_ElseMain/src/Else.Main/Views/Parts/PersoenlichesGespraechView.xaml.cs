@@ -1,0 +1,18 @@
+using Else.Base;
+using System.Windows;
+using System.Windows.Controls;
+using Else.Controls;
+using Else.Model;
+
+namespace Else.Main.Views.Parts
+{
+    public partial class PersoenlichesGespraechView : ElseFormControl
+    {
+        public PersoenlichesGespraechView()
+            : base()
+        {
+            this.InitializeComponent();
+        }
+
+    }
+}

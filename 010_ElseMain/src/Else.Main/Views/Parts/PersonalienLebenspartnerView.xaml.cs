@@ -1,0 +1,17 @@
+using Else.Base;
+using System.Windows;
+using System.Windows.Controls;
+using Else.Controls;
+using Else.Model;
+
+namespace Else.Main.Views.Parts
+{
+    public partial class PersonalienLebenspartnerView : ElseFormControl
+    {
+        public PersonalienLebenspartnerView()
+            : base()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Else.Controls.Converters;
+using Else.Model.Types;
+
+
+namespace Else.Main.Converters
+{
+    public class DeclarationPersonKindToggleConverter : ToggleButtonValueConverter
+    {
+        public DeclarationPersonKindToggleConverter()
+        {
+            this.DefaultValue = DeclarationPersonKind.Worker;
+        }
+    }
+}
