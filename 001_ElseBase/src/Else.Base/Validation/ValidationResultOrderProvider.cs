@@ -5,7 +5,7 @@ namespace Else.Base.Validation
 {
     public static class ValidationResultOrderUtils
     {
-        private static WeakReference<IValidationResultOrderProvider> _validationResultOrderProvider;
+        private static System.WeakReference<IValidationResultOrderProvider> _validationResultOrderProvider;
 
         public static IValidationResultOrderProvider ValidationResultOrderProvider
         {
@@ -21,7 +21,7 @@ namespace Else.Base.Validation
             }
             set
             {
-                _validationResultOrderProvider = value != null ? new WeakReference<IValidationResultOrderProvider>(value) : null;
+                _validationResultOrderProvider = value != null ? new System.WeakReference<IValidationResultOrderProvider>(value) : null;
             }
         }
     }

@@ -1,0 +1,12 @@
+using Else.Base.Utils;
+
+namespace Else.Base.Email
+{
+    public static class EmailFactory
+    {
+        public static IEmail GetEmail(string relativeExtensionDirectory)
+        {
+            return ExtensionFactory<IEmail>.Get(relativeExtensionDirectory);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Threading;
+using Else.Base.Utils;
+using Xunit;
+
+namespace Else.Tests.Base
+{
+    public class UtilsTests
+    {
+        [Fact]
+        public void MessageListsJoinOnlyFilledParts()
+        {
+            Assert.Equal("E1, E2 oder E3", CSUtils.Concat(", ", "oder", "E1", "", "E2", "E3"));
+            Assert.Equal("E1", CSUtils.Concat(", ", "oder", "E1"));
+            Assert.Equal("Max Muster", CSUtils.Join(" ", "Max", null, "Muster"));
+            Assert.Equal("Name", CSUtils.PN(() => new Version().Name));
+        }
+
+        [Fact]
+        public void PartialDatesStandForTheirWholePeriod()
+        {
+            var date = new DateTime(2020, 2, 14);
+
+            Assert.Equal(new DateTime(2020, 2, 29), DateTimeFormatHelper.GetEndDate(date, "mmyyyy"));
+            Assert.Equal(new DateTime(2020, 1, 1), DateTimeFormatHelper.GetStartDate(date, "yyyy"));
+            Assert.Equal(date, DateTimeFormatHelper.GetEndDate(date, "ddmmyyyy"));
+            Assert.Equal("02/2020", DateTimeFormatHelper.GetDateFormatStringOrDefault(date, "mmyyyy", "_"));
+            Assert.Equal("_", DateTimeFormatHelper.GetDateFormatStringOrDefault(null, "yyyy", "_"));
+        }
+
+        [Fact]
+        public void JobQueueRunsEveryJobInTheBackground()
+        {
+            var queue = new JobQueue { MaxThreads = 2, SleepMs = 0 };
+            int done = 0;
+            using (var all = new CountdownEvent(20))
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    queue.Enqueue(() => { Interlocked.Increment(ref done); all.Signal(); });
+                }
+
+                Assert.True(all.Wait(5000));
+            }
+
+            Assert.Equal(20, done);
+        }
+
+        private class Version
+        {
+            public string Name { get; set; }
+        }
+    }
+}
