@@ -43,6 +43,7 @@ namespace Else.Base.AutoUpdate
         private static readonly Logger logger = new Logger(typeof(AutoUpdater));
         private static WebClient download;
         private static string installerUrl;
+        private static string installerFile;
 
         public static IApplicationData LocalAppData { get; set; }
 
@@ -52,7 +53,7 @@ namespace Else.Base.AutoUpdate
         public static event EventHandler<AutoUpdateEventArgs> Progress;
 
         /// <summary>Where the installer of the update found is downloaded to.</summary>
-        public static string DownloadInstallerFilename { get; private set; }
+        public static string DownloadInstallerFilename => Path.Combine(ApplicationData.ApplicationDataDirectory, installerFile);
 
         private static void Report(AutoUpdateEventArgs e)
         {
@@ -86,7 +87,7 @@ namespace Else.Base.AutoUpdate
                 if (new Version(remote.ElseVersion) > new Version(LocalAppData.ElseVersion))
                 {
                     installerUrl = SourceOf(remote.AppFile).AbsoluteUri;
-                    DownloadInstallerFilename = Path.Combine(ApplicationData.ApplicationDataDirectory, Path.GetFileName(remote.AppFile));
+                    installerFile = Path.GetFileName(remote.AppFile);
                     Report(new AutoUpdateEventArgs(AutoUpdateState.UpdateAvailable, true));
                 }
                 else
