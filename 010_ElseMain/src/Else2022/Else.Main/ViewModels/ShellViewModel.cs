@@ -21,10 +21,10 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using Properties = Else.ResourceLib.Properties;
 
 namespace Else.Main.ViewModels
 {
+    using Properties = Else.ResourceLib.Properties;
     public partial class ShellViewModel
     {
         /// <summary>
