@@ -4,12 +4,9 @@ using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model.MasterData;
-using Else.Model.RuleTables;
 using Else.Model.Types;
-using Else.Model.Converter;
 using Else.Model.Scripting;
 using Else.Model.WohnsitzRechner;
-using Else.Model.Other;
 
 namespace Else.Model.Models
 {

@@ -59,7 +59,7 @@ namespace Else.Model.Items
                 if (!string.IsNullOrEmpty(this.Nummer))
                 {
                     sb.Append(GetDocNrSortString(Nummer));
-                    ReportListItemCategory cat = this.Generiert ? ReportListItemCategory.Generated : ReportListItemCategory.Delta;
+                    ReportListItemCategory cat = this.Generiert ? ReportListItemCategory.Generated : ReportListItemCategory.Manually;
                     sb.AppendFormat(".{0}.{1}", this.SubNummer.ToString().PadLeft(3, '0'), (int)cat);
                 }
                 return sb.ToString();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Utils;
-using Else.Model.Extensions;
 using Else.Model.Interfaces;
 using Else.Model.MasterData;
 using Else.Model.SessionData;
@@ -17,11 +16,7 @@ namespace Else.Model.Models
 	/// <summary>
 	/// Model der "Auftragsdaten"
 	/// </summary>
-	[ViewModel(
-		LayoutId = ViewLayoutIds.AUFTRAGSDATEN,
-		TitlePropertyName = "Taetigkeitsbezeichnung",
-		OptionsItemSourceMethod = "OptionsItemSourceMethod")
-	]
+	[ViewModel]
 	public class AuftragsdatenModel : ModelBase,
 		IAuftragsdatenModel
 	{

@@ -4,18 +4,13 @@ using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.MasterData;
 using Else.Model.Types;
-using Else.Model.Extensions;
 
 namespace Else.Model.Models
 {
 	/// <summary>
 	/// Model der Auskunftspersonen
 	/// </summary>
-	[ViewModel(
-		LayoutId = ViewLayoutIds.AUSKUNFTSPERSONEN,
-		TitlePropertyName = nameof(IstAktiv),
-		OptionsItemSourceMethod = "OptionsItemSourceMethod")
-	]
+	[ViewModel]
 	public class AuskunftspersonenModel : ModelBase,
 		IAuskunftspersonenModel
 	{

@@ -9,20 +9,7 @@ namespace Else.Model.Models
 	/// <summary>
 	/// Model der "Beziehungen in bzw. zu Staaten"
 	/// </summary>
-	[ViewModel(
-		LayoutId = ViewLayoutIds.BEZIEHUNGEN_IN_STAATEN,
-		TitlePropertyName = "IsAktiv",
-		OptionsItemSourceMethod = "OptionsItemSourceMethod",
-		DialogLayoutType = typeof(BeziehungenInStaatenModel),
-		PropertyContainerInfo = new string[]
-		{
-			PropertyGroups.Gruppe280.GRUPPE281_KELIN_UE23,
-			PropertyGroups.Gruppe280.GRUPPE282_KELIN_UE1,
-			PropertyGroups.Gruppe280.GRUPPE283_KELIN_ALL,
-			PropertyGroups.Gruppe280.GRUPPE286_KELIN_TRANSITION_14
-		}
-		)
-	]
+	[ViewModel]
 	// ReSharper disable UnusedMember.Global
 	public class BeziehungenInStaatenModel : ModelBase,
 		IBeziehungenInStaatenModel

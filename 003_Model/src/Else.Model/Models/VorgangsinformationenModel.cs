@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 using Else.Base.Model;
-using Else.Base.Properties;
 using Else.Model.Interfaces;
 using Else.Model.Types;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Else.Base.Model;
-using Else.Base.Properties;
 using Else.Base.Types;
 using Else.Base.Validation;
 using Else.Model.Interfaces;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Else.Base.Model;
-using Else.Base.Properties;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.ResourceLib.Properties;

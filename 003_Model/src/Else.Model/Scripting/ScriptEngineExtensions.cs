@@ -5,7 +5,7 @@ namespace Else.Model.Scripting
 {
     public static class ScriptEngineExtensions
     {
-        public static string CheckBoolResult(this ScriptEngine engine, string script)
+        public static string CheckBoolResult(this Microsoft.ClearScript.Windows.VBScriptEngine engine, string script)
         {
             if (!String.IsNullOrEmpty(script))
             {

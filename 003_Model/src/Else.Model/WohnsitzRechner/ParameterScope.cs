@@ -222,7 +222,7 @@ namespace Else.Model.WohnsitzRechner
         {
             FileName = fileName;
             Error = error;
-            if (modus == DeclarationModus.Unknown || checkKind == DeclarationCheckKind.Unknown)
+            if (modus == DeclarationModus.Undefined || checkKind == DeclarationCheckKind.Undefined)
                 XmlPath = "<Parameter><SiBeTags><UeberpruefungsFlags><Default><" + section + "><" + property + ">";
             else
             {

@@ -1,13 +1,10 @@
 using Else.Base.Model;
 using Else.Base.Types;
-using Else.Base.TypeUtil;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.Models;
 using Else.Model.MasterData;
-using Else.Model.Resources;
 using Else.Model.Types;
-using Else.Model.Validation;
 using Else.Model.WohnsitzRechner;
 using System;
 using System.Collections.Generic;

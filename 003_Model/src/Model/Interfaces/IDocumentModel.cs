@@ -6,7 +6,6 @@ using Else.Base.Validation;
 using Else.Model.MasterData;
 using Else.Model.Items;
 using Else.Model.Types;
-using Else.Base.Error;
 using Else.Model.WohnsitzRechner;
 
 namespace Else.Model.Interfaces

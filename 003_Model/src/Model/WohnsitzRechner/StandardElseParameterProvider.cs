@@ -60,7 +60,7 @@ namespace Else.Model.WohnsitzRechner
                     break;
 
                 case DeclarationPersonKind.MADEmployee:
-                    result = isUe2ErgOrUe3ErgKontrolle ? PersonenGruppe.Abteilung_III_oder_IV : PersonenGruppe.Abteilung_III;
+                    result = isUe2ErgOrUe3ErgKontrolle ? PersonenGruppe.NachrDstMa : PersonenGruppe.InSichh;
                     break;
             }
 

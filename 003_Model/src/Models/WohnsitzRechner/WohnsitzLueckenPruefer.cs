@@ -1,11 +1,9 @@
-using Else.Base.Ext;
 using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.Models;
-using Else.Model.Provider;
 using Else.Model.Types;
 using Else.ResourceLib.Properties;
 

@@ -8,7 +8,6 @@ using Else.Model.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Else.Base.Model.ModelBase;
 
 namespace Else.Model.Interfaces
 {

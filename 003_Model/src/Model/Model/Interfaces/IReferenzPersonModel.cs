@@ -1,4 +1,5 @@
 using Else.Base.Model;
+using Else.Base.MasterData;
 using Else.Base.Types;
 using Else.Base.Validation;
 using Else.Model.MasterData;

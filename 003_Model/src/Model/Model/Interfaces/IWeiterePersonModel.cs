@@ -3,7 +3,6 @@ using Else.Base.Model;
 using Else.Base.Validation;
 using Else.Model.Types;
 using System.Collections.Generic;
-using static Else.Base.Model.ModelBase;
 
 namespace Else.Model.Interfaces
 {

@@ -3,10 +3,10 @@ namespace Else.Model.Models
   using System;
   using System.Collections.Generic;
   using System.Linq;
-  using Else.Base.Documents;
   using Else.Base.Model;
   using Else.Base.Types;
   using Else.Model.Interfaces;
+  using Else.Model.Items;
   using Else.Model.MasterData;
   using Else.Model.Types;
   using Else.Model.WohnsitzRechner;

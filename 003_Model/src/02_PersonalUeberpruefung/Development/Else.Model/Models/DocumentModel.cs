@@ -43,13 +43,12 @@ namespace Else.Model.Models
                     Ue1Sicherheitserklaerung = new Ue1SicherheitserklaerungModel(personKind) { ParentModel = this };
                     Ue23Sicherheitserklaerung = null;
                     break;
-                case Else.Model.Types.DeclarationCheckKind.Ue1_1:
+                case Else.Model.Types.DeclarationCheckKind.Ue2Sabotage:
                 case Else.Model.Types.DeclarationCheckKind.Ue2:
-                case Else.Model.Types.DeclarationCheckKind.Ue2weA:
-                case Else.Model.Types.DeclarationCheckKind.Ue2Wh:
+                case Else.Model.Types.DeclarationCheckKind.Ue2Erg:
                 case Else.Model.Types.DeclarationCheckKind.Ue3:
-                case Else.Model.Types.DeclarationCheckKind.MAD:
-                case Else.Model.Types.DeclarationCheckKind.MAD_SP:
+                case Else.Model.Types.DeclarationCheckKind.Ue3Erg:
+                case Else.Model.Types.DeclarationCheckKind.Ue3IE:
                     VorgangsInformationen = new VorgangsinformationenModel(personKind, checkKind) { ParentModel = this };
                     Ue1Sicherheitserklaerung = null;
                     Ue23Sicherheitserklaerung = new Ue23SicherheitserklaerungModel(personKind, checkKind) { ParentModel = this };
@@ -1961,7 +1960,7 @@ namespace Else.Model.Models
         /// <param name="getter"></param>
         /// <param name="defaultValue"></param>
         /// <returns></returns>
-        public static T GetDocumentProperty<T>(IModel model, Func<IDocumentModel, T> getter, T defaultValue)
+        public static T GetDocumentProperty<T>(IModel model, Func<IDocumentModel, T> getter, T defaultValue = default(T))
         {
             if (getter == null)
             {

@@ -1,16 +1,15 @@
 #region Using Directives
 
 using System.ComponentModel;
+using DisplayNameAttribute = Else.Base.Model.DisplayNameAttribute;
 
 using Else.Base.Utils;
 using Else.Base.Model;
 using Else.Base.MasterData;
-using Else.Base.Book;
 using Else.Base.Types;
 using Else.Model.Types;
 using Else.Model.Interfaces;
 using Else.Model.MasterData;
-using Else.Model.Tags;
 
 #endregion
 

@@ -1,23 +1,17 @@
 #region Using Directives
 
 using System.ComponentModel;
+using DisplayNameAttribute = Else.Base.Model.DisplayNameAttribute;
 
-using Else.Base.Book;
 using Else.Base.Utils;
 using Else.Base.Validation;
 using Else.Base.Model;
-using Else.Base.DataAccess;
 using Else.Base.MasterData;
 using Else.Base.Types;
 using Else.Model.Interfaces;
 using Else.Model.Types;
 using Else.Model.MasterData;
-using Else.Model.ObjectEditors;
-using Else.Model.ExceptionHandling;
-using Else.Base.Localization;
 using Else.Model;
-using Else.Model.BusinessLogic;
-using Else.Model.Tags;
 
 #endregion
 

@@ -1,6 +1,5 @@
 namespace Else.Model.Interfaces
 {
-  using Else.Base.Localization;
   using Else.Base.Model;
   using Else.Base.Types;
 
@@ -14,25 +13,25 @@ namespace Else.Model.Interfaces
     /// <summary>
     /// ID card number
     /// </summary>
-    [DisplayNameLoc(nameof(GlobalStrings.GLOBAL_AUSWEIS_NUMMER_LBL), typeof(GlobalStrings), 20)]
+    [DisplayName(ResourceKey = "propname_PersonalienSaboModel_AusweisNummer")]
     string AusweisNummer { get; set; }
 
     /// <summary>
     /// Issuing Authority
     /// </summary>
-    [DisplayNameLoc(nameof(GlobalStrings.GLOBAL_AUSSTELLENDE_BEHOERDE_LBL), typeof(GlobalStrings), 30)]
+    [DisplayName(ResourceKey = "propname_PersonalienSaboModel_AusstellendeBehoerde")]
     string AusstellendeBehoerde { get; set; }
 
     /// <summary>
     /// Issue date
     /// </summary>
-    [DisplayNameLoc(nameof(GlobalStrings.GLOBAL_AUSSTELLUNGSDATUM_LBL), typeof(GlobalStrings), 40)]
+    [DisplayName(ResourceKey = "propname_PersonalienSaboModel_Ausstellungsdatum")]
     Date? Ausstellungsdatum { get; set; }
 
     /// <summary>
     /// Number of children
     /// </summary>
-    [DisplayNameLoc(nameof(GlobalStrings.GLOBAL_ANZAHLKINDER_LBL), typeof(GlobalStrings), 50)]
+    [DisplayName(ResourceKey = "propname_PersonalienSaboModel_AnzahlKinder")]
     int? AnzahlKinder { get; set; }
 
     #endregion

@@ -2,7 +2,6 @@ namespace Else.Model.Interfaces
 {
   using System.Collections.Generic;
 
-  using Else.Base.Localization;
   using Else.Base.Model;
   using Else.Model.Types;
 
@@ -21,85 +20,85 @@ namespace Else.Model.Interfaces
     /// <summary>
     /// Persönliche Angaben
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.PersonalienLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_Personalien")]
     IPersonalienSaboModel Personalien { get; }
 
     /// <summary>
     /// Wohnsitze in Deutschland
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.WohnsitzeDeutschlandLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_WohnsitzeDeutschland")]
     IWohnsitzDeutschlandModel WohnsitzeDeutschland { get; }
 
     /// <summary>
     /// Wohnsitze im Ausland
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.WohnsitzeAuslandLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_WohnsitzeAusland")]
     IWohnsitzAuslandModel WohnsitzeAusland { get; }
 
     /// <summary>
     /// Ausbildungen
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.AusbildungenLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_Ausbildungen")]
     IAusbildungModel Ausbildungen { get; }
 
     /// <summary>
     /// Präsenz im Internet und in sozialen Netzwerken
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.InternetPraesenzLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_InternetPraesenz")]
     IMADInternetSozialeNetzeModel InternetPraesenz { get; }
 
     /// <summary>
     /// Finanzielle Situation
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.FinanzielleSituationLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_FinanzielleSituation")]
     IFinanzielleSituationModel FinanzielleSituation { get; }
 
     /// <summary>
     /// Kontakte zu (ausländischen) Nachrichtendiensten
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.KontakteNachrichtendiensteLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_KontakteNachrichtendienste")]
     IKontakteNachrichtendiensteModel KontakteNachrichtendienste { get; }
 
     /// <summary>
     /// Beziehungen in Staaten
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.BeziehungenInStaatenLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_BeziehungenInStaaten")]
     IBeziehungenInStaatenModel BeziehungenInStaaten { get; }
 
     /// <summary>
     /// Beziehungen zu verfassungsfeindlichen Organisationen
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.BeziehungenVerfassungsfeindlicheOrganisationenLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_BeziehungenVerfassungsfeindlicheOrganisationen")]
     IBeziehungenVerfassungsfeindlicheOrganisationenModel BeziehungenVerfassungsfeindlicheOrganisationen { get; }
 
     /// <summary>
     /// Anhängige Verfahren
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.AnhaengigeVerfahrenLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_AnhaengigeVerfahren")]
     IAnhaengigeVerfahrenModel AnhaengigeVerfahren { get; }
 
     /// <summary>
     /// Sonstiges
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.SonstigesLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_Sonstiges")]
     ISonstigesModel Sonstiges { get; }
 
     /// <summary>
     /// Ergänzende Angaben
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.ErgaenzendeAngabenLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_ErgaenzendeAngaben")]
     IErgaenzendeAngabenModel ErgaenzendeAngaben { get; }
 
     /// <summary>
     /// Persönliches Gespräch definieren
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.PersoenlichesGespraechLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_SabotageSicherheitserklaerungModel_PersoenlichesGespraech")]
     IPersoenlichesGespraechModel PersoenlichesGespraech { get; }
 
     /// <summary>
     /// Erreichbarkeit der Firma definieren
     /// </summary>
-    [DisplayNameLoc(nameof(Headings.ErreichbarkeitLbl), typeof(Headings))]
+    [DisplayName(ResourceKey = "propname_Ue23SicherheitserklaerungModel_Erreichbarkeit")]
     IErreichbarkeitModel Erreichbarkeit { get; }
 
     #endregion
