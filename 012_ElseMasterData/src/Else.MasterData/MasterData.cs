@@ -199,7 +199,7 @@ namespace Else.MasterData
                 if (this._CurrentDocumentPersonKind != value)
                 {
                     this._CurrentDocumentPersonKind = value;
-                    this.OnMasterDataChanged(this, new MasterDataChangedEventArgs(MasterDataChangedReason.VisibilityCheckOnly));
+                    this.OnMasterDataChanged(this, new MasterDataChangedEventArgs(MasterDataChangedReason.PersonKindChanged));
                 }
             }
         }
@@ -273,7 +273,7 @@ namespace Else.MasterData
         {
             get
             {
-                return new MDFilter<MDState>(this.States, s => (this.CurrentDocumentPersonKind == DeclarationPersonKind.InvolvedOrg ? s.IsMADRequest : s.IsRequest)).FilteredSource;
+                return new MDFilter<MDState>(this.States, s => (this.CurrentDocumentPersonKind == DeclarationPersonKind.MADEmployee ? s.IsMADRequest : s.IsRequest)).FilteredSource;
             }
         }
 
@@ -284,7 +284,7 @@ namespace Else.MasterData
         {
             get
             {
-                return new MDFilter<MDState>(this.States, s => !(this.CurrentDocumentPersonKind == DeclarationPersonKind.InvolvedOrg ? s.IsMADRequest : s.IsRequest)).FilteredSource;
+                return new MDFilter<MDState>(this.States, s => !(this.CurrentDocumentPersonKind == DeclarationPersonKind.MADEmployee ? s.IsMADRequest : s.IsRequest)).FilteredSource;
             }
         }
 
@@ -295,7 +295,7 @@ namespace Else.MasterData
         {
             get
             {
-                bool isMAD = (!Else.Model.SessionData.SessionData.HasUserRoleSiBe && this.CurrentDocumentPersonKind == DeclarationPersonKind.InvolvedOrg) ||
+                bool isMAD = (!Else.Model.SessionData.SessionData.HasUserRoleSiBe && this.CurrentDocumentPersonKind == DeclarationPersonKind.MADEmployee) ||
                              (Else.Model.SessionData.SessionData.HasUserRoleSiBe && Else.Model.SessionData.SessionData.UserEnvironment == UserEnvironment.MAD);
 
                 List<MDState> validSMBSStates = new MDFilter<MDState>(this.States, s => (isMAD || !s.IsMADRequest || s.IsRequest) && !string.IsNullOrEmpty(s.SMBS)).FilteredSource.ToList();
