@@ -106,7 +106,10 @@ namespace Else.Help
             C5,
             C11,
 
-            PDFs
+            PDFs,
+
+            AppHelp,
+            Document
         }
 
         public static readonly DependencyProperty CategoryProperty = DependencyProperty.RegisterAttached(
@@ -449,12 +452,12 @@ namespace Else.Help
             , bool isMAD = false
             , bool isMADUe23Erg = false
             , bool isUe3IE = false
-            , bool isSiBe = false
+            , bool useSiBeFilesIfAppropriate = false
             , bool useFileNotFound = true
             , string hlpFilesBasePathForUnitTest = null
             )
         {
-            return GetCachedHelpFilePath(category, fileName, suffix, isMAD, isMADUe23Erg, isUe3IE, isSiBe, useFileNotFound, hlpFilesBasePathForUnitTest);
+            return GetCachedHelpFilePath(category, fileName, suffix, isMAD, isMADUe23Erg, isUe3IE, useSiBeFilesIfAppropriate, useFileNotFound, hlpFilesBasePathForUnitTest);
         }
 
         public static string GetHelpFilePath(

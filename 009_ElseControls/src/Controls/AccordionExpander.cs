@@ -60,10 +60,10 @@ namespace Else.Controls
                     if (RequiresScrollIntoView(this, true))
                     {
                         TraceLog(() => $"AccordionItem[{Name}].OnExpanded >> Calling ScrollIntoView");
-                        await ScrollIntoView(this, strictCheck: true);
+                        await ControlsHelper.ScrollIntoView(this, alsoIfInside: true);
                     }
                     var isKeyboardShift = Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift);
-                    await TryFocusOnChild(this, isKeyboardShift, strictMode: false, skipExpanderTogglButton: false, tryAddingNewRowFromGrid: true);
+                    await ControlsHelper.TryFocusOnChild(this, isKeyboardShift);
                 });
         }
 
@@ -127,9 +127,9 @@ namespace Else.Controls
 
         private void TryScrollIntoView()
         {
-            var buttonUnderMouse = FindVisualParent<System.Windows.Controls.Primitives.ButtonBase>(Mouse.DirectlyOver as DependencyObject);
+            var buttonUnderMouse = ControlsHelper.FindVisualParent<System.Windows.Controls.Primitives.ButtonBase>(Mouse.DirectlyOver as DependencyObject);
             var mouseIsOverButton = buttonUnderMouse is not null;
-            var ctrlExpanderUnderMouse = FindVisualParent<AccordionItem>(Mouse.DirectlyOver as DependencyObject);
+            var ctrlExpanderUnderMouse = ControlsHelper.FindVisualParent<AccordionItem>(Mouse.DirectlyOver as DependencyObject);
             var mouseIsOverThis = ctrlExpanderUnderMouse is not null && Equals(ctrlExpanderUnderMouse); // this is the expander underneath the mouse
             TraceLog(() => $"AccordionItem[{Name}].TryScrollIntoView >> mouseIsOverButton:{mouseIsOverButton}, mouseIsOverThis:{mouseIsOverThis}, this.IsMouseOver:{IsMouseOver}, this.IsMouseDirectlyOver:{IsMouseDirectlyOver}, buttonUnderMouse:{buttonUnderMouse?.GetType().Name ?? "(none)"}");
             if (IsMouseOver && mouseIsOverThis && !mouseIsOverButton)
@@ -137,7 +137,7 @@ namespace Else.Controls
                 if (RequiresScrollIntoView(this))
                 {
                     TraceLog(() => $"AccordionItem[{Name}].TryScrollIntoView >> Calling ScrollIntoView");
-                    _ = ScrollIntoView(this);
+                    _ = ControlsHelper.ScrollIntoView(this);
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace Else.Controls
                 await TryExpand(childCtrlExpander);
             else
             {
-                await TryFocusOnChild(ctrlExpander, isKeyboardShift, strictMode: false, skipExpanderTogglButton:false, tryAddingNewRowFromGrid: false);
+                await ControlsHelper.TryFocusOnChild(ctrlExpander, isKeyboardShift);
             }
         }
 

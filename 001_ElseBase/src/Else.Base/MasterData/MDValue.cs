@@ -37,6 +37,13 @@ namespace Else.Base.MasterData
 
             return string.Equals(a.Key, b.Key);
         }
+
+        /// <summary>The value of the named property as text (for display member paths).</summary>
+        public virtual string ToString(string displayMemberPath)
+        {
+            var property = string.IsNullOrEmpty(displayMemberPath) ? null : GetType().GetProperty(displayMemberPath);
+            return property != null ? property.GetValue(this)?.ToString() : ToString();
+        }
     }
 
     /// <summary>A master-data value with a text.</summary>
@@ -90,13 +97,6 @@ namespace Else.Base.MasterData
         /// <summary>Refreshes the value from the current master data.</summary>
         public virtual void UpdateData()
         {
-        }
-
-        /// <summary>The value of the named property as text (for display member paths).</summary>
-        public virtual string ToString(string displayMemberPath)
-        {
-            var property = string.IsNullOrEmpty(displayMemberPath) ? null : GetType().GetProperty(displayMemberPath);
-            return property != null ? property.GetValue(this)?.ToString() : Text;
         }
 
         /// <summary>The master-data file holds the texts in the program's language.</summary>

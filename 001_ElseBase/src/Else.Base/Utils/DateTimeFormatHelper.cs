@@ -3,7 +3,8 @@ using System;
 namespace Else.Base.Utils
 {
     /// <summary>
-    /// Dates entered with a precision of a day ("ddmmyyyy"), a month ("mmyyyy") or a year ("yyyy").
+    /// Dates entered with a precision of a day ("ddmmyyyy"), a month ("mmyyyy") or a year ("yyyy");
+    /// the date pickers pass their display formats ("dd.MM.yyyy", "MM\/yyyy", "yyyy").
     /// </summary>
     public static class DateTimeFormatHelper
     {
@@ -18,6 +19,7 @@ namespace Else.Base.Utils
             switch (format)
             {
                 case "yyyy": return new DateTime(date.Value.Year, 1, 1);
+                case @"MM\/yyyy":
                 case "mmyyyy": return new DateTime(date.Value.Year, date.Value.Month, 1);
                 default: return date.Value.Date;
             }
@@ -34,6 +36,7 @@ namespace Else.Base.Utils
             switch (format)
             {
                 case "yyyy": return new DateTime(date.Value.Year, 12, 31);
+                case @"MM\/yyyy":
                 case "mmyyyy": return new DateTime(date.Value.Year, date.Value.Month, DateTime.DaysInMonth(date.Value.Year, date.Value.Month));
                 default: return date.Value.Date;
             }

@@ -1,4 +1,3 @@
-using Else.Controls.DataGrids;
 using Else.Controls.Utils;
 using Else.WpfBase.Utils;
 using MahApps.Metro.Controls;

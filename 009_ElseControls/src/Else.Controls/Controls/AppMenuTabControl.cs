@@ -13,13 +13,13 @@ namespace Else.Controls
 		static AppMenuTabControl()
 		{
 			HeaderWidthProperty = DependencyProperty.Register("HeaderWidth", typeof(double),
-				typeof(AppMenuTabControl), new UIPropertyMetadata(null));
+				typeof(AppMenuTabControl), new UIPropertyMetadata(double.NaN));
 
 			HeaderImageSizeProperty = DependencyProperty.Register("HeaderImageSize", typeof(double),
-				typeof(AppMenuTabControl), new UIPropertyMetadata(null));
+				typeof(AppMenuTabControl), new UIPropertyMetadata(double.NaN));
 
 			HeaderFontSizeProperty = DependencyProperty.Register("HeaderFontSize", typeof(double),
-				typeof(AppMenuTabControl), new UIPropertyMetadata(null));
+				typeof(AppMenuTabControl), new UIPropertyMetadata(double.NaN));
 
 			DefaultStyleKeyProperty.OverrideMetadata(typeof(AppMenuTabControl),
 				new FrameworkPropertyMetadata(typeof(AppMenuTabControl)));

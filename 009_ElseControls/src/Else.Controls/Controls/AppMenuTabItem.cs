@@ -16,7 +16,7 @@ namespace Else.Controls
 				typeof(AppMenuTabItem), new UIPropertyMetadata(null));
 
 			HeaderImageSizeProperty = DependencyProperty.Register("HeaderImageSize", typeof(double),
-				typeof(AppMenuTabItem), new UIPropertyMetadata(null));
+				typeof(AppMenuTabItem), new UIPropertyMetadata(double.NaN));
 
 			DefaultStyleKeyProperty.OverrideMetadata(typeof(AppMenuTabItem),
 				new FrameworkPropertyMetadata(typeof(AppMenuTabItem)));

@@ -331,7 +331,7 @@ namespace Else.Controls
             var searchLength = (_currentSearch ?? string.Empty).Length;
             var totalCount = 0;
             if ((searchLength > 0) && !string.IsNullOrEmpty(_currentSearch) && (DataProvider != null)) {
-                var results = DataProvider.GetMatches(_currentSearch, out totalCount, maxResults: MaxResults);
+                var results = DataProvider.GetMatches(_currentSearch, ref totalCount, maxResults: MaxResults);
                 foreach (StringTrieNodeData entry in results) {
                     var item = new AutoCompleteEntry(
                         entry.Value, searchLength, entry.UserData,

@@ -707,11 +707,11 @@ namespace Else.Controls
                             Keyboard.Focus(firstChild);
                             TraceLog(() => $"ElseDataGridDetailEdit[{this.Name}].SetEditingMode >> ScrollIntoView and Focus {firstChild.GetType().Name} ({firstChild.Name})");
 
-                            await (firstChild as FrameworkElement).ScrollIntoView(customFocusMethod: async () =>
+                            await (firstChild as FrameworkElement).ScrollIntoView(afterScrollIntoViewAction: async () =>
                             {
                                 if (Keyboard.FocusedElement != firstChild)
                                 {
-                                    await firstChild.TryFocusOnChild(customFocusMethod: async () =>
+                                    await firstChild.TryFocusOnChild(afterTryFocusOnChildAction: async () =>
                                     {
                                         if (Keyboard.FocusedElement != firstChild)
                                         {
@@ -981,14 +981,14 @@ namespace Else.Controls
 
                                 bool focusOnLastChild = (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift));
 
-                                FrameworkElement child = ControlsHelper.FindVisualFocusableChild(dgdp, visibleInTab: true, visibleInTree: true, lastChild: focusOnLastChild);
+                                FrameworkElement child = ControlsHelper.FindVisualFocusableChild(dgdp, ignoreContentControl: true, onlyVisible: true, findLastChild: focusOnLastChild);
                                 if (child == null)
                                 {
-                                    AccordionPanel accordionPanel = ControlsHelper.FindVisualChild<AccordionPanel>(dgdp, lastChild: focusOnLastChild);
+                                    AccordionPanel accordionPanel = ControlsHelper.FindVisualChild<AccordionPanel>(dgdp, findLastChild: focusOnLastChild);
                                     if (accordionPanel != null && !accordionPanel.HasExpandedItem)
                                     {
                                         accordionPanel.ExpandItem(0);
-                                        child = ControlsHelper.FindVisualFocusableChild(dgdp, visibleInTab: true, visibleInTree: true, lastChild: focusOnLastChild);
+                                        child = ControlsHelper.FindVisualFocusableChild(dgdp, ignoreContentControl: true, onlyVisible: true, findLastChild: focusOnLastChild);
                                     }
                                 }
 
@@ -1002,7 +1002,7 @@ namespace Else.Controls
 
                                 if (!dataGridRow.IsEditing && !dataGridRow.IsKeyboardFocusWithin && this.IsKeyboardFocusWithin)
                                 {
-                                    await dataGridRow.TryFocusOnChild(customFocusMethod: async () =>
+                                    await dataGridRow.TryFocusOnChild(afterTryFocusOnChildAction: async () =>
                                     {
                                         if (!HasRowDetails)
                                         {

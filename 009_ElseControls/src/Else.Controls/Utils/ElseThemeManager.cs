@@ -200,11 +200,11 @@ namespace Else.Controls.Utils
             return retval;
         }
 
-        public static void ChangeTheme(string fallback, string accent, bool force = false)
+        public static void ChangeTheme(string Theme = null, string Name = null, bool force = false)
         {
             var oldTheme = ThemeManager.Current.DetectTheme(Application.Current);
-            Theme tAccent = string.IsNullOrEmpty(accent) ? null : GetTheme(accent);
-            Theme tFallback = string.IsNullOrEmpty(fallback) ? null : GetTheme(fallback);
+            Theme tAccent = string.IsNullOrEmpty(Name) ? null : GetTheme(Name);
+            Theme tFallback = string.IsNullOrEmpty(Theme) ? null : GetTheme(Theme);
 
             var theme = tAccent ?? tFallback ?? oldTheme;
 
@@ -263,7 +263,7 @@ namespace Else.Controls.Utils
             if (iconTheme == "Win8Grey") iconTheme = "Win8";
 
             var oldRibbons = "component/Icons/RibbonIcons";
-            var newRibbons = $"pack://application:,,,/Else.ResourceLib;component/Icons/RibbonIcons{iconTheme}.xaml";
+            var newRibbons = $"pack://application:,,,/Else.Controls;component/Icons/RibbonIcons{iconTheme}.xaml";
             logIndent = 0;
             ReplaceDictionary(Application.Current.Resources.MergedDictionaries, oldRibbons, newRibbons);
 

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using Else.Base;
-using Else.Base.Extensions;
 using Else.Base.Logging;
 using Else.Controls.Behaviors;
 using Else.ResourceLib;
@@ -210,7 +209,7 @@ namespace Else.Controls.Utils
             return null;
         }
 
-        public static T FindLogicalParent<T>(DependencyObject childDepObj)
+        public static T FindLogicalParent<T>(this DependencyObject childDepObj)
                         where T : DependencyObject
         {
             if (childDepObj == null)
@@ -418,7 +417,7 @@ namespace Else.Controls.Utils
             return null;
         }
 
-        public static T FindVisualParent<T>(DependencyObject childDepObj, Func<T, bool> predicate = null)
+        public static T FindVisualParent<T>(this DependencyObject childDepObj, Func<T, bool> predicate = null)
                                     where T : DependencyObject
         {
             if (childDepObj == null)
@@ -543,7 +542,7 @@ namespace Else.Controls.Utils
 
 
         #region TryFocusOnChild
-        public static async Task TryFocusOnChild(FrameworkElement fe, bool focusOnLastChild = false, bool reOpenDataGrids = false, bool replaceOtherActions = false, bool startQueueProcessing = false, Func<Task> afterTryFocusOnChildAction = null)
+        public static async Task TryFocusOnChild(this FrameworkElement fe, bool focusOnLastChild = false, bool reOpenDataGrids = false, bool replaceOtherActions = false, bool startQueueProcessing = false, Func<Task> afterTryFocusOnChildAction = null)
         {
             if (fe == null)
                 return;
@@ -685,7 +684,7 @@ namespace Else.Controls.Utils
             return false;
         }
 
-        public static async Task ScrollIntoView(FrameworkElement frelm, bool alsoIfInside = false, bool? scrollToTop = null, bool processQueue = true, bool processOnlyScrollIntoView = true, bool replaceScrollActions = false, bool smoothScrolling = true, Func<Task> afterScrollIntoViewAction = null)
+        public static async Task ScrollIntoView(this FrameworkElement frelm, bool alsoIfInside = false, bool? scrollToTop = null, bool processQueue = true, bool processOnlyScrollIntoView = true, bool replaceScrollActions = false, bool smoothScrolling = true, Func<Task> afterScrollIntoViewAction = null)
         {
             if (!actionQueue.ToList().Any(i => i.ActionType == UiActionType.ScrollIntoView && i.FrameworkElement == frelm))
             {

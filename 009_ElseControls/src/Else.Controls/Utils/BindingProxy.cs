@@ -1,0 +1,23 @@
+using System.Windows;
+
+namespace Else.Controls.Utils
+{
+    /// <summary>
+    /// Carries a bound value into places outside the element tree (resources, converter parameters).
+    /// </summary>
+    public class BindingProxy : Freezable
+    {
+        public static readonly DependencyProperty DataProperty = DependencyProperty.Register("Data", typeof(object), typeof(BindingProxy), new UIPropertyMetadata(null));
+
+        public object Data
+        {
+            get { return GetValue(DataProperty); }
+            set { SetValue(DataProperty, value); }
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return new BindingProxy();
+        }
+    }
+}
