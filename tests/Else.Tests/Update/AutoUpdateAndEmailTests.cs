@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Else.Base.AppData;
 using Else.Base.AutoUpdate;
 using Else.Base.Email;
@@ -7,6 +8,7 @@ using Xunit;
 
 namespace Else.Tests.Update
 {
+    [Collection("Program")]
     public class AutoUpdateAndEmailTests
     {
         private class LocalData : IApplicationData
@@ -30,7 +32,7 @@ namespace Else.Tests.Update
         }
 
         [Fact]
-        public void NewerVersionInUpdateFolderIsFoundAndDownloadedEqualOneIsNot()
+        public async Task NewerVersionInUpdateFolderIsFoundAndDownloadedEqualOneIsNot()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
@@ -39,7 +41,7 @@ namespace Else.Tests.Update
 
             Assert.Equal("CheckingUpdate,UpdateAvailable", Check(folder, "1.1.9.0"));
             string target = Path.Combine(folder, "download", "Else.msi");
-            AutoUpdater.DownloadUpdate(target).Wait();
+            await AutoUpdater.DownloadUpdate(target);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(target));
 
             Assert.Equal("CheckingUpdate,NoUpdateAvailable", Check(folder, "1.2.0.0"));
@@ -49,13 +51,13 @@ namespace Else.Tests.Update
         }
 
         [Fact]
-        public void SendingWithoutMailClientReportsFailure()
+        public async Task SendingWithoutMailClientReportsFailure()
         {
             var email = new Else.Email.Email();
             EmailStatusEventArgs reported = null;
             email.EmailStatusUpdated += (s, e) => reported = e;
 
-            EmailStatusEventArgs result = email.SendFileAsync("/tmp/x.sich-u_erkl", "Betreff", "Text", "sibe@example.org").Result;
+            EmailStatusEventArgs result = await email.SendFileAsync("/tmp/x.sich-u_erkl", "Betreff", "Text", "sibe@example.org");
 
             Assert.Equal(2, result.StatusCode);
             Assert.Same(result, reported);

@@ -115,9 +115,14 @@ namespace Else.Base.Model
                 {
                     CopyModelProperties(value, dstValue, mapper, userData, dumper);
                 }
-                else if (value is IList srcList && dstValue is IList dstList && !(value is string))
+                else if (value is IList srcList && !(value is Array) && (dstValue is IList || (dstValue == null && dstProperty.CanWrite)))
                 {
+                    var dstList = dstValue as IList ?? (IList)Activator.CreateInstance(dstProperty.PropertyType);
                     CopyList(srcList, dstList, dstProperty.PropertyType, dst as IModel, mapper, userData, dumper);
+                    if (dstValue == null)
+                    {
+                        dstProperty.SetValue(dst, dstList);
+                    }
                 }
                 else if (dstProperty.CanWrite && (value == null || dstProperty.PropertyType.IsInstanceOfType(value)))
                 {
