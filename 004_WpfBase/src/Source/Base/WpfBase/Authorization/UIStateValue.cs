@@ -23,7 +23,7 @@ namespace Else.WpfBase.Authorization
 		/// the UIStateFlag is on or off for a given control.  This can either be a string or an enum.  If an enum,
 		/// this value will be the enum's type and value strings.</param>
 		/// <param name="flag">The flag.</param>
-		public UIStateValue( object key, UIStateFlag flag ) : base()
+		public UIStateValue( object key, UIStateFlag flag = UIStateFlag.Enabled ) : base()
 		{
 			if ( key == null )
 			{
