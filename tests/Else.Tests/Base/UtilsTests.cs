@@ -24,6 +24,7 @@ namespace Else.Tests.Base
             Assert.Equal(new DateTime(2020, 2, 29), DateTimeFormatHelper.GetEndDate(date, "mmyyyy"));
             Assert.Equal(new DateTime(2020, 1, 1), DateTimeFormatHelper.GetStartDate(date, "yyyy"));
             Assert.Equal(date, DateTimeFormatHelper.GetEndDate(date, "ddmmyyyy"));
+            Assert.Equal(new DateTime(2020, 2, 1), DateTimeFormatHelper.GetStartDate(date, @"MM\/yyyy"));
             Assert.Equal("02/2020", DateTimeFormatHelper.GetDateFormatStringOrDefault(date, "mmyyyy", "_"));
             Assert.Equal("_", DateTimeFormatHelper.GetDateFormatStringOrDefault(null, "yyyy", "_"));
         }
