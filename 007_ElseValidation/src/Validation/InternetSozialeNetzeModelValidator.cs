@@ -43,8 +43,8 @@ namespace Else.Validation.Validators
         {
             var docModel = DocumentModel.GetDocumentProperty<IVorgangsinformationenModel>(instance, d => d.VorgangsInformationen, null);
 
-            return docModel != null && docModel.InspectionPerson == DeclarationPersonKind.Mad_Ue23 &&
-                   (docModel.InspectionType == DeclarationCheckKind.BDU || docModel.InspectionType == DeclarationCheckKind.EDU);
+            return docModel != null && docModel.InspectionPerson == DeclarationPersonKind.MADEmployee &&
+                   (docModel.InspectionType == DeclarationCheckKind.Ue2Erg || docModel.InspectionType == DeclarationCheckKind.Ue3Erg);
         }
         #endregion
     }

@@ -1,10 +1,8 @@
 using FluentValidation;
 using FluentValidation.Results;
 using System;
-using Else.Model.Extensions;
 using Else.Base.Model;
 using Else.Base.Types;
-using Else.Base.Extensions;
 using Else.Model.Models;
 using Else.Model.Types;
 using System.ComponentModel.Composition;
@@ -20,18 +18,18 @@ namespace Else.Validation.Validators {
 		#region Construction			
 		public AuftragNachberichtModelValidator() {
 			When(x => x.ValidateNachbericht, () => {
-				RuleFor(x => x.BisherigeUeberpruefungsArt).NotEqual(x => DeclarationCheckKind.ZurZeitKeine).WithMessage(validation_EnumWert_fehlt);
+				RuleFor(x => x.BisherigeUeberpruefungsArt).NotEqual(x => DeclarationCheckKind.Undefined).WithMessage(validation_EnumWert_fehlt);
 				RuleFor(x => x.TaetigkeitFreitext).Length(0, 70).WithMessage(validation_max_Laenge);
 				RuleFor(x => x.TaetigkeitFreitext).NotEmpty().WithMessage(x => x.SiBeSueFlags.Taetigkeit.RequiredMessage).When(x => x.SiBeSueFlags.Taetigkeit.Required && x.SiBeSueFlags.Taetigkeit.Enabled);
 
-				RuleFor(x => x.AktualisierungDerSicherheitserklaerung).NotNull().WithMessage(validation_weitere_Angaben_erforderlich).NotEqual(false).WithMessage(validation_weitere_Angaben_erforderlich).When(x => x.SiBeUeberpruefungsArt != DeclarationCheckKind.ZurZeitKeine);
+				RuleFor(x => x.AktualisierungDerSicherheitserklaerung).NotNull().WithMessage(validation_weitere_Angaben_erforderlich).NotEqual(false).WithMessage(validation_weitere_Angaben_erforderlich).When(x => x.SiBeUeberpruefungsArt != DeclarationCheckKind.Undefined);
 
 				RuleFor(x => x.SicherheitserheblicheErkenntnisse).Must(AtLeastOneOfChanges).WithMessage(validation_mindestens_eine_Veraenderung).When(x=>x.SicherheitserheblicheVeraenderungen.GetValueOrDefault());
 				RuleFor(x => x.Eheschliessung).Must(AtLeastOneOfChanges).WithMessage(validation_mindestens_eine_Veraenderung).When(x => x.SicherheitserheblicheVeraenderungen.GetValueOrDefault());
 				RuleFor(x => x.Scheidung).Must(AtLeastOneOfChanges).WithMessage(validation_mindestens_eine_Veraenderung).When(x => x.SicherheitserheblicheVeraenderungen.GetValueOrDefault());
 				RuleFor(x => x.AenderungDerPersoenlichenDaten).Must(AtLeastOneOfChanges).WithMessage(validation_mindestens_eine_Veraenderung).When(x => x.SicherheitserheblicheVeraenderungen.GetValueOrDefault());
 
-				RuleFor(x => x.SiBeUeberpruefungsArt).NotEqual(DeclarationCheckKind.ZurZeitKeine).WithMessage(validation_EnumWert_fehlt).When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault());
+				RuleFor(x => x.SiBeUeberpruefungsArt).NotEqual(DeclarationCheckKind.Undefined).WithMessage(validation_EnumWert_fehlt).When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault());
 				RuleFor(x => x.DatumDerAktualisierungDerSicherheitserklaerung).NotNull().Must(NotInFuture).WithMessage(validation_nicht_in_der_Zukunft).When(x=> x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault());
 
 				RuleFor(x => x.AktualisierungErgabKeineVeraenderungen).Must(OneOfActualization).WithMessage(validation_mindestens_eine_Aktualisierung).When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault());
@@ -41,11 +39,11 @@ namespace Else.Validation.Validators {
 				RuleFor(x => x.BetroffenePersonHatUeberpruefungZugestimmt).NotNull().NotEqual(false).WithMessage(validation_bP_muss_zustimmen).When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault());
 				RuleFor(x => x.DatumDerZustimmungDerBetroffenenPerson).NotNull().Must(NotInFuture).WithMessage(validation_nicht_in_der_Zukunft).When(x => x.BetroffenePersonHatUeberpruefungZugestimmt.GetValueOrDefault());
 
-				RuleFor(x => x.MbPHatZugestimmt).NotNull().When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault() && (x.HatMbP || !x.FromSecurityDeclaration && (x.SiBeUeberpruefungsArt == DeclarationCheckKind.SP3 || x.SiBeUeberpruefungsArt == DeclarationCheckKind.SP2 || x.SiBeUeberpruefungsArt == DeclarationCheckKind.SA || x.SiBeUeberpruefungsArt == DeclarationCheckKind.SB || x.SiBeUeberpruefungsArt == DeclarationCheckKind.SC || x.SiBeUeberpruefungsArt == DeclarationCheckKind.SV)));
+				RuleFor(x => x.MbPHatZugestimmt).NotNull().When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault() && (x.HatMbP || !x.FromSecurityDeclaration && (x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3 || x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2 || x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Sabotage || x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Erg || x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3Erg || x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3IE)));
 				RuleFor(x => x.MbPHatZugestimmt).NotEqual(false).WithMessage(validation_mbP_muss_zustimmen).When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault() && x.HatSicherMbP);
 				RuleFor(x => x.DatumDerMbPZustimmung).NotNull().Must(NotInFuture).WithMessage(validation_nicht_in_der_Zukunft).When(x => x.MbPHatZugestimmt.GetValueOrDefault());
 
-				RuleFor(x => x.PartnerHatZugestimmt).NotNull().When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault() && (x.HatPartner || !x.FromSecurityDeclaration && x.SiBeUeberpruefungsArt == DeclarationCheckKind.SP1));
+				RuleFor(x => x.PartnerHatZugestimmt).NotNull().When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault() && (x.HatPartner || !x.FromSecurityDeclaration && x.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue1));
 				RuleFor(x => x.PartnerHatZugestimmt).NotEqual(false).WithMessage(validation_Partner_muss_zustimmen).When(x => x.AktualisierungDerSicherheitserklaerung.GetValueOrDefault() && x.HatSicherPartner);
 				RuleFor(x => x.DatumDerPartnerZustimmung).NotNull().Must(NotInFuture).WithMessage(validation_nicht_in_der_Zukunft).When(x => x.PartnerHatZugestimmt.GetValueOrDefault());
 

@@ -41,7 +41,7 @@ public class AuftragSicherheitserklaerungModelValidator : FluentAbstractValidato
 	private bool HasActiveAuftragsdaten(AuftragSicherheitserklaerungModel ase)
 	{
 		var result = DocumentModel.GetDocumentProperty<IAuftragsdatenModel>(ase, dm => dm.Auftragsdaten, null);
-		return result is not null && result.UeberpruefungsModus != Model.Types.DeclarationModus.Aktualisierung;
+		return result is not null && result.UeberpruefungsModus != Model.Types.DeclarationModus.Actualized;
 	}
 
 	private bool OneOfPersonIdOrBirthdayValid(AuftragSicherheitserklaerungModel instance, string value)

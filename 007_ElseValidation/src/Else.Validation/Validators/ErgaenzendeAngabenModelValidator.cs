@@ -83,10 +83,10 @@ namespace Else.Validation.Validators
             {
                 var vr = base.Validate(context);
 
-                if (!context.InstanceToValidate.IsMADErgaenzendeAngabe && context.InstanceToValidate.GetIsFinalCheck())
+                if (!context.InstanceToValidate.IsMADErgaenzendeAngabe && DocumentModel.GetIsFinalCheck(context.InstanceToValidate))
                 {
                     var isFinal = true;
-                    var dm = context.InstanceToValidate.ParentModel.GetDocumentProperty(d => d);
+                    var dm = DocumentModel.GetDocumentProperty(context.InstanceToValidate.ParentModel, d => d);
 
                     if (context.InstanceToValidate.ErgaenzendeAngaben != null && context.InstanceToValidate.WohnsitzLueckenWarnungenBP != null)
                     {

@@ -54,10 +54,10 @@ namespace Else.Validation.Validators
       RuleFor(x => x.Taetigkeit).Length(0, 90)
         .WithMessage(Resources.validation_max_Laenge);
 
-      RuleFor(x => x.Ueberprüfungsmodus).NotEqual(_ => DeclarationModus.unknown)
+      RuleFor(x => x.Ueberprüfungsmodus).NotEqual(_ => DeclarationModus.Undefined)
        .WithMessage(Resources.validation_EnumWert_fehlt);
 
-      RuleFor(x => x.UeberpruefungsArt).NotEqual(_ => DeclarationCheckKind.unknown)
+      RuleFor(x => x.UeberpruefungsArt).NotEqual(_ => DeclarationCheckKind.Undefined)
          .WithMessage(Resources.validation_EnumWert_fehlt);
 
       RuleFor(x => x.ElseGefordert)

@@ -2,7 +2,6 @@ using Else.Base;
 using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Validation;
-using Else.Model.Helpers;
 using Else.Model.Items;
 using Else.Model.Models;
 using Else.ResourceLib.Properties;
@@ -46,7 +45,7 @@ namespace Else.Validation.Validators
         {
             if (value != null)
             {
-                Date? gebdat = instance.ParentModel.GetGeburtstag();
+                Date? gebdat = DocumentModel.GetGeburtstag(instance.ParentModel);
                 if (gebdat != null)
                 {
                     YearMonth ymGebdat = new YearMonth(gebdat.Value);
@@ -67,7 +66,7 @@ namespace Else.Validation.Validators
             {
                 if ((value == null) || (value.Count == 0))
                 {
-                    YearMonth ymHeute = new YearMonth(instance.ParentModel.GetDocumentHeute());
+                    YearMonth ymHeute = new YearMonth(DocumentModel.GetDocumentHeute(instance.ParentModel));
                     if (instance.Schulentlassung.Value < ymHeute)
                     {
                         return false;
@@ -92,7 +91,7 @@ namespace Else.Validation.Validators
             }
 
             // ErgänzendeAngaben
-            instance.ApplyToErgaenzendeAngaben(ea => { ea.AusbildungsLuecken = luecken; });
+            DocumentModel.ApplyToErgaenzendeAngaben(instance, ea => { ea.AusbildungsLuecken = luecken; });
 
             return ok;
         }

@@ -2,7 +2,6 @@ using Else.Base;
 using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Validation;
-using Else.Model.Helpers;
 using Else.Model.Interfaces;
 using Else.Model.MasterData;
 using Else.Model.Models;
@@ -59,14 +58,14 @@ namespace Else.Validation.Validators
                 .Length(0, 50), Resources.validation_max_Laenge);
 
             DefaultValidatorOptions.When(RuleFor(x => x.Geburtskreis)
-                .NotEmpty(), x => x.Geburtsstaat.IstDeutschlandOderDDR());
+                .NotEmpty(), x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
 
             DefaultValidatorOptions.WithMessage(RuleFor(x => x.Geburtskreis)
                 .Length(0, 50), Resources.validation_max_Laenge);
 
 
             DefaultValidatorOptions.When(RuleFor(x => x.Geburtsbundesland)
-                .NotEmpty(), x => x.Geburtsstaat.IstDeutschlandOderDDR() && IsActive(x));
+                .NotEmpty(), x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat) && IsActive(x));
         }
 
         public override FluentValidation.Results.ValidationResult Validate(FluentValidation.ValidationContext<AuskunftspersonModel> context)

@@ -1,7 +1,6 @@
 using Else.Base;
 using Else.Base.Model;
 using Else.Base.Validation;
-using Else.Model.Helpers;
 using Else.Model.Models;
 using Else.ResourceLib.Properties;
 using FluentValidation;

@@ -13,6 +13,9 @@ namespace Else.Validation.Validators
     using Else.ResourceLib.Properties;
     using FluentValidation;
     using FluentValidation.Results;
+    using IValidator = FluentValidation.IValidator;
+    using ValidationResult = FluentValidation.Results.ValidationResult;
+    using ValidationFailure = FluentValidation.Results.ValidationFailure;
 
     [Export(typeof(IValidator))]
     [ExportMetadata("ModelType", typeof(WohnsitzBaseModel))]
@@ -92,7 +95,7 @@ namespace Else.Validation.Validators
                             }
                             else
                             {
-                                result.Errors.Add(new ValidationFailure(null, warnungen.GetMeldung(false, full: false))
+                                result.Errors.Add(new ValidationFailure(null, warnungen.GetMeldung(false, isFinalCheck: false))
                                 {
                                     CustomState = ValidationInfo.Warning(null, warnungen)
                                 });
@@ -112,7 +115,7 @@ namespace Else.Validation.Validators
                             }
                             else
                             {
-                                result.Errors.Add(new ValidationFailure(null, warnungen.GetUeberlappendeHauptwohnsitzMeldung(false, full: false))
+                                result.Errors.Add(new ValidationFailure(null, warnungen.GetUeberlappendeHauptwohnsitzMeldung(false, isFinalCheck: false))
                                 {
                                     CustomState = ValidationInfo.Warning(null, new UeberlappendeHaupwohnsitzeFailureInfo(warnungen))
                                 });
@@ -155,7 +158,7 @@ namespace Else.Validation.Validators
                             }
                             else
                             {
-                                result.Errors.Add(new ValidationFailure(null, warnungen.GetMeldung(true, full: false))
+                                result.Errors.Add(new ValidationFailure(null, warnungen.GetMeldung(true, isFinalCheck: false))
                                 {
                                     CustomState = ValidationInfo.Warning(null, warnungen)
                                 });
@@ -175,7 +178,7 @@ namespace Else.Validation.Validators
                             }
                             else
                             {
-                                result.Errors.Add(new ValidationFailure(null, warnungen.GetUeberlappendeHauptwohnsitzMeldung(true, full: false))
+                                result.Errors.Add(new ValidationFailure(null, warnungen.GetUeberlappendeHauptwohnsitzMeldung(true, isFinalCheck: false))
                                 {
                                     CustomState = ValidationInfo.Warning(null, new UeberlappendeHaupwohnsitzeFailureInfo(warnungen))
                                 });
@@ -273,7 +276,7 @@ namespace Else.Validation.Validators
 
         private WohnsitzBereich GetWohnsitzbereich(WohnsitzBaseModel inst, IWohnsitzDeutschlandModel wsmD, IWohnsitzAuslandModel wsmA, IWohnsitzAuslandModel wsmS)
         {
-            WohnsitzBereich bereich = WohnsitzBereich.None;
+            WohnsitzBereich bereich = WohnsitzBereich.Undefined;
 
             bool instIsD = inst is IWohnsitzDeutschlandModel;
             bool instIsA = inst is IWohnsitzAuslandModel && !ModelUtils.IsDescendantOf<IBeziehungenInStaatenModel>(inst);
@@ -289,7 +292,7 @@ namespace Else.Validation.Validators
             }
             else if (instIsS)
             {
-                bereich = WohnsitzBereich.Staaten;
+                bereich = WohnsitzBereich.SMBS;
             }
 
             return bereich;

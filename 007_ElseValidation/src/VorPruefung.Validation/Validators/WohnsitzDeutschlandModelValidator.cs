@@ -9,6 +9,9 @@ namespace Else.Validation.Validators
     using Else.Model.WohnsitzRechner;
     using FluentValidation;
     using FluentValidation.Results;
+    using IValidator = FluentValidation.IValidator;
+    using ValidationResult = FluentValidation.Results.ValidationResult;
+    using ValidationFailure = FluentValidation.Results.ValidationFailure;
     using Else.ResourceLib.Properties;
     using Else.Model.Items;
 

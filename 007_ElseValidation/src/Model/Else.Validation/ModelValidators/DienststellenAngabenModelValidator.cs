@@ -113,7 +113,7 @@ namespace Else.Validation.Validators
         {
             var regexTelephone = new Regex(Resources.validation_RegEx_PhoneNumberValidation);
 
-            if (regexTelephone.IsMatch(value!))
+            if (regexTelephone.IsMatch(value ?? ""))
             {
                 return true;
             }

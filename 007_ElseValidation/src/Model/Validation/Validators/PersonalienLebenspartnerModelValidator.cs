@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 
 using Else.Base.Validation;
-using Else.Model.Extensions;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.MasterData;
@@ -27,7 +26,7 @@ namespace Else.Validation.Validators
             RuleFor(x => x.Entfaellt).NotNull();
             RuleFor(x => x.Entfaellt).Must(ConsistentWithFamilyState)
                 .WithMessage(Resources.validation_Widerspruch_zum_Familienstand)
-                .WithState(x => ValidationInfo.Warning(x.PartnerOhneDatenConfirmed, allowAdditionalInput: false));
+                .WithState(x => ValidationInfo.Warning(x.PartnerOhneDatenConfirmed));
 
             When(x => IsActive(x), () =>
             {
@@ -166,16 +165,16 @@ namespace Else.Validation.Validators
 
             When(x => IsActive(x), () =>
             {
-                RuleFor(x => x.Geburtsort).Must(city => city.IsExactCity())
-                    .When(x => IsActive(x) && x.Geburtsstaat.IstDeutschlandOderDDR())
+                RuleFor(x => x.Geburtsort).Must(city => MasterDataUtils.IsExactCity(city))
+                    .When(x => IsActive(x) && MDState.IstDeutschlandOderDDR(x.Geburtsstaat))
                     .WithMessage(Resources.validation_Ort_nicht_aus_Liste)
-                    .WithState(x => ValidationInfo.Warning(x.CityNotFromListConfirmed, allowAdditionalInput: false));
+                    .WithState(x => ValidationInfo.Warning(x.CityNotFromListConfirmed));
             });
 
             When(x => IsActive(x), () =>
             {
                 RuleFor(x => x.Geburtskreis).NotEmpty()
-                    .When(x => IsActive(x) && x.Geburtsstaat.IstDeutschlandOderDDR());
+                    .When(x => IsActive(x) && MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
             });
 
             When(x => IsActive(x), () =>
@@ -187,7 +186,7 @@ namespace Else.Validation.Validators
             When(x => IsActive(x), () =>
             {
                 RuleFor(x => x.Geburtsbundesland).NotEmpty()
-                    .When(x => IsActive(x) && x.Geburtsstaat.IstDeutschlandOderDDR());
+                    .When(x => IsActive(x) && MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
             });
 
             When(x => IsActive(x), () =>
@@ -209,7 +208,7 @@ namespace Else.Validation.Validators
             {
                 RuleFor(x => x.Staatsangehoerigkeiten).Must(NoOtherThanBirthState)
                     .WithMessage(Resources.validation_Anmerkung_abweichende_Nationalitaet_mbP)
-                    .WithState(x => ValidationInfo.Warning(null, Resources.validation_Anmerkung_abweichende_Nationalitaet_mbP, allowAdditionalInput: false));
+                    .WithState(x => ValidationInfo.Warning(null, Resources.validation_Anmerkung_abweichende_Nationalitaet_mbP));
             });
 
             When(x => IsActive(x), () =>
@@ -222,10 +221,10 @@ namespace Else.Validation.Validators
             {
                 RuleFor(x => x.StaatsangehoerigkeitenGueltig)
                     .Must(NotDifferFromBirthState).WithMessage(Resources.validation_abweichende_Nationalitaet_mbP)
-                    .WithState(x => ValidationInfo.Warning(x.NationalityDiffersFromBirthStateConfirmed, allowAdditionalInput: false));
+                    .WithState(x => ValidationInfo.Warning(x.NationalityDiffersFromBirthStateConfirmed));
             });
 
-            RuleFor(x => x.Geschlecht).NotEqual(Sex.None)
+            RuleFor(x => x.Geschlecht).NotEqual(Sex.Undefined)
                 .When(x => IsActive(x))
                 .WithMessage(Resources.validation_EnumWert_fehlt);
 
@@ -257,7 +256,7 @@ namespace Else.Validation.Validators
             When(x => IsActiveUe23(x) && x.LichtbildDaten == null, () =>
             {
                 RuleFor(x => x.JahrDesFotos).NotNull().WithMessage(Resources.validation_Hinweis_auf_Foto)
-                    .WithState(x => ValidationInfo.Warning(x.PictureRequiredConfirmed, allowAdditionalInput: false));
+                    .WithState(x => ValidationInfo.Warning(x.PictureRequiredConfirmed));
             });
 
             When(x => IsActiveUe23(x) && x.LichtbildDaten != null, () =>
@@ -417,7 +416,7 @@ namespace Else.Validation.Validators
 
                 foreach (var item in items)
                 {
-                    if (item.Namensart == NameKind.Geburtsname)
+                    if (item.Namensart == NameKind.Born)
                         count++;
                 }
 
@@ -473,7 +472,7 @@ namespace Else.Validation.Validators
             {
                 foreach (var nationality in items)
                 {
-                    if (nationality.Status == NationalityStatus.Current)
+                    if (nationality.Status == NationalityStatus.Currently)
                     {
                         result = true;
                         break;
@@ -546,7 +545,7 @@ namespace Else.Validation.Validators
         {
             if (value != null)
             {
-                var now = instance.GetDocumentHeute();
+                var now = DocumentModel.GetDocumentHeute(instance);
                 if (value > now)
                     return false;
             }

@@ -66,7 +66,7 @@ namespace Else.Validation.Validators
             RuleFor(x => x.Geburtskreis).NotEmpty().When(x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
             RuleFor(x => x.Geburtskreis).Length(0, 50).WithMessage(Resources.validation_max_Laenge);
             RuleFor(x => x.Geburtsbundesland).NotEmpty().When(x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
-            RuleFor(x => x.Geschlecht).NotEqual(Sex.Unknown).WithMessage(Resources.validation_Keine_Geschlechtsangabe).WithState(x => ValidationInfo.Warning(x.NoSexSelectedConfirmed, null)).When(x => SeitIstNichtNull(x));
+            RuleFor(x => x.Geschlecht).NotEqual(Sex.Undefined).WithMessage(Resources.validation_Keine_Geschlechtsangabe).WithState(x => ValidationInfo.Warning(x.NoSexSelectedConfirmed, null)).When(x => SeitIstNichtNull(x));
 
         }
 
@@ -145,7 +145,7 @@ namespace Else.Validation.Validators
                         {
                             foreach (FruehererNameItem item in model.Personalien.FruehereNamen)
                             {
-                                if (item.Namensart == NameKind.Geburtsname && !string.IsNullOrEmpty(item.Name))
+                                if (item.Namensart == NameKind.Born && !string.IsNullOrEmpty(item.Name))
                                 {
                                     NameListe.Add(item.Name);
                                 }
@@ -164,7 +164,7 @@ namespace Else.Validation.Validators
                         {
                             foreach (FruehererNameItem item in model.LebensPartnerPersonalien.FruehereNamen)
                             {
-                                if (item.Namensart == NameKind.Geburtsname && !string.IsNullOrEmpty(item.Name))
+                                if (item.Namensart == NameKind.Born && !string.IsNullOrEmpty(item.Name))
                                 {
                                     NameListe.Add(item.Name);
                                 }

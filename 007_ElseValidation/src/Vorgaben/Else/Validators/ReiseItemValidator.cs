@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using Else.Base.Types;
 using Else.Base.Utils;
-using Else.Model.Dialogs;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.Models;
@@ -39,7 +38,7 @@ namespace Else.Validation.Validators
                 .WithMessage(Resources.validation_max_Laenge);
 
             RuleFor(x => x.Person)
-                .NotEqual(TripPerson.Unspecified)
+                .NotEqual(TripPerson.Undefined)
                 .When(x => CheckRequiresPerson(x))
                 .WithMessage(Resources.validation_EnumWert_fehlt);
         }
@@ -134,7 +133,7 @@ namespace Else.Validation.Validators
                 bool requiresPerson = CheckRequiresPerson(instance);
                 TripPerson person = requiresPerson ? instance.Person : TripPerson.Requester;
 
-                if (person != TripPerson.Unspecified)
+                if (person != TripPerson.Undefined)
                 {
                     Date? birthDay = null;
                     string displayName = "";
@@ -205,12 +204,12 @@ namespace Else.Validation.Validators
 
                 if (documentModel != null)
                 {
-                    showPerson = (documentModel.InspectionType == DeclarationCheckKind.SecurityCheck
-                                  || documentModel.InspectionType == DeclarationCheckKind.SecurityCheckSpouseIncluded
-                                  || documentModel.InspectionType == DeclarationCheckKind.SecurityCheckCOCTransferMailAXE
-                                  || documentModel.InspectionType == DeclarationCheckKind.SecurityCheckCOCTransferMailAXEForInfo
-                                  || documentModel.InspectionType == DeclarationCheckKind.SecurityCheckCOCTransferMailPhysical
-                                  || documentModel.InspectionType == DeclarationCheckKind.SecurityCheckCOCTransferMailPhysicalForInfo);
+                    showPerson = (documentModel.InspectionType == DeclarationCheckKind.Ue2Sabotage
+                                  || documentModel.InspectionType == DeclarationCheckKind.Ue2
+                                  || documentModel.InspectionType == DeclarationCheckKind.Ue2Erg
+                                  || documentModel.InspectionType == DeclarationCheckKind.Ue3
+                                  || documentModel.InspectionType == DeclarationCheckKind.Ue3Erg
+                                  || documentModel.InspectionType == DeclarationCheckKind.Ue3IE);
 
                     if (showPerson)
                     {
@@ -233,10 +232,10 @@ namespace Else.Validation.Validators
 
             if (CheckRequiresPerson(instance))
             {
-                person = instance != null ? instance.Person : TripPerson.Unspecified;
+                person = instance != null ? instance.Person : TripPerson.Undefined;
             }
 
-            if (value.HasValue == true && person != TripPerson.Unspecified)
+            if (value.HasValue == true && person != TripPerson.Undefined)
             {
                 Date? birthDay = null;
 

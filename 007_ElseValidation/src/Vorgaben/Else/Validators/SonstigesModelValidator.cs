@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using FluentValidation;
 using Else.Base.Types;
-using Else.Base.Models;
-using Else.Model.Dialogs;
 using Else.Model.Models;
 
 namespace Else.Validation.Validators

@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using Else.Base.Types;
 using Else.Base.Utils;
-using Else.Model.Dialogs;
-using Else.Model.Helpers;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.Models;
@@ -69,7 +67,7 @@ namespace Else.Validation.Validators
 
             DeclarationCheckKind type = documentModel.InspectionType;
 
-            return type == DeclarationCheckKind.SecurityCheckCOCTransferMailPhysical || type == DeclarationCheckKind.SecurityCheckCOCTransferMailPhysicalForInfo;
+            return type == DeclarationCheckKind.Ue3Erg || type == DeclarationCheckKind.Ue3IE;
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using Else.Base.Resources;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model.Interfaces;

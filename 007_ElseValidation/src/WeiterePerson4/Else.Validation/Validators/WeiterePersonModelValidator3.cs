@@ -2,7 +2,6 @@ using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Base.Validation;
-using Else.Model.Documents;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.MasterData;
@@ -133,7 +132,7 @@ namespace Else.Validation.Validators
 
             this.RuleFor(_ => _.Geburtsort)
                     .Must(city => MasterDataUtils.IsExactCity(city))
-                    .When(x => x.Geburtsstaat.IstDeutschlandOderDDR())
+                    .When(x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat))
                     .WithState(x => ValidationInfo.Warning(x.CityNotFromListConfirmed, null, false)) // We only want to send warning and confirm that info, hence this callback is needed here
                     .WithMessage(Properties.Resources.validation_Ort_nicht_aus_Liste);
 
@@ -147,7 +146,7 @@ namespace Else.Validation.Validators
             this.RuleFor(_ => _.Geburtskreis)
             .NotEmpty()
             .When(x => !x.Unbekannt.GetValueOrDefault()
-            && x.Geburtsstaat.IstDeutschlandOderDDR());
+            && MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
 
             this.RuleFor(_ => _.Geburtskreis).Length(0, 50)
                 .WithMessage(Properties.Resources.validation_max_Laenge);
@@ -166,7 +165,7 @@ namespace Else.Validation.Validators
             // Geburtsbundesland muss gesetzt sein wenn Geburtsort in Deutschland oder in der DDR
             this.RuleFor(_ => _.Geburtsbundesland)
             .NotEmpty()
-            .When(x => x.Geburtsstaat.IstDeutschlandOderDDR()
+            .When(x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat)
             && !x.Unbekannt.GetValueOrDefault());
 
             #endregion
@@ -191,7 +190,7 @@ namespace Else.Validation.Validators
             this.When(x => !x.IstGeschwister, () =>
                 {
                     this.RuleFor(x => x.Geschlecht)
-                        .NotEqual(Sex.NoSexSelected).WithState(x => ValidationInfo.Warning(x.NoSexSelectedConfirmed, null, false)) // We only want to send warning and confirm that info, hence this callback is needed here
+                        .NotEqual(Sex.Undefined).WithState(x => ValidationInfo.Warning(x.NoSexSelectedConfirmed, null, false)) // We only want to send warning and confirm that info, hence this callback is needed here
                         .WithMessage(Properties.Resources.validation_Keine_Geschlechtsangabe);
                 });
 
@@ -222,7 +221,7 @@ namespace Else.Validation.Validators
                 Int32 cnt = 0;
                 foreach (var item in items)
                 {
-                    if (item.Namensart == NameKind.BirthName)
+                    if (item.Namensart == NameKind.Born)
                     {
                         cnt += 1;
                     }
@@ -279,7 +278,7 @@ namespace Else.Validation.Validators
             {
                 foreach (NationalityItem item in value)
                 {
-                    if (!item.Nationality.IstDefaultOderDeutschlandOderDDR())
+                    if (!MDState.IstDefaultOderDeutschlandOderDDR(item.Nationality))
                     {
                         hasValidNationality = false;
                     }
@@ -396,7 +395,7 @@ namespace Else.Validation.Validators
         {
             if (value.HasValue)
             {
-                var heute = instance.GetDocumentHeute();
+                var heute = DocumentModel.GetDocumentHeute(instance);
                 var minimum = heute.AddYears(-14);
 
                 if (value > minimum)
@@ -416,7 +415,7 @@ namespace Else.Validation.Validators
             {
                 foreach (var item in items)
                 {
-                    if (item.Status == NationalityStatus.ActualNationality)
+                    if (item.Status == NationalityStatus.Currently)
                     {
                         answer = true;
                         break;

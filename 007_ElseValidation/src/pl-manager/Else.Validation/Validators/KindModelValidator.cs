@@ -7,7 +7,6 @@ namespace Else.Validation.Validators
 
     using Else.Base.MasterData;
     using Else.Base.Validation;
-    using Else.Model.Helpers;
     using Else.Model.Items;
     using Else.Model.MasterData;
     using Else.Model.Models;
@@ -16,6 +15,7 @@ namespace Else.Validation.Validators
     using Else.Validation.Utils;
 
     using FluentValidation;
+    using IValidator = FluentValidation.IValidator;
 
     [Export(typeof(IValidator))]
     [ExportMetadata("ModelType", typeof(KindModel))]
@@ -25,7 +25,7 @@ namespace Else.Validation.Validators
         public KindModelValidator()
         {
             RuleFor(x => x.Beziehung)
-                .NotEqual(ChildRelation.EmpytEnumValueNotUse)
+                .NotEqual(ChildRelation.Undefined)
                 .When(x => !x.Unbekannt.GetValueOrDefault(false))
                 .WithMessage(Resources.validation_EnumWert_fehlt);
 
@@ -85,14 +85,14 @@ namespace Else.Validation.Validators
                 .WithMessage(Resources.validation_max_Laenge)
             ;
             RuleFor(x => x.Geburtsort)
-                .Must(city => city.IsExactCity())
-                .When(x => x.Geburtsstaat.IstDeutschlandOderDDR())
+                .Must(city => MasterDataUtils.IsExactCity(city))
+                .When(x => MDState.IstDeutschlandOderDDR(x.Geburtsstaat))
                 .WithMessage(Resources.validation_Ort_nicht_aus_Liste)
-                .WithState(x => x.CityNotFromListConfirmed.Warning())
+                .WithState(x => ValidationInfo.Warning(x.CityNotFromListConfirmed))
             ;
             RuleFor(x => x.Geburtskreis)
                 .NotEmpty()
-                .When(x => !x.Unbekannt.GetValueOrDefault(false) && x.Geburtsstaat.IstDeutschlandOderDDR());
+                .When(x => !x.Unbekannt.GetValueOrDefault(false) && MDState.IstDeutschlandOderDDR(x.Geburtsstaat));
             RuleFor(x => x.Geburtskreis)
                 .Length(0, 50)
                 .WithMessage(Resources.validation_max_Laenge)
@@ -106,7 +106,7 @@ namespace Else.Validation.Validators
                 .WithMessage(Resources.validation_max_Laenge);
             RuleFor(x => x.Geburtsbundesland)
                 .NotEmpty()
-                .When(model => model.Geburtsstaat.IstDeutschlandOderDDR() && !model.Unbekannt.GetValueOrDefault(false))
+                .When(model => MDState.IstDeutschlandOderDDR(model.Geburtsstaat) && !model.Unbekannt.GetValueOrDefault(false))
             ;
 
             RuleFor(x => x.Staatsangehoerigkeiten)
@@ -144,7 +144,7 @@ namespace Else.Validation.Validators
                 var countBorn = 0;
                 foreach (var fnameItem in items)
                 {
-                    if (fnameItem.Namensart == NameKind.Geburtsname)
+                    if (fnameItem.Namensart == NameKind.Born)
                     {
                         countBorn++;
                     }
@@ -200,7 +200,7 @@ namespace Else.Validation.Validators
             {
                 foreach (var item in value)
                 {
-                    if (!item.Nationality.IstDefaultOderDeutschlandOderDDR())
+                    if (!MDState.IstDefaultOderDeutschlandOderDDR(item.Nationality))
                     {
                         result = false;
                     }
@@ -211,12 +211,12 @@ namespace Else.Validation.Validators
 
         private bool HasValidAlleNamen(KindModel instance, string value, ValidationContext<KindModel> context)
         {
-            var validatorResults = Validate(instance, v => v.IncludeProperties(x => x.Name));
+            var validatorResults = this.Validate(instance, v => v.IncludeProperties(x => x.Name));
             if (!validatorResults.IsValid)
             {
                 return false;
             }
-            validatorResults = Validate(instance, v => v.IncludeProperties(x => x.FruehereNamen));
+            validatorResults = this.Validate(instance, v => v.IncludeProperties(x => x.FruehereNamen));
             if (!validatorResults.IsValid)
             {
                 return false;
@@ -238,7 +238,7 @@ namespace Else.Validation.Validators
 
         private bool HasValidAlleVornamen(KindModel instance, string value, ValidationContext<KindModel> context)
         {
-            var validatorResults = Validate(instance, v => v.IncludeProperties(x => x.WeitereVornamen));
+            var validatorResults = this.Validate(instance, v => v.IncludeProperties(x => x.WeitereVornamen));
             if (!validatorResults.IsValid)
             {
                 return false;
@@ -260,25 +260,25 @@ namespace Else.Validation.Validators
 
         private bool HasValidGeborenIn(KindModel instance, string value, ValidationContext<KindModel> context)
         {
-            var validatorResults1 = Validate(
+            var validatorResults1 = this.Validate(
                 instance,
                 v => v.IncludeProperties(x => x.Geburtsort));
-            var validatorResults2 = Validate(
+            var validatorResults2 = this.Validate(
                 instance,
                 v => v.IncludeProperties(x => x.Geburtskreis));
-            var validatorResults3 = Validate(
+            var validatorResults3 = this.Validate(
                 instance,
                 v => v.IncludeProperties(x => x.Geburtsbundesland)
                 );
-            var validatorResults4 = Validate(
+            var validatorResults4 = this.Validate(
                 instance,
                 v => v.IncludeProperties(x => x.Geburtsstaat)
             );
-            var validatorResults5 = Validate(
+            var validatorResults5 = this.Validate(
                 instance,
                 v => v.IncludeProperties(x => x.GeburtsstaatText));
-            return !validatorResults1.IsError() && !validatorResults2.IsError() && !validatorResults3.IsError()
-                && !validatorResults4.IsError() && !validatorResults5.IsError();
+            return !MasterDataUtils.IsError(validatorResults1) && !MasterDataUtils.IsError(validatorResults2) && !MasterDataUtils.IsError(validatorResults3)
+                && !MasterDataUtils.IsError(validatorResults4) && !MasterDataUtils.IsError(validatorResults5);
         }
 
         private bool AtLeast18(KindModel instance, Date? value, ValidationContext<KindModel> context)
@@ -302,7 +302,7 @@ namespace Else.Validation.Validators
             {
                 foreach (var natItem in items)
                 {
-                    if (natItem.Status == NationalityStatus.Staatsbuerger)
+                    if (natItem.Status == NationalityStatus.Currently)
                     {
                         result = true;
                         break;

@@ -2,7 +2,6 @@ using System;
 using Else.Base.Model;
 using Else.Base.Types;
 using Else.Model.Models;
-using Else.Model.Models.Person;
 using Else.Model.WohnsitzRechner;
 using Else.ResourceLib.Properties;
 using FluentValidation.Validators;

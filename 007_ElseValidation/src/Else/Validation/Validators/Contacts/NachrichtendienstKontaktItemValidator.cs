@@ -1,11 +1,7 @@
 namespace Else.Validation.Validators
 {
     using System.ComponentModel.Composition;
-    using Base.Globals;
     using Base.Types;
-    using Model.Context;
-    using Model.Diagnostics;
-    using Model.Helpers;
     using Model.Interfaces;
     using Model.Items;
     using Model.Types;

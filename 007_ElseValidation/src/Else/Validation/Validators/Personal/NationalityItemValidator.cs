@@ -1,15 +1,10 @@
 namespace Else.Validation.Validators
 {
     using System.ComponentModel.Composition;
-    using Base.Globals;
     using Base.Utils;
-    using Base.Win32;
-    using Model.Context;
     using Model.Items;
     using Model.Interfaces;
     using Model.MasterData;
-    using Model.Resources;
-    using Model.Shared;
     using Model.Types;
     using ResourceLib.Properties;
     using FluentValidation;
@@ -30,10 +25,10 @@ namespace Else.Validation.Validators
 
             RuleFor(x => x.NationalityText)
                 .NotEmpty()
-                .When(x => NotInInactiveParent(x) || x.Status != NationalityStatus.Unknown);
+                .When(x => NotInInactiveParent(x) || x.Status != NationalityStatus.Undefined);
 
             RuleFor(x => x.Status)
-                .NotEqual(NationalityStatus.Unknown)
+                .NotEqual(NationalityStatus.Undefined)
                 .WithMessage(Resources.validation_EnumWert_fehlt)
                 .When(x => (NotInInactiveParent(x) || !string.IsNullOrEmpty(x.NationalityText)) && x.StatusIsEnabled);
 
@@ -70,7 +65,7 @@ namespace Else.Validation.Validators
             {
                 var docKind = IoC.Get<IModelMasterData>().CurrentDocumentPersonKind;
 
-                if (docKind == DeclarationPersonKind.MiscellaneousPerson
+                if (docKind == DeclarationPersonKind.MADEmployee
                     ? value.IsMADRequest
                     : value.IsRequest)
                 {

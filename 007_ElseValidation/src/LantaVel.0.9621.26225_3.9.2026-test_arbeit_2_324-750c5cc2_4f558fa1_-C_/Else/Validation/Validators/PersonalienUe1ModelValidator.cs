@@ -141,7 +141,7 @@ public class PersonalienUe1ModelValidator : FluentAbstractValidatorEx<Personalie
 
         //Personalien Geschlecht = (21)
         //missing value dec states this was never selected
-        RuleFor(x => x.Geschlecht).NotEqual(Sex.Unknown).WithMessage(Resources.validation_EnumWert_fehlt);
+        RuleFor(x => x.Geschlecht).NotEqual(Sex.Undefined).WithMessage(Resources.validation_EnumWert_fehlt);
 
         //Personalien Kinder unter 18 Jahren = (22)
         RuleFor(x => x.AnzahlKinder).NotEmpty().LessThanOrEqualTo(x => 99).GreaterThanOrEqualTo(x => 0);
@@ -244,7 +244,7 @@ public class PersonalienUe1ModelValidator : FluentAbstractValidatorEx<Personalie
     {
             if (string.IsNullOrEmpty(value) == false)
         {
-            IPersonalienbPmbPCommonModel p = instance.GetDocumentProperty<IPersonalienLebenspartnerModel>(
+            IPersonalienbPmbPCommonModel p = DocumentModel.GetDocumentProperty<IPersonalienLebenspartnerModel>(instance,
                 d => d.Ue1Sicherheitserklaerung?.LebensPartnerPersonalien, null);
             if (p != null)
             {
@@ -323,7 +323,7 @@ public class PersonalienUe1ModelValidator : FluentAbstractValidatorEx<Personalie
 
         if (items != null)
             foreach (var item in items)
-                if (item.Status == NationalityStatus.State)
+                if (item.Status == NationalityStatus.Currently)
                 {
                     result = true;
                     break;

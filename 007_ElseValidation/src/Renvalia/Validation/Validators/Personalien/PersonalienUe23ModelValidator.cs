@@ -204,7 +204,7 @@ namespace Else.Validation.Validators
                 .WithState(x => ValidationInfo.Warning(x.NationalityDiffersFromBirthStateConfirmed));
 
             RuleFor(x => x.Geschlecht)
-                .NotEqual(Sex.Empty)
+                .NotEqual(Sex.Undefined)
                 .WithMessage(Resources.validation_EnumWert_fehlt);
 
 
@@ -338,7 +338,7 @@ namespace Else.Validation.Validators
                 int num = 0;
                 foreach (FruehererNameItem item in items)
                 {
-                    if (item.Namensart == NameKind.Geburtsname)
+                    if (item.Namensart == NameKind.Born)
                         num++;
                 }
                 if (num > 1)
@@ -391,7 +391,7 @@ namespace Else.Validation.Validators
             {
                 foreach (NationalityItem item in items)
                 {
-                    if (item.Status == NationalityStatus.Geburt)
+                    if (item.Status == NationalityStatus.Currently)
                     {
                         value = true;
                         break;

@@ -97,17 +97,17 @@ namespace Else.Validation.Validators
 
             // --- Zu überprüfendes Dokument ---
             this.RuleFor(x => x.SiBeUeberpruefungsArt)
-                .NotEqual(x => DeclarationCheckKind.DeclarationCheckKindUnspecified)
+                .NotEqual(x => DeclarationCheckKind.Undefined)
                 .WithMessage(Resources.validation_EnumWert_fehlt);
 
             this.RuleFor(x => x.UeberpruefungsModus)
-                .NotEqual(x => DeclarationModus.Unspecified)
+                .NotEqual(x => DeclarationModus.Undefined)
                 .WithMessage(Resources.validation_EnumWert_fehlt);
 
             this.RuleFor(x => x.WiederholungsArt)
-                .NotEqual(x => RepeatedNumber.Unspecified)
+                .NotEqual(x => RepeatedNumber.Undefined)
                 .WithMessage(Resources.validation_EnumWert_fehlt)
-                .When(x => x.UeberpruefungsModus == DeclarationModus.SeriellerMehrfachabruf);
+                .When(x => x.UeberpruefungsModus == DeclarationModus.Repeated);
 
             this.RuleFor(x => x.TaetigkeitFreitext)
                 .NotEmpty()
@@ -203,13 +203,13 @@ namespace Else.Validation.Validators
 
         bool PhotoKindValidBp(AuftragsdatenModel instance, bool value)
         {
-            instance.LichtbildArtGueltigBp = instance.LichtbildArtBp == PhotoKind.Biometrisch || instance.LichtbildArtBp == PhotoKind.Scanvorlage;
+            instance.LichtbildArtGueltigBp = instance.LichtbildArtBp == PhotoKind.ElectronicalPhoto || instance.LichtbildArtBp == PhotoKind.PhysicalPhoto;
             return instance.LichtbildArtGueltigBp;
         }
 
         bool PhotoKindValidMbp(AuftragsdatenModel instance, bool value)
         {
-            instance.LichtbildArtGueltigMbp = instance.LichtbildArtMbp == PhotoKind.Biometrisch || instance.LichtbildArtMbp == PhotoKind.Scanvorlage;
+            instance.LichtbildArtGueltigMbp = instance.LichtbildArtMbp == PhotoKind.ElectronicalPhoto || instance.LichtbildArtMbp == PhotoKind.PhysicalPhoto;
             return instance.LichtbildArtGueltigMbp;
         }
 
@@ -234,11 +234,11 @@ namespace Else.Validation.Validators
         {
             bool result = false;
             
-            if (instance.SiBeUeberpruefungsArt == DeclarationCheckKind.OhneOeff)
+            if (instance.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue1)
             {
                 result = false;
             }
-            else if (instance.SiBeUeberpruefungsArt == DeclarationCheckKind.DeclarationCheckKindUnspecified)
+            else if (instance.SiBeUeberpruefungsArt == DeclarationCheckKind.Undefined)
             {
                 result = true;
             }

@@ -47,7 +47,7 @@ namespace Else.Validation.Validators
         private static bool isMADUe23Erg(InternetPraesenzItem instance)
         {
             IVorgangsinformationenModel vorgangsinformationen = DocumentModel.GetDocumentProperty<IVorgangsinformationenModel>(instance.ParentModel, d => d.VorgangsInformationen, null);
-            return vorgangsinformationen != null && vorgangsinformationen.InspectionPerson == DeclarationPersonKind.SONSTIGE && (vorgangsinformationen.InspectionType == DeclarationCheckKind.UeBerpruefung || vorgangsinformationen.InspectionType == DeclarationCheckKind.ErgaenzungsUeBerpruefung);
+            return vorgangsinformationen != null && vorgangsinformationen.InspectionPerson == DeclarationPersonKind.MADEmployee && (vorgangsinformationen.InspectionType == DeclarationCheckKind.Ue2Erg || vorgangsinformationen.InspectionType == DeclarationCheckKind.Ue3Erg);
         }
     }
 }
