@@ -93,7 +93,7 @@ namespace Else.Persistence
                     staatsangItem.BemerkungNachbearbeitungErforderlich = pStaatsAng.NachbearbeitungErforderlich;
                     staatsangItem.ParentModel = persModel;
 
-                    if (staatsangItem.Status.Equals(NationalityStatus.Vergangen))
+                    if (staatsangItem.Status.Equals(NationalityStatus.Formerly))
                     {
                         persModel.FruehereStaatsangehoerigkeiten.Add(staatsangItem);
                     }
@@ -575,7 +575,7 @@ namespace Else.Persistence
         }
 
         public static IDocumentModel DeserializeDocModel(XmlReader xr,
-            DeclarationPersonKind personKind = DeclarationPersonKind.Betroffener, DeclarationCheckKind checkKind = DeclarationCheckKind.Normal)
+            DeclarationPersonKind personKind = DeclarationPersonKind.Undefined, DeclarationCheckKind checkKind = DeclarationCheckKind.Undefined)
         {
             IDocumentModel docModel = new DocumentModel();
     

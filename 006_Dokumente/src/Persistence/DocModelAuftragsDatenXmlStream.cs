@@ -4,13 +4,11 @@ namespace Else.Persistence
     using System.Xml;
     using System.Xml.Serialization;
     using AuftragsDaten.Xsd;
+    using AuftragsDaten = global::AuftragsDaten;
     using Base.Types;
-    using Model.Annotations;
-    using Model.Documents;
     using Model.Interfaces;
     using Model.MasterData;
     using Model.Models;
-    using Model.Opt;
     using Model.Types;
     using ResourceLib;
 
@@ -34,7 +32,6 @@ namespace Else.Persistence
             IDocumentModel docModel = new DocumentModel();
 
             XmlSerializer xs = new XmlSerializer(typeof(AuftragsDaten.Xsd.AuftragsDaten));
-            var txt = Else.Base.Utils.DebugUtils.XmlReaderToText(xr);
             AuftragsDaten.Xsd.AuftragsDaten auftragXsd = (AuftragsDaten.Xsd.AuftragsDaten)xs.Deserialize(xr);
             AuftragsDatenToDocModel(auftragXsd, docModel);
 
@@ -222,16 +219,16 @@ namespace Else.Persistence
 
                 docModel.TechnischeDaten.LichtbildArtBp =
                     PZDIdAttribute.GetEnumByPZDId<PhotoKind>(auftragXsd.TechnischeDaten.LichtbildBeifuegung);
-                if (docModel.TechnischeDaten.LichtbildArtBp == PhotoKind.UeberschriebeneBeteiligte)
+                if (docModel.TechnischeDaten.LichtbildArtBp == PhotoKind.NoPhoto)
                 {
-                    docModel.TechnischeDaten.LichtbildArtBp = PhotoKind.KeinText;
+                    docModel.TechnischeDaten.LichtbildArtBp = PhotoKind.Undefined;
                 }
 
                 docModel.TechnischeDaten.LichtbildArtMbp =
                     PZDIdAttribute.GetEnumByPZDId<PhotoKind>(auftragXsd.TechnischeDaten.LichtbildBeifuegungMbp);
-                if (docModel.TechnischeDaten.LichtbildArtMbp == PhotoKind.UeberschriebeneBeteiligte)
+                if (docModel.TechnischeDaten.LichtbildArtMbp == PhotoKind.NoPhoto)
                 {
-                    docModel.TechnischeDaten.LichtbildArtMbp = PhotoKind.KeinText;
+                    docModel.TechnischeDaten.LichtbildArtMbp = PhotoKind.Undefined;
                 }
             }
         }
@@ -274,25 +271,25 @@ namespace Else.Persistence
             tInspectionType ret = tInspectionType.Undef;
             switch (kind)
             {
-                case DeclarationCheckKind.UE1:
+                case DeclarationCheckKind.Ue1:
                     ret = tInspectionType.Ue1;
                     break;
-                case DeclarationCheckKind.SabotageUE2:
+                case DeclarationCheckKind.Ue2Sabotage:
                     ret = tInspectionType.Ue2Sabotage;
                     break;
-                case DeclarationCheckKind.UE2:
+                case DeclarationCheckKind.Ue2:
                     ret = tInspectionType.Ue2;
                     break;
-                case DeclarationCheckKind.UE2Ergaenzung:
+                case DeclarationCheckKind.Ue2Erg:
                     ret = tInspectionType.Ue2Erg;
                     break;
-                case DeclarationCheckKind.UE3:
+                case DeclarationCheckKind.Ue3:
                     ret = tInspectionType.Ue3;
                     break;
-                case DeclarationCheckKind.UE3Ergaenzung:
+                case DeclarationCheckKind.Ue3Erg:
                     ret = tInspectionType.Ue3Erg;
                     break;
-                case DeclarationCheckKind.SicherheitsbefragungUebernahme:
+                case DeclarationCheckKind.Ue3IE:
                     ret = tInspectionType.Ue3IE;
                     break;
             }
@@ -307,19 +304,19 @@ namespace Else.Persistence
                 case DeclarationPersonKind.Soldier:
                     ret = tInspectionPerson.Soldier;
                     break;
-                case DeclarationPersonKind.CivilEmployee:
+                case DeclarationPersonKind.EmployeeOrOfficial:
                     ret = tInspectionPerson.EmployeeOrOfficial;
                     break;
                 case DeclarationPersonKind.VoluntaryMilitaryService:
                     ret = tInspectionPerson.VoluntaryMilitaryService;
                     break;
-                case DeclarationPersonKind.ThirdPerson:
+                case DeclarationPersonKind.Other:
                     ret = tInspectionPerson.Other;
                     break;
                 case DeclarationPersonKind.MADEmployee:
                     ret = tInspectionPerson.MADEmployee;
                     break;
-                case DeclarationPersonKind.OfficerCadet:
+                case DeclarationPersonKind.BasicMilitaryService:
                     ret = tInspectionPerson.BasicMilitaryService;
                     break;
             }
@@ -331,13 +328,13 @@ namespace Else.Persistence
             string ret = "";
             switch (dm)
             {
-                case DeclarationModus.Normal:
+                case DeclarationModus.First:
                     ret = "1";
                     break;
-                case DeclarationModus.Weiter:
+                case DeclarationModus.Repeated:
                     ret = "2";
                     break;
-                case DeclarationModus.MAD:
+                case DeclarationModus.Actualized:
                     ret = "3";
                     break;
             }
@@ -346,26 +343,26 @@ namespace Else.Persistence
 
         private static DeclarationPersonKind InspectionPersonToDeclarationPersonKind(tInspectionPerson kind)
         {
-            DeclarationPersonKind ret = DeclarationPersonKind.NotSpecified;
+            DeclarationPersonKind ret = DeclarationPersonKind.Undefined;
             switch (kind)
             {
                 case tInspectionPerson.Soldier:
                     ret = DeclarationPersonKind.Soldier;
                     break;
                 case tInspectionPerson.EmployeeOrOfficial:
-                    ret = DeclarationPersonKind.CivilEmployee;
+                    ret = DeclarationPersonKind.EmployeeOrOfficial;
                     break;
                 case tInspectionPerson.VoluntaryMilitaryService:
                     ret = DeclarationPersonKind.VoluntaryMilitaryService;
                     break;
                 case tInspectionPerson.Other:
-                    ret = DeclarationPersonKind.ThirdPerson;
+                    ret = DeclarationPersonKind.Other;
                     break;
                 case tInspectionPerson.MADEmployee:
                     ret = DeclarationPersonKind.MADEmployee;
                     break;
                 case tInspectionPerson.BasicMilitaryService:
-                    ret = DeclarationPersonKind.OfficerCadet;
+                    ret = DeclarationPersonKind.BasicMilitaryService;
                     break;
             }
             return ret;
@@ -373,29 +370,29 @@ namespace Else.Persistence
 
         private static DeclarationCheckKind InspectionTypeToDeclarationPersonKind(tInspectionType kind)
         {
-            DeclarationCheckKind ret = DeclarationCheckKind.None;
+            DeclarationCheckKind ret = DeclarationCheckKind.Undefined;
             switch (kind)
             {
                 case tInspectionType.Ue1:
-                    ret = DeclarationCheckKind.UE1;
+                    ret = DeclarationCheckKind.Ue1;
                     break;
                 case tInspectionType.Ue2Sabotage:
-                    ret = DeclarationCheckKind.SabotageUE2;
+                    ret = DeclarationCheckKind.Ue2Sabotage;
                     break;
                 case tInspectionType.Ue2:
-                    ret = DeclarationCheckKind.UE2;
+                    ret = DeclarationCheckKind.Ue2;
                     break;
                 case tInspectionType.Ue2Erg:
-                    ret = DeclarationCheckKind.UE2Ergaenzung;
+                    ret = DeclarationCheckKind.Ue2Erg;
                     break;                
                 case tInspectionType.Ue3:
-                    ret = DeclarationCheckKind.UE3;
+                    ret = DeclarationCheckKind.Ue3;
                     break;                
                 case tInspectionType.Ue3Erg:
-                    ret = DeclarationCheckKind.UE3Ergaenzung;
+                    ret = DeclarationCheckKind.Ue3Erg;
                     break;
                 case tInspectionType.Ue3IE:
-                    ret = DeclarationCheckKind.SicherheitsbefragungUebernahme;
+                    ret = DeclarationCheckKind.Ue3IE;
                     break;
             }
             return ret;
@@ -403,17 +400,17 @@ namespace Else.Persistence
 
         private static DeclarationModus StringToDeclarationModus(string s)
         {
-            DeclarationModus ret = DeclarationModus.Undef;
+            DeclarationModus ret = DeclarationModus.Undefined;
             switch (s)
             {
                 case "1":
-                    ret = DeclarationModus.Normal;
+                    ret = DeclarationModus.First;
                     break;
                 case "2":
-                    ret = DeclarationModus.Weiter;
+                    ret = DeclarationModus.Repeated;
                     break;
                 case "3":
-                    ret = DeclarationModus.MAD;
+                    ret = DeclarationModus.Actualized;
                     break;
             }
             return ret;
@@ -423,7 +420,7 @@ namespace Else.Persistence
         {
             // 0 = zugangsüberprüfung (Ü1),
             // 1 = erweitere sicherheitsüberpüfung (Ü2)
-            return (ua.Equals(DeclarationCheckKind.SabotageUE2) ? "1" : "0");
+            return (ua.Equals(DeclarationCheckKind.Ue2Sabotage) ? "1" : "0");
         }
 
         private static string GetModus(IAuftragsdatenModel am)
@@ -433,11 +430,11 @@ namespace Else.Persistence
 
             switch (am.UeberpruefungsModus)
             {
-                case DeclarationModus.MAD:
+                case DeclarationModus.Actualized:
                     return "A";
-                case DeclarationModus.Normal:
+                case DeclarationModus.First:
                     return "U";
-                case DeclarationModus.Weiter:
+                case DeclarationModus.Repeated:
                     return "W";
                 default:
                     return "";
@@ -448,17 +445,17 @@ namespace Else.Persistence
         {
             switch (ua)
             {
-                case DeclarationCheckKind.UE1:
+                case DeclarationCheckKind.Ue1:
                     return "0";
-                case DeclarationCheckKind.UE2Ergaenzung:
+                case DeclarationCheckKind.Ue2Erg:
                     return "1";
-                case DeclarationCheckKind.SabotageUE2:
+                case DeclarationCheckKind.Ue2Sabotage:
                     return "2";
-                case DeclarationCheckKind.UE3:
+                case DeclarationCheckKind.Ue3:
                     return "3";
-                case DeclarationCheckKind.UE2:
+                case DeclarationCheckKind.Ue2:
                     return "4";
-                case DeclarationCheckKind.UE3Ergaenzung:
+                case DeclarationCheckKind.Ue3Erg:
                     return "5";
                 default:
                     return "";

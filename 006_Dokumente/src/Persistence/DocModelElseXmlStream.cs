@@ -1,5 +1,4 @@
 using Else.Model;
-using Else.Model.Base;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.MasterData;

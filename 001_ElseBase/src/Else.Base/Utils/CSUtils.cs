@@ -68,6 +68,12 @@ namespace Else.Base.Utils
             return string.Join(separator, list.Take(list.Count - 1)) + " " + lastSeparator + " " + list.Last();
         }
 
+        /// <summary>The assembly's informational version (AssemblyInformationalVersionAttribute).</summary>
+        public static string GetInformationalVersion(this Assembly assembly)
+        {
+            return assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion;
+        }
+
         public static object GetDefault(Type type)
         {
             return type != null && type.IsValueType ? Activator.CreateInstance(type) : null;

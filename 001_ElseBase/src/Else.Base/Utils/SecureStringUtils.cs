@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -13,6 +16,45 @@ namespace Else.Base.Utils
             {
                 return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
             }
+        }
+
+        public static SecureString ToSecureString(this string text)
+        {
+            var secure = new SecureString();
+            foreach (char c in text)
+            {
+                secure.AppendChar(c);
+            }
+
+            secure.MakeReadOnly();
+            return secure;
+        }
+
+        public static string ToInsecureString(this SecureString secure)
+        {
+            IntPtr ptr = Marshal.SecureStringToBSTR(secure);
+            try
+            {
+                return Marshal.PtrToStringBSTR(ptr);
+            }
+            finally
+            {
+                Marshal.ZeroFreeBSTR(ptr);
+            }
+        }
+
+        /// <summary>Encrypts the text for the current user (Windows DPAPI) as Base64.</summary>
+        public static string EncryptString(this SecureString secure)
+        {
+            byte[] data = ProtectedData.Protect(Encoding.UTF8.GetBytes(secure.ToInsecureString()), null, DataProtectionScope.CurrentUser);
+            return Convert.ToBase64String(data);
+        }
+
+        /// <summary>Decrypts a text that EncryptString made for the current user.</summary>
+        public static SecureString DecryptString(this string encrypted)
+        {
+            byte[] data = ProtectedData.Unprotect(Convert.FromBase64String(encrypted), null, DataProtectionScope.CurrentUser);
+            return Encoding.UTF8.GetString(data).ToSecureString();
         }
     }
 }

@@ -172,7 +172,7 @@ namespace Else.Persistence
             var zip = this.NewZipProvider.GetZip();
             try
             {
-                if (UserRole.MAD.Equals(role))
+                if (UserRole.BP.Equals(role))
                 {
                     // The document that was created by SDE must be replicated.
                     barcode = docModel.VorgangsInformationen.Barcode;
@@ -186,7 +186,7 @@ namespace Else.Persistence
                 }
 
                 var password = docModel.VorgangsInformationen.GetPasswordFormBarcode(barcode);
-                encryptNetData = encryptNetData && !string.IsNullOrEmpty(password) && role != UserRole.SDE;
+                encryptNetData = encryptNetData && !string.IsNullOrEmpty(password) && role != UserRole.SiBe;
 
                 zip.Create(fileName);
 
@@ -226,7 +226,7 @@ namespace Else.Persistence
                     netDataStream = new MemoryStream(docModel.NettoDaten);
                     zip.AddEntryStream(FileNameNettoDokument, netDataStream);
                 }
-                else if (role == UserRole.MAD)
+                else if (role == UserRole.BP)
                 {
                     using (var memoryStream = new MemoryStream())
                     {
@@ -260,7 +260,7 @@ namespace Else.Persistence
                 // If an AuftragsDokument is created, the 
                 // barcode will be transformed as part of the filename. As
                 // the file can be nullptr, we use an empty file.
-                if (UserRole.MAD.Equals(role))
+                if (UserRole.BP.Equals(role))
                 {
                     var zeroAuftragName = this.CreateOrderIdentifier(barcode);
                     if (!string.IsNullOrEmpty(zeroAuftragName))
@@ -318,7 +318,7 @@ namespace Else.Persistence
                         zip.AddEntryStream(FileNameLichtbildMbp + (encryptNetData ? string.Empty : FileNameDecryptedSuffix), entryStream);
                     }
                 }
-                else if (role == UserRole.SDE)
+                else if (role == UserRole.SiBe)
                 {
                     var securityDeclaration = docModel.AuftragSicherheitserklaerung;
 
@@ -398,7 +398,7 @@ namespace Else.Persistence
 
                     zip.Create(fileName);
 
-                    if (UserRole.MAD.Equals(role))
+                    if (UserRole.BP.Equals(role))
                     {
                         docModel.FinalizeDocument();
                         if (doEncrypt && password == null)
@@ -485,7 +485,7 @@ namespace Else.Persistence
                         }
                     }
 
-                    if (role == UserRole.SDE)
+                    if (role == UserRole.SiBe)
                     {
                         // a SDE document has no encrypted dataset
                         doEncrypt = false;
@@ -834,7 +834,7 @@ namespace Else.Persistence
                 if (this.HasFile(zip, FileNameLichtbildBp, true))
                 {
                     // sue has no bp image
-                    if (!(UserRole.SDE.Equals(role) && docModel?.TechnischeDaten?.LichtbildArtBp != PhotoKind.Captured))
+                    if (!(UserRole.SiBe.Equals(role) && docModel?.TechnischeDaten?.LichtbildArtBp != PhotoKind.ElectronicalPhoto))
                     {
                         bool isEncryptedFile = this.HasEncryptedFile(zip, FileNameLichtbildBp);
                         using (var tmpStream = new MemoryStream())
@@ -887,7 +887,7 @@ namespace Else.Persistence
                 if (this.HasFile(zip, FileNameLichtbildMbp, true))
                 {
                     // sue has no mbp image
-                    if (!UserRole.SDE.Equals(role) || (docModel?.TechnischeDaten != null && docModel.TechnischeDaten.LichtbildArtMbp == PhotoKind.Captured))
+                    if (!UserRole.SiBe.Equals(role) || (docModel?.TechnischeDaten != null && docModel.TechnischeDaten.LichtbildArtMbp == PhotoKind.ElectronicalPhoto))
                     {
                         bool isEncryptedFile = this.HasEncryptedFile(zip, FileNameLichtbildMbp);
                         using (var tmpStream = new MemoryStream())

@@ -641,25 +641,25 @@ namespace Else.Persistence
 
             switch (kind)
             {
-                case DeclarationCheckKind.UE1Ue2Sabo:
+                case DeclarationCheckKind.Ue1:
                     res = tInspectionType.Ue1;
                     break;
-                case DeclarationCheckKind.UE2Erg:
+                case DeclarationCheckKind.Ue2:
                     res = tInspectionType.Ue2;
                     break;
-                case DeclarationCheckKind.UE2ErgErw:
+                case DeclarationCheckKind.Ue2Erg:
                     res = tInspectionType.Ue2Erg;
                     break;
-                case DeclarationCheckKind.UE2Sabo:
+                case DeclarationCheckKind.Ue2Sabotage:
                     res = tInspectionType.Ue2Sabotage;
                     break;
-                case DeclarationCheckKind.UE3:
+                case DeclarationCheckKind.Ue3:
                     res = tInspectionType.Ue3;
                     break;
-                case DeclarationCheckKind.UE3Ergaenzungsuntersuchung:
+                case DeclarationCheckKind.Ue3Erg:
                     res = tInspectionType.Ue3Erg;
                     break;
-                case DeclarationCheckKind.UE3Wiederholungsuntersuchung:
+                case DeclarationCheckKind.Ue3IE:
                     res = tInspectionType.Ue3IE;
                     break;
 
@@ -676,22 +676,22 @@ namespace Else.Persistence
 
             switch (kind)
             {
-                case DeclarationPersonKind.Soldat:
+                case DeclarationPersonKind.Soldier:
                     res = tInspectionPerson.Soldier;
                     break;
-                case DeclarationPersonKind.ZivileAngestellteOderBeamte:
+                case DeclarationPersonKind.EmployeeOrOfficial:
                     res = tInspectionPerson.EmployeeOrOfficial;
                     break;
-                case DeclarationPersonKind.FreiwilligeBeiderWehrpflicht:
+                case DeclarationPersonKind.VoluntaryMilitaryService:
                     res = tInspectionPerson.VoluntaryMilitaryService;
                     break;
-                case DeclarationPersonKind.Sonstige:
+                case DeclarationPersonKind.Other:
                     res = tInspectionPerson.Other;
                     break;
-                case DeclarationPersonKind.MADMitarbeiter:
+                case DeclarationPersonKind.MADEmployee:
                     res = tInspectionPerson.MADEmployee;
                     break;
-                case DeclarationPersonKind.Grundwehrdienst:
+                case DeclarationPersonKind.BasicMilitaryService:
                     res = tInspectionPerson.BasicMilitaryService;
                     break;
 
@@ -708,13 +708,13 @@ namespace Else.Persistence
 
             switch (sex)
             {
-                case Sex.Maennlich:
+                case Sex.Male:
                     res = tGeschlecht.Maennlich;
                     break;
-                case Sex.Weiblich:
+                case Sex.Female:
                     res = tGeschlecht.Weiblich;
                     break;
-                case Sex.Divers:
+                case Sex.Diverse:
                     res = tGeschlecht.Divers;
                     break;
 

@@ -182,7 +182,7 @@ namespace Else.Persistence
             elseXsd.GespraechMbp = new tGespraechMbp();
 
             elseXsd.Ausbildung = new tAusbildungen();
-            if (ue.CheckKind == DeclarationCheckKind.Ue3Person || ue.CheckKind == DeclarationCheckKind.Ue3PersonSiGrad || ue.CheckKind == DeclarationCheckKind.Ue3Lieferfirma) {
+            if (ue.CheckKind == DeclarationCheckKind.Ue3 || ue.CheckKind == DeclarationCheckKind.Ue3Erg || ue.CheckKind == DeclarationCheckKind.Ue3IE) {
                 elseXsd.Referenzpersonen = new tReferenzpersonen();
             }
 
@@ -257,7 +257,7 @@ namespace Else.Persistence
             XsdToErreichbarkeit(elseXsd, ue.Erreichbarkeiten);
             XsdToAusbildungen(elseXsd, ue.Ausbildungen);
 
-            if (ue.CheckKind == DeclarationCheckKind.Ue3Person || ue.CheckKind == DeclarationCheckKind.Ue3PersonSiGrad || ue.CheckKind == DeclarationCheckKind.Ue3Lieferfirma) {
+            if (ue.CheckKind == DeclarationCheckKind.Ue3 || ue.CheckKind == DeclarationCheckKind.Ue3Erg || ue.CheckKind == DeclarationCheckKind.Ue3IE) {
                 XsdToReferenzperson(elseXsd.Referenzpersonen.Erste, ue.ReferenzPerson1);
                 XsdToReferenzperson(elseXsd.Referenzpersonen.Zweite, ue.ReferenzPerson2);
                 XsdToReferenzperson(elseXsd.Referenzpersonen.Dritte, ue.ReferenzPerson3);

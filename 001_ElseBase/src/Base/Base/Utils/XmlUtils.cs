@@ -6,7 +6,7 @@ namespace Else.Base.Utils
 {
     public static class XmlUtils
     {
-        public static bool StartsWithXml(Stream stream)
+        public static bool StartsWithXml(this Stream stream)
         {
             Encoding UTF8NP = Encoding.UTF8;
             String UTF8Preamble = UTF8NP.GetString(UTF8NP.GetPreamble());

@@ -5,11 +5,9 @@ using System.Xml.XPath;
 
 using Else.Model.Types;
 using Else.Model.MasterData;
-using Else.Model.Util;
 using Else.Base;
 using Else.Base.Model;
 using Else.Base.MasterData;
-using Else.Resource;
 using Else.Model.Interfaces;
 using Else.Model;
 using Else.Model.Items;
@@ -233,7 +231,7 @@ namespace Else.Persistence
                     item.Bemerkung = staats.StaatsAngBemerkung;
                     item.BemerkungNachbearbeitungErforderlich = staats.NachbearbeitungErforderlich;
                     item.ParentModel = partnerModel;
-                    if (item.Status.Equals(NationalityStatus.Former))
+                    if (item.Status.Equals(NationalityStatus.Formerly))
                         partnerModel.FruehereStaatsangehoerigkeiten.Add(item);
                     else
                         partnerModel.Staatsangehoerigkeiten.Add(item);

@@ -216,11 +216,11 @@ namespace Else.Persistence
                     ret = tInspectionPerson.Soldier;
                     break;
 
-                case (DeclarationPersonKind.Employee):
+                case (DeclarationPersonKind.EmployeeOrOfficial):
                     ret = tInspectionPerson.EmployeeOrOfficial;
                     break;
 
-                case (DeclarationPersonKind.Volunteer):
+                case (DeclarationPersonKind.VoluntaryMilitaryService):
                     ret = tInspectionPerson.VoluntaryMilitaryService;
                     break;
 
@@ -247,7 +247,7 @@ namespace Else.Persistence
         /// <returns><c>Else.Model.Types.DeclarationPersonKind</c></returns>
         public static DeclarationPersonKind InspectionPersonToDeclarationPersonKind(tInspectionPerson ip)
         {
-            DeclarationPersonKind ret = DeclarationPersonKind.Undef;
+            DeclarationPersonKind ret = DeclarationPersonKind.Undefined;
 
             switch (ip)
             {
@@ -256,11 +256,11 @@ namespace Else.Persistence
                     break;
 
                 case (tInspectionPerson.EmployeeOrOfficial):
-                    ret = DeclarationPersonKind.Employee;
+                    ret = DeclarationPersonKind.EmployeeOrOfficial;
                     break;
 
                 case (tInspectionPerson.VoluntaryMilitaryService):
-                    ret = DeclarationPersonKind.Volunteer;
+                    ret = DeclarationPersonKind.VoluntaryMilitaryService;
                     break;
 
                 case (tInspectionPerson.Other):
@@ -295,23 +295,23 @@ namespace Else.Persistence
                     ret = tInspectionType.Ue1;
                     break;
 
-                case (DeclarationCheckKind.Ue2):
+                case (DeclarationCheckKind.Ue2Sabotage):
                     ret = tInspectionType.Ue2Sabotage;
                     break;
 
-                case (DeclarationCheckKind.Ue2Sec):
+                case (DeclarationCheckKind.Ue2):
                     ret = tInspectionType.Ue2;
                     break;
 
-                case (DeclarationCheckKind.Ue2SecMilErg):
+                case (DeclarationCheckKind.Ue2Erg):
                     ret = tInspectionType.Ue2Erg;
                     break;
 
-                case (DeclarationCheckKind.Ue3number1):
+                case (DeclarationCheckKind.Ue3):
                     ret = tInspectionType.Ue3;
                     break;
 
-                case (DeclarationCheckKind.Ue3number1Erg):
+                case (DeclarationCheckKind.Ue3Erg):
                     ret = tInspectionType.Ue3Erg;
                     break;
 
@@ -330,7 +330,7 @@ namespace Else.Persistence
         /// <returns><c>Else.Model.Types.DeclarationCheckKind</c></returns>
         public static DeclarationCheckKind InspectionTypeToDeclarationCheckKind(tInspectionType type)
         {
-            DeclarationCheckKind ret = DeclarationCheckKind.Undef;
+            DeclarationCheckKind ret = DeclarationCheckKind.Undefined;
 
             switch (type)
             {
@@ -339,23 +339,23 @@ namespace Else.Persistence
                     break;
 
                 case (tInspectionType.Ue2Sabotage):
-                    ret = DeclarationCheckKind.Ue2;
+                    ret = DeclarationCheckKind.Ue2Sabotage;
                     break;
 
                 case (tInspectionType.Ue2):
-                    ret = DeclarationCheckKind.Ue2Sec;
+                    ret = DeclarationCheckKind.Ue2;
                     break;
 
                 case (tInspectionType.Ue2Erg):
-                    ret = DeclarationCheckKind.Ue2SecMilErg;
+                    ret = DeclarationCheckKind.Ue2Erg;
                     break;
 
                 case (tInspectionType.Ue3):
-                    ret = DeclarationCheckKind.Ue3number1;
+                    ret = DeclarationCheckKind.Ue3;
                     break;
 
                 case (tInspectionType.Ue3Erg):
-                    ret = DeclarationCheckKind.Ue3number1Erg;
+                    ret = DeclarationCheckKind.Ue3Erg;
                     break;
 
                 case (tInspectionType.Ue3IE):
@@ -380,7 +380,7 @@ namespace Else.Persistence
                     ret = tGeschlecht.Weiblich;
                     break;
 
-                case (Sex.Inter):
+                case (Sex.Diverse):
                     ret = tGeschlecht.Divers;
                     break;
             }
@@ -390,7 +390,7 @@ namespace Else.Persistence
 
         public static Sex GeschlechtToSex(tGeschlecht geschl)
         {
-            Sex ret = Sex.Undef;
+            Sex ret = Sex.Undefined;
 
             switch (geschl)
             {
@@ -403,7 +403,7 @@ namespace Else.Persistence
                     break;
 
                 case (tGeschlecht.Divers):
-                    ret = Sex.Inter;
+                    ret = Sex.Diverse;
                     break;
             }
 
@@ -446,7 +446,7 @@ namespace Else.Persistence
         /// <returns><c>Else.Model.Types.TripPerson</c></returns>
         public static TripPerson tTripPersonToTripPerson(tTripPerson tp)
         {
-            TripPerson ret = TripPerson.Undef;
+            TripPerson ret = TripPerson.Undefined;
 
             switch (tp)
             {

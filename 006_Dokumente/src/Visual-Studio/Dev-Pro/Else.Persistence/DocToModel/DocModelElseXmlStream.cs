@@ -1,49 +1,19 @@
 using Else.Base;
-using Else.Base.Attributes;
 using Else.Base.MasterData;
-using static Else.Base.Utils;
 using Else.Base.Types;
-using Else.Model.Appearance;
 using Else.Model.Items;
 using Else.Model.Models;
-using Else.Model.Serializable.BEDB;
-using Else.Model.Serializable.Common;
-using Else.Model.Serializable.Formulare;
-using Else.Persistence.Statics;
-using Else.Persistence.Statics.BEDB;
-using Else.Persistence.Statics.Formulare;
-using Else.Resources.Strings;
 using Else.Xsd;
-using Else.Xsd.BEDBErnennungV1;
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic.Extensions;
 using System.Xml.Serialization;
-using static Else.Resources.Strings.ResourceManager;
 using System.Xml.Linq;
-using static Else.Persistence.Statics.BEDB.BEDBLearnModelState;
-using Event = Else.Model.Types.Event;
 using Else.Model.Types;
 using System.Text;
-using Else.Base.MasterData.Extensions;
-using Else.Persistence.Statics.Custom;
-using LogLevel = Else.Base.Log.LogLevel;
-using Else.Base.Exceptions;
-using Else.Model.Session;
-using ComparisonResources = Else.ResourceLib.ComparisonResources;
-using Else.Base.Log;
-using Else.Model.Income;
 using Else.Model.MasterData;
-using Else.Model.MasterData.Items;
-using Else.Persistence.Properties;
 using System.Xml.Schema;
-using System.Linq.Extensions;
 using Else.Model;
 using Else.Model.Interfaces;
-using Else.Model.Services;
-using EntryStatus = Else.Model.Types.EntryStatus;
-using Type = Else.Model.Types.Type;
-using static Else.Base.Types.YearMonth.Extensions;
 
 namespace Else.Persistence
 {
@@ -75,7 +45,7 @@ namespace Else.Persistence
                                 Namensart = PZDIdAttribute.GetEnumByPZDId<NameKind>(child.NamenFrueher[i].Namensart),
                                 ParentModel = childModel
                             });
-                        childModel.Geburtsbundesland = DocModelCommonXmlStream.StringToMDValue(child.Geburtsbundesland);
+                        childModel.Geburtsbundesland = (MDLocalizedText)DocModelCommonXmlStream.StringToMDValue(child.Geburtsbundesland);
                         childModel.GeburtsDatum = DocModelCommonXmlStream.StringToTypeDateOrEmpty(child.Geburtsdatum);
                         childModel.Geburtskreis = child.Geburtskreis;
                         childModel.Geburtsort = child.Geburtsort;
@@ -149,7 +119,7 @@ namespace Else.Persistence
                                 Namensart = PZDIdAttribute.GetEnumByPZDId<NameKind>(child.NamenFrueher[i].Namensart),
                                 ParentModel = childModel
                             });
-                        childModel.Geburtsbundesland = DocModelCommonXmlStream.StringToMDValue(child.Geburtsbundesland);
+                        childModel.Geburtsbundesland = (MDLocalizedText)DocModelCommonXmlStream.StringToMDValue(child.Geburtsbundesland);
                         childModel.GeburtsDatum = DocModelCommonXmlStream.StringToTypeDateOrEmpty(child.Geburtsdatum);
                         childModel.Geburtskreis = child.Geburtskreis;
                         childModel.Geburtsort = child.Geburtsort;
