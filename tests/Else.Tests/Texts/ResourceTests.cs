@@ -6,7 +6,7 @@ using Else.ResourceLib;
 using Xunit;
 using static Else.Tests.Model.TestDocuments;
 
-namespace Else.Tests.Resources
+namespace Else.Tests.Texts
 {
     [Collection("Program")]
     public class ResourceTests
