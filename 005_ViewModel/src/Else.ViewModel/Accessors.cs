@@ -61,7 +61,7 @@ namespace Else.ViewModel.Framework
 		/// <param name="mc">Container, in welches sich der Zugriff auf das Member ereignet.</param>
 		/// <param name="pdp">Provider für das zu ladende ViewModel über seinen <see cref="IPropDescProvider.PropDesc"/>.</param>
 		/// <returns>Referenz auf das angefordete ViewModel oder <c>null</c>.</returns>
-		public static T GetViewModelObject<T>(IModelContainer mc, IPropDescProvider pdp) where T : class
+		public static T GetViewModelObject<T>(this IModelContainer mc, IPropDescProvider pdp) where T : class
 		{
 			if (pdp == null)
 				throw new ArgumentNullException(nameof(pdp));

@@ -25,7 +25,7 @@ namespace Else.ViewModel.Navigator
         /// <param name="number"></param>
         /// <param name="text"></param>
         /// <param name="naviContext"></param>
-        public NavigatorItem(NavigatorItemId itemId, string number, string text, NavigatorContext naviContext) : this(itemId, number, text, naviContext, null, null)
+        public NavigatorItem(NavigatorItemId itemId, string number, string text, NavigatorContext naviContext) : this(itemId, number, text, naviContext, (string)null, null)
         {
         }
 
@@ -102,7 +102,7 @@ namespace Else.ViewModel.Navigator
                 case NotifyCollectionChangedAction.Add:
                     foreach (NavigatorItem item in e.NewItems)
                     {
-                        item.Level = (NavigatorLevel)Math.Min((int)Level + 1, (int)NavigatorLevel.Section);
+                        item.Level = (NavigatorLevel)Math.Min((int)Level + 1, (int)NavigatorLevel.LevelN);
                         item.NavigatorContext = NavigatorContext;
                         item.Parent = this;
                     }

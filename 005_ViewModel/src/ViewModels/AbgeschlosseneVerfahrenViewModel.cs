@@ -12,14 +12,12 @@ using Else.WpfBase.Utils;
 using Else.Model.Models;
 using Else.Model.Items;
 using Else.ViewModel.Framework;
-using Else.ViewModel.Wizard;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.ResourceLib.Properties;
 using Else.Base.Model;
 using Else.Base.Utils;
 using Else.Base.MessageBoxHandler;
-using Else.Base.StringRes;
 using Else.WpfBase.Authorization;
 
 namespace Else.ViewModel.ViewModels
@@ -44,7 +42,7 @@ namespace Else.ViewModel.ViewModels
     {
       base.OnCollectionChanged(propertyName, itemPropertyName);
 
-      if (propertyName.Equals(this.PN(() => this.ErmittlungsStrafverfahren)))
+      if (propertyName.Equals(CSUtils.PN(() => this.ErmittlungsStrafverfahren)))
       {
         if (this.ErmittlungsStrafverfahren.Count > 0)
         {
@@ -55,7 +53,7 @@ namespace Else.ViewModel.ViewModels
         }
         NotifyOfPropertyChange(() => KeineErmittlungsStrafverfahren);
       }
-      if (propertyName.Equals(this.PN(() => this.Disziplinarmassnahmen)))
+      if (propertyName.Equals(CSUtils.PN(() => this.Disziplinarmassnahmen)))
       {
         if (this.Disziplinarmassnahmen.Count > 0)
         {
@@ -105,7 +103,7 @@ namespace Else.ViewModel.ViewModels
       };
       uiPenaltyDetail.AddStateValue(statePenaltyEnabled);
       uiPenaltyDetail.AddObservedProperty(this, () => SelectedPenaltyItem);
-      uiPenaltyVisiblityDetail = new UIStateValue(UIStateKeyPenalties, UIStateFlag.Visibility)
+      uiPenaltyVisiblityDetail = new UIStateValue(UIStateKeyPenalties, UIStateFlag.Visible)
       {
         Rule = () => { return !KeineErmittlungsStrafverfahren.GetValueOrDefault(false); }
       };
@@ -133,7 +131,7 @@ namespace Else.ViewModel.ViewModels
       };
       uiActionDetail.AddStateValue(stateActionEnabled);
       uiActionDetail.AddObservedProperty(this, () => SelectedActionItem);
-      uiActionVisiblityDetail = new UIStateValue(UIStateKeyActions, UIStateFlag.Visibility)
+      uiActionVisiblityDetail = new UIStateValue(UIStateKeyActions, UIStateFlag.Visible)
       {
         Rule = () => { return !KeineDisziplinarmassnahmen.GetValueOrDefault(false); }
       };

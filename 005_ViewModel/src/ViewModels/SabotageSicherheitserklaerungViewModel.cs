@@ -13,7 +13,6 @@ namespace Else.ViewModel.ViewModels
     using Caliburn.Micro;
     using System.Text;
     using Else.Model.WohnsitzRechner;
-    using Else.Base.Extensions;
     using Else.ViewModel.Items;
     using Else.ViewModel.Navigator;
     using Else.ResourceLib.Properties;
@@ -139,7 +138,7 @@ namespace Else.ViewModel.ViewModels
             if (_BeziehungenVerfassungsfeindlicheOrganisationen.Gespraech == true)
             {
                 if (sb.Length > 0) sb.Append(", ");
-                navIds.Add(NavigatorItemId.BeziehungenVerfassungsfeinlicheOrg);
+                navIds.Add(NavigatorItemId.BeziehungenVerfassungsfeindlicheOrganisationen);
                 sb.AppendFormat("{0}", _BeziehungenVerfassungsfeindlicheOrganisationen.DocumentId);
             }
             if (_Sonstiges.Gespraech == true)
@@ -180,10 +179,10 @@ namespace Else.ViewModel.ViewModels
             IElseParameterProvider epp = Else.Base.Utils.IoC.Get<IElseParameterProvider>();
             if (epp != null)
             {
-                wd1 = (string)epp.GetParameterValue(WohnsitzBereich.Inland, ElseParameterId.ZeitraumWohnsitzS51_2, true);
-                wd2 = (string)epp.GetParameterValue(WohnsitzBereich.Ausland, ElseParameterId.ZeitraumWohnsitzS51_2, true);
-                wd3 = (string)epp.GetParameterValue(WohnsitzBereich.SmbS, ElseParameterId.ZeitraumWohnsitzS51_2, true);
-                az = (string)epp.GetParameterValue(ElseParameterId.MindestdauerAuslandsaufenthaltS52_2_2a, true);
+                wd1 = (string)epp.GetParameterValue(WohnsitzBereich.Deutschland, ElseParameterId.WohnsitzErfassungsText, true);
+                wd2 = (string)epp.GetParameterValue(WohnsitzBereich.Ausland, ElseParameterId.WohnsitzErfassungsText, true);
+                wd3 = (string)epp.GetParameterValue(WohnsitzBereich.SMBS, ElseParameterId.WohnsitzErfassungsText, true);
+                az = (string)epp.GetParameterValue(ElseParameterId.AusbildungErfassungsText, true);
             }
             string text;
             text = wd1 ?? Resources.const_laenger_2_Monate_letzten_5_Jahre;

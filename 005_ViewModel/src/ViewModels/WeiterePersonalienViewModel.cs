@@ -4,15 +4,12 @@ using Else.Base.MessageBoxHandler;
 using Else.Base.Model;
 using Else.Base.Utils;
 using Else.Base.Validation;
-using Else.Model.Helpers;
 using Else.Model.MasterData;
 using Else.Model.Models;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.WpfBase.Authorization;
-using Else.WpfBase.Commands;
-using Else.WpfBase.DependencyAccess;
 using Else.WpfBase.Utils;
 using CM = Caliburn.Micro;
 using RES = Else.ResourceLib.Properties.Resources;
@@ -125,9 +122,9 @@ namespace Else.ViewModel.ViewModels
 
         private void InitUIStateRules()
         {
-            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.None, (ud) => MD.Zips, (data, ud) => this.Zips = data);
+            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.Enabled, (ud) => MD.Zips, (data, ud) => this.Zips = data);
 
-            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.None, (ud) => MD.Cities, (data, ud) => this.Cities = data);
+            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled, (ud) => MD.Cities, (data, ud) => this.Cities = data);
 
             stateEnabled = new StateRule();
             stateEnabled.Rule = () =>
@@ -140,21 +137,21 @@ namespace Else.ViewModel.ViewModels
             stateEnabled.AddStateValue(stateZips);
             stateEnabled.AddStateValue(stateCities);
 
-            uiEnabledNew = new UIStateValue(UIStateKeyMorePersonsNew, UIStateFlag.None);
+            uiEnabledNew = new UIStateValue(UIStateKeyMorePersonsNew, UIStateFlag.Enabled);
             uiEnabledNew.Rule = () => { return stateEnabled.Value; };
             uiEnabledNew.AddStateValue(stateEnabled);
 
-            uiEnabledRemove = new UIStateValue(UIStateKeyMorePersonsRemove, UIStateFlag.None);
+            uiEnabledRemove = new UIStateValue(UIStateKeyMorePersonsRemove, UIStateFlag.Enabled);
             uiEnabledRemove.Rule = () => { return stateEnabled.Value && this.SelectedItem != null; };
             uiEnabledRemove.AddStateValue(stateEnabled);
             uiEnabledRemove.AddObservedProperty(this, () => this.SelectedItem);
 
-            uiEnabledDetail = new UIStateValue(UIStateKeyMorePersonsDetail, UIStateFlag.None);
+            uiEnabledDetail = new UIStateValue(UIStateKeyMorePersonsDetail, UIStateFlag.Enabled);
             uiEnabledDetail.Rule = () => { return stateEnabled.Value && this.SelectedItem != null; };
             uiEnabledDetail.AddStateValue(stateEnabled);
             uiEnabledDetail.AddObservedProperty(this, () => this.SelectedItem);
 
-            uiVisibilityDetail = new UIStateValue(UIStateKeyMorePersons, UIStateFlag.Collapsed);
+            uiVisibilityDetail = new UIStateValue(UIStateKeyMorePersons, UIStateFlag.Visible);
             uiVisibilityDetail.Rule = () => { return this.Entfaellt != true; };
             uiVisibilityDetail.AddObservedProperty(this, () => Entfaellt);
 

@@ -4,7 +4,6 @@ using System.Windows;
 using Else.Base.Model;
 
 using Else.Model.Interfaces;
-using Else.Model.ModelTypeConverter;
 using Else.Model.SessionData;
 using Else.Model.Types;
 using Else.ResourceLib.Properties;
@@ -32,7 +31,7 @@ namespace Else.ViewModel.Navigator
                 throw new ArgumentNullException("docModel");
             }
 
-            if( Else.Model.SessionData.SessionData.UserRole == UserRole.AdminNeu )
+            if( Else.Model.SessionData.SessionData.UserRole == UserRole.SiBe )
             {
                 if( docModel.AnschreibenC1 != null )
                 {
@@ -65,18 +64,18 @@ namespace Else.ViewModel.Navigator
                     = docModel.VorgangsInformationen.InspectionType;
 
                 if( docModel.Ue1Sicherheitserklaerung != null &&
-                    checkKind == DeclarationCheckKind.Ue1_UeberpruefungTernaryCheck )
+                    checkKind == DeclarationCheckKind.Ue1 )
                 {
                     return CreateUe1NavigatorItems(inspectionPerson, checkKind);
                 }
                 if( docModel.Ue23Sicherheitserklaerung != null )
                 {
-                    if( checkKind == DeclarationCheckKind.Ue2_Grundueberpruefung ||
-                        checkKind == DeclarationCheckKind.Ue2BPrim_Sicherheitsueberpruefung ||
-                        checkKind == DeclarationCheckKind.Ue2BMin_Sicherheitsueberpruefung ||
-                        checkKind == DeclarationCheckKind.Ue2C_Sicherheitsueberpruefung ||
-                        checkKind == DeclarationCheckKind.Ue3Grund_Sicherheitsueberpruefung ||
-                        checkKind == DeclarationCheckKind.Ue3Sicherheits_Sicherheitsueberpruefung )
+                    if( checkKind == DeclarationCheckKind.Ue2 ||
+                        checkKind == DeclarationCheckKind.Ue2Sabotage ||
+                        checkKind == DeclarationCheckKind.Ue2Erg ||
+                        checkKind == DeclarationCheckKind.Ue3IE ||
+                        checkKind == DeclarationCheckKind.Ue3Erg ||
+                        checkKind == DeclarationCheckKind.Ue3 )
                     {
                         return CreateUe23NavigatorItems(inspectionPerson, checkKind);
                     }
@@ -106,7 +105,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     null,
                     null,
-                    PropertyGroupKey.GrpInvalid));
+                    PropertyGroupKey.Dummy));
 
             rootSiebo.GoDown();
             {
@@ -128,7 +127,7 @@ namespace Else.ViewModel.Navigator
                         context,
                         dm => dm.Ue1Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonName",
-                        PropertyGroupKey.GrpPersonName)
+                        PropertyGroupKey.PersonNames)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // GebIdent_bP
@@ -138,7 +137,7 @@ namespace Else.ViewModel.Navigator
                         context,
                         dm => dm.Ue1Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonGeburtsdaten",
-                        PropertyGroupKey.GrpPersonGeburtsdaten)
+                        PropertyGroupKey.PersonId)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Sonstiges_bP
@@ -148,7 +147,7 @@ namespace Else.ViewModel.Navigator
                         context,
                         dm => dm.Ue1Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonSonstiges",
-                        PropertyGroupKey.GrpPersonSonstiges)
+                        PropertyGroupKey.PersonMisc)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Beruf_bP
@@ -158,7 +157,7 @@ namespace Else.ViewModel.Navigator
                         context,
                         dm => dm.Ue1Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonBeruf",
-                        PropertyGroupKey.GrpPersonBeruf)
+                        PropertyGroupKey.PersonJobs)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
                 }
                 rootSiebo.GoUp();
@@ -205,7 +204,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.LebensPartnerPersonalien,
                     "grpLebensPartnerPersonalien,grpPersonName",
-                    PropertyGroupKey.GrpPersonName)
+                    PropertyGroupKey.PersonNames)
                 { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                 rootSiebo.Add(new NavigatorItem( // GebIdent_mbP
@@ -215,7 +214,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.LebensPartnerPersonalien,
                     "grpLebensPartnerPersonalien,grpPersonGeburtsdaten",
-                    PropertyGroupKey.GrpPersonGeburtsdaten)
+                    PropertyGroupKey.PersonId)
                 { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                 rootSiebo.Add(new NavigatorItem( // Sonstiges_mbP
@@ -225,7 +224,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.LebensPartnerPersonalien,
                     "grpLebensPartnerPersonalien,grpPersonSonstiges",
-                    PropertyGroupKey.GrpPersonSonstiges)
+                    PropertyGroupKey.PersonMisc)
                 { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
             }
             rootSiebo.GoUp();
@@ -261,7 +260,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.InternetPraesenz,
                     "grpInternetPraesenz,grpInternetpaesenzenSozialeNetzwerke",
-                    PropertyGroupKey.GrpInternetpaesenzenSozialeNetzwerke));
+                    PropertyGroupKey.MADInternetPraesensSites));
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.InternetPraesenzSocials,
@@ -270,7 +269,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.InternetPraesenz,
                     "grpInternetPraesenz,grpSozialeNetzwerke",
-                    PropertyGroupKey.GrpSozialeNetzwerke));
+                    PropertyGroupKey.MADInternetPraesensSocials));
             }
             rootSiebo.GoUp();
 
@@ -293,7 +292,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.FinanzielleSituation,
                     "grpFinanzielleSituation,grpFinanzielleVerpflichtungen",
-                    PropertyGroupKey.GrpFinanzielleVerpflichtungen) { Visibility = subItemVisibility });
+                    PropertyGroupKey.FinanceObligations) { Visibility = subItemVisibility });
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.FinanzSituationExecutions,
@@ -302,7 +301,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.FinanzielleSituation,
                     "grpFinanzielleSituation,grpZwangsvollstreckungen",
-                    PropertyGroupKey.GrpZwangsvollstreckungen) { Visibility = subItemVisibility });
+                    PropertyGroupKey.FinanceExecutions) { Visibility = subItemVisibility });
             }
             rootSiebo.GoUp();
 
@@ -354,7 +353,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.BeziehungenInStaaten,
                     "grpBeziehungenInStaaten,grpReisen",
-                    PropertyGroupKey.GrpReisen));
+                    PropertyGroupKey.StateRelationsTravel));
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.P13Angehoerige,
@@ -363,7 +362,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.BeziehungenInStaaten,
                     "grpBeziehungenInStaaten,grpNaheAngehoerige",
-                    PropertyGroupKey.GrpNaheAngehoerige));
+                    PropertyGroupKey.StateRelationsRelatives));
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.P13SonstigeBeziehungen,
@@ -372,7 +371,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.BeziehungenInStaaten,
                     "grpBeziehungenInStaaten,grpSonstigeBeziehungen",
-                    PropertyGroupKey.GrpSonstigeBeziehungen));
+                    PropertyGroupKey.StateRelationsMisc));
             }
             rootSiebo.GoUp();
 
@@ -415,7 +414,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.AnhaengigeVerfahren,
                     "grpAnhaengigeVerfahren,grpAnhaengigeVerfahren",
-                    PropertyGroupKey.GrpAnhaengigeVerfahren) { Visibility = subItemVisibility });
+                    PropertyGroupKey.PendingProceedingsProceedings) { Visibility = subItemVisibility });
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.AnhaengigeVerfahrenForeignConvictions,
@@ -424,7 +423,7 @@ namespace Else.ViewModel.Navigator
                     context,
                     dm => dm.Ue1Sicherheitserklaerung.AnhaengigeVerfahren,
                     "grpAnhaengigeVerfahren,grpAuslandsVerurteilungen",
-                    PropertyGroupKey.GrpAuslandsVerurteilungen) { Visibility = subItemVisibility });
+                    PropertyGroupKey.PendingProceedingsForeignConvictions) { Visibility = subItemVisibility });
             }
             rootSiebo.GoUp();
 
@@ -447,7 +446,7 @@ namespace Else.ViewModel.Navigator
                 context,
                 dm => dm.Ue1Sicherheitserklaerung.Sonstiges,
                 "grpSonstiges,grpSonstigesWeitereUmstaende",
-                PropertyGroupKey.GrpSonstigesWeitereUmstaende));
+                PropertyGroupKey.MiscOthers));
 
                 rootSiebo.Add(
                 new NavigatorItem(
@@ -457,7 +456,7 @@ namespace Else.ViewModel.Navigator
                 context,
                 dm => dm.Ue1Sicherheitserklaerung.Sonstiges,
                 "grpSonstiges,grpFruehereUeberpruefung",
-                PropertyGroupKey.GrpFruehereUeberpruefung));
+                PropertyGroupKey.MiscFormers));
             }
             rootSiebo.GoUp();
 
@@ -493,7 +492,7 @@ namespace Else.ViewModel.Navigator
                         context,
                         null,
                         "grpErreichbarkeiten",
-                        PropertyGroupKey.GrpInvalid));
+                        PropertyGroupKey.Dummy));
                 rootSiebo.GoDown();
                 {
                     // Erreichbarkeiten BP
@@ -532,8 +531,8 @@ namespace Else.ViewModel.Navigator
         /// </summary>
         public static IEnumerable<INavigatorItem> CreateUe23NavigatorItems( DeclarationPersonKind personKind, DeclarationCheckKind checkKind )
         {
-            bool hasReferences = personKind == DeclarationPersonKind.Ue3_LeitenderMilitaersicherheitsbeauftragter &&
-                                 (checkKind == DeclarationCheckKind.Ue2BMin_Sicherheitsueberpruefung || checkKind == DeclarationCheckKind.Ue3Grund_Sicherheitsueberpruefung);
+            bool hasReferences = personKind == DeclarationPersonKind.MADEmployee &&
+                                 (checkKind == DeclarationCheckKind.Ue2Erg || checkKind == DeclarationCheckKind.Ue3Erg);
 
             NavigatorContext context1
                 = new NavigatorContext(dm => dm.Ue23Sicherheitserklaerung,
@@ -550,7 +549,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         null,
                         null,
-                        PropertyGroupKey.GrpInvalid));
+                        PropertyGroupKey.Dummy));
 
             rootSiebo.GoDown();
             {
@@ -572,7 +571,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonName",
-                        PropertyGroupKey.GrpPersonName)
+                        PropertyGroupKey.PersonNames)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // GebIdent_bP
@@ -582,7 +581,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonGeburtsdaten",
-                        PropertyGroupKey.GrpPersonGeburtsdaten)
+                        PropertyGroupKey.PersonId)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Sonstiges_bP
@@ -592,7 +591,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonSonstiges",
-                        PropertyGroupKey.GrpPersonSonstiges)
+                        PropertyGroupKey.PersonMisc)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Beruf_bP
@@ -602,7 +601,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.Personalien,
                         "grpPersonalien,grpPersonBeruf",
-                        PropertyGroupKey.GrpPersonBeruf)
+                        PropertyGroupKey.PersonJobs)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
                 }
                 rootSiebo.GoUp();
@@ -636,7 +635,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         null,
                         null,
-                        PropertyGroupKey.GrpInvalid));
+                        PropertyGroupKey.Dummy));
 
 
             rootSiebo.GoDown();
@@ -658,7 +657,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.LebensPartnerPersonalien,
                         "grpLebensPartnerPersonalien,grpPersonName",
-                        PropertyGroupKey.GrpPersonName)
+                        PropertyGroupKey.PersonNames)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // GebIdent_mbP
@@ -668,7 +667,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.LebensPartnerPersonalien,
                         "grpLebensPartnerPersonalien,grpPersonGeburtsdaten",
-                        PropertyGroupKey.GrpPersonGeburtsdaten)
+                        PropertyGroupKey.PersonId)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Sonstiges_mbP
@@ -678,7 +677,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.LebensPartnerPersonalien,
                         "grpLebensPartnerPersonalien,grpPersonSonstiges",
-                        PropertyGroupKey.GrpPersonSonstiges)
+                        PropertyGroupKey.PersonMisc)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Beruf_mbP
@@ -688,7 +687,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.LebensPartnerPersonalien,
                         "grpLebensPartnerPersonalien,grpPersonBeruf",
-                        PropertyGroupKey.GrpPersonBeruf)
+                        PropertyGroupKey.PersonJobs)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
                 }
                 rootSiebo.GoUp();
@@ -721,7 +720,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     null,
                     null,
-                    PropertyGroupKey.GrpInvalid));
+                    PropertyGroupKey.Dummy));
 
             rootSiebo.GoDown();
             {
@@ -754,7 +753,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZumVater,
                         "grpAngabenZumVater,grpPersonName",
-                        PropertyGroupKey.GrpPersonName)
+                        PropertyGroupKey.PersonNames)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // GebIdent_Vater
@@ -764,7 +763,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZumVater,
                         "grpAngabenZumVater,grpPersonGeburtsdaten",
-                        PropertyGroupKey.GrpPersonGeburtsdaten)
+                        PropertyGroupKey.PersonId)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Sonstiges_Vater
@@ -774,7 +773,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZumVater,
                         "grpAngabenZumVater,grpPersonSonstiges",
-                        PropertyGroupKey.GrpPersonSonstiges)
+                        PropertyGroupKey.PersonMisc)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Wohnsitze_Vater
@@ -784,7 +783,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZumVater,
                         "grpAngabenZumVater,grpPersonWohnsitz",
-                        PropertyGroupKey.GrpPersonWohnsitz)
+                        PropertyGroupKey.PersonAddress)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
                 }
                 rootSiebo.GoUp();
@@ -807,7 +806,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZurMutter,
                         "grpAngabenZurMutter,grpPersonName",
-                        PropertyGroupKey.GrpPersonName)
+                        PropertyGroupKey.PersonNames)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // GebIdent_Mutter
@@ -817,7 +816,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZurMutter,
                         "grpAngabenZurMutter,grpPersonGeburtsdaten",
-                        PropertyGroupKey.GrpPersonGeburtsdaten)
+                        PropertyGroupKey.PersonId)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Sonstiges_Mutter
@@ -827,7 +826,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZurMutter,
                         "grpAngabenZurMutter,grpPersonSonstiges",
-                        PropertyGroupKey.GrpPersonSonstiges)
+                        PropertyGroupKey.PersonMisc)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                     rootSiebo.Add(new NavigatorItem( // Wohnsitze_Mutter
@@ -837,7 +836,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.AngabenZurMutter,
                         "grpAngabenZurMutter,grpPersonWohnsitz",
-                        PropertyGroupKey.GrpPersonWohnsitz)
+                        PropertyGroupKey.PersonAddress)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet, HideNumber = true });
 
                 }
@@ -875,7 +874,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.InternetPraesenz,
                     "grpInternetPraesenz,grpInternetpaesenzenSozialeNetzwerke",
-                    PropertyGroupKey.GrpInternetpaesenzenSozialeNetzwerke) { Visibility = subItemVisibility });
+                    PropertyGroupKey.MADInternetPraesensSites) { Visibility = subItemVisibility });
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.InternetPraesenzSocials,
@@ -884,7 +883,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.InternetPraesenz,
                     "grpInternetPraesenz,grpSozialeNetzwerke",
-                    PropertyGroupKey.GrpSozialeNetzwerke) { Visibility = subItemVisibility });
+                    PropertyGroupKey.MADInternetPraesensSocials) { Visibility = subItemVisibility });
             }
             rootSiebo.GoUp();
 
@@ -907,7 +906,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.FinanzielleSituation,
                     "grpFinanzielleSituation,grpFinanzielleVerpflichtungen",
-                    PropertyGroupKey.GrpFinanzielleVerpflichtungen) { Visibility = subItemVisibility });
+                    PropertyGroupKey.FinanceObligations) { Visibility = subItemVisibility });
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.FinanzSituationExecutions,
@@ -916,7 +915,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.FinanzielleSituation,
                     "grpFinanzielleSituation,grpZwangsvollstreckungen",
-                    PropertyGroupKey.GrpZwangsvollstreckungen) { Visibility = subItemVisibility });
+                    PropertyGroupKey.FinanceExecutions) { Visibility = subItemVisibility });
             }
             rootSiebo.GoUp();
 
@@ -968,7 +967,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.BeziehungenInStaaten,
                     "grpBeziehungenInStaaten,grpReisen",
-                    PropertyGroupKey.GrpReisen));
+                    PropertyGroupKey.StateRelationsTravel));
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.P13Angehoerige,
@@ -977,7 +976,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.BeziehungenInStaaten,
                     "grpBeziehungenInStaaten,grpNaheAngehoerige",
-                    PropertyGroupKey.GrpNaheAngehoerige));
+                    PropertyGroupKey.StateRelationsRelatives));
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.P13SonstigeBeziehungen,
@@ -986,7 +985,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.BeziehungenInStaaten,
                     "grpBeziehungenInStaaten,grpSonstigeBeziehungen",
-                    PropertyGroupKey.GrpSonstigeBeziehungen));
+                    PropertyGroupKey.StateRelationsMisc));
             }
             rootSiebo.GoUp();
 
@@ -1031,7 +1030,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.AnhaengigeVerfahren,
                     "grpAnhaengigeVerfahren,grpAnhaengigeVerfahren",
-                    PropertyGroupKey.GrpAnhaengigeVerfahren));
+                    PropertyGroupKey.PendingProceedingsProceedings));
 
                 rootSiebo.Add(new NavigatorItem(
                     NavigatorItemId.AnhaengigeVerfahrenForeignConvictions,
@@ -1040,7 +1039,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.AnhaengigeVerfahren,
                     "grpAnhaengigeVerfahren,grpAuslandsVerurteilungen",
-                    PropertyGroupKey.GrpAuslandsVerurteilungen));
+                    PropertyGroupKey.PendingProceedingsForeignConvictions));
             }
             rootSiebo.GoUp();
             rootSiebo.Add(
@@ -1063,7 +1062,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.Sonstiges,
                     "grpSonstiges,grpSonstigesWeitereUmstaende",
-                    PropertyGroupKey.GrpSonstigesWeitereUmstaende));
+                    PropertyGroupKey.MiscOthers));
 
                 rootSiebo.Add(
                 new NavigatorItem(
@@ -1073,7 +1072,7 @@ namespace Else.ViewModel.Navigator
                     context1,
                     dm => dm.Ue23Sicherheitserklaerung.Sonstiges,
                     "grpSonstiges,grpFruehereUeberpruefung",
-                    PropertyGroupKey.GrpFruehereUeberpruefung));
+                    PropertyGroupKey.MiscFormers));
             }
             rootSiebo.GoUp();
 
@@ -1083,11 +1082,11 @@ namespace Else.ViewModel.Navigator
                 "13",
                 Resources.const_Navigator_Referenzpersonen,
                 context1, null, null,
-                PropertyGroupKey.GrpInvalid)
+                PropertyGroupKey.Dummy)
             {
-                IsEnabled = checkKind == DeclarationCheckKind.Ue2C_Sicherheitsueberpruefung ||
-                            checkKind == DeclarationCheckKind.Ue3Grund_Sicherheitsueberpruefung ||
-                            checkKind == DeclarationCheckKind.Ue3Sicherheits_Sicherheitsueberpruefung
+                IsEnabled = checkKind == DeclarationCheckKind.Ue3IE ||
+                            checkKind == DeclarationCheckKind.Ue3Erg ||
+                            checkKind == DeclarationCheckKind.Ue3
             });
 
             rootSiebo.GoDown();
@@ -1102,9 +1101,9 @@ namespace Else.ViewModel.Navigator
                     null)
                 {
                     InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet,
-                    IsEnabled = checkKind == DeclarationCheckKind.Ue2C_Sicherheitsueberpruefung ||
-                                checkKind == DeclarationCheckKind.Ue3Grund_Sicherheitsueberpruefung ||
-                                checkKind == DeclarationCheckKind.Ue3Sicherheits_Sicherheitsueberpruefung,
+                    IsEnabled = checkKind == DeclarationCheckKind.Ue3IE ||
+                                checkKind == DeclarationCheckKind.Ue3Erg ||
+                                checkKind == DeclarationCheckKind.Ue3,
                     HideNumber = true
                 });
 
@@ -1118,9 +1117,9 @@ namespace Else.ViewModel.Navigator
                     null)
                 {
                     InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet,
-                    IsEnabled = checkKind == DeclarationCheckKind.Ue2C_Sicherheitsueberpruefung ||
-                                checkKind == DeclarationCheckKind.Ue3Grund_Sicherheitsueberpruefung ||
-                                checkKind == DeclarationCheckKind.Ue3Sicherheits_Sicherheitsueberpruefung,
+                    IsEnabled = checkKind == DeclarationCheckKind.Ue3IE ||
+                                checkKind == DeclarationCheckKind.Ue3Erg ||
+                                checkKind == DeclarationCheckKind.Ue3,
                     HideNumber = true
                 });
 
@@ -1134,9 +1133,9 @@ namespace Else.ViewModel.Navigator
                     null)
                 {
                     InErgaenzendeAngabenVerwendet = VerwendungInEAs.NichtVerwendet,
-                    IsEnabled = checkKind == DeclarationCheckKind.Ue2C_Sicherheitsueberpruefung ||
-                                checkKind == DeclarationCheckKind.Ue3Grund_Sicherheitsueberpruefung ||
-                                checkKind == DeclarationCheckKind.Ue3Sicherheits_Sicherheitsueberpruefung,
+                    IsEnabled = checkKind == DeclarationCheckKind.Ue3IE ||
+                                checkKind == DeclarationCheckKind.Ue3Erg ||
+                                checkKind == DeclarationCheckKind.Ue3,
                     HideNumber = true
                 });
             }
@@ -1170,7 +1169,7 @@ namespace Else.ViewModel.Navigator
                 Resources.const_Navigator_Erreichbarkeiten,
                 context1, null,
                 "grpErreichbarkeiten",
-                PropertyGroupKey.GrpInvalid));
+                PropertyGroupKey.Dummy));
 
             rootSiebo.GoDown();
             {
@@ -1262,7 +1261,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.ErgaenzendeAngabenMAD.AbgeschlosseneVerfahren,
                         "grpErgaenzendeAngabenMAD,grpAbgeschlosseneVerfahrenMAD,grpErmittlungsStrafverfahren",
-                        PropertyGroupKey.GrpErmittlungsStrafverfahren));
+                        PropertyGroupKey.ClosedProceedingsProceedings));
                         rootSiebo.Last.InErgaenzendeAngabenVerwendet = VerwendungInEAs.MADVerwendet;
 
                         rootSiebo.Add(new NavigatorItem(
@@ -1272,7 +1271,7 @@ namespace Else.ViewModel.Navigator
                         context1,
                         dm => dm.Ue23Sicherheitserklaerung.ErgaenzendeAngabenMAD.AbgeschlosseneVerfahren,
                         "grpErgaenzendeAngabenMAD,grpAbgeschlosseneVerfahrenMAD,grpDiziplinarmassnahmen",
-                        PropertyGroupKey.GrpDiziplinarmassnahmenStra));
+                        PropertyGroupKey.ClosedProceedingsAction));
                         rootSiebo.Last.InErgaenzendeAngabenVerwendet = VerwendungInEAs.MADVerwendet;
                     }
                     rootSiebo.GoUp();
@@ -1293,7 +1292,7 @@ namespace Else.ViewModel.Navigator
                         "E6",
                         Resources.const_Navigator_MADAuskunftspersonen,
                         context1, null, null,
-                        PropertyGroupKey.GrpInvalid)
+                        PropertyGroupKey.Dummy)
                     { InErgaenzendeAngabenVerwendet = VerwendungInEAs.MADVerwendet });
 
                     rootSiebo.GoDown();

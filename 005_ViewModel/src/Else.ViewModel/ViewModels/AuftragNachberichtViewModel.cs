@@ -182,7 +182,7 @@ namespace Else.ViewModel.ViewModels
             uiStateTaetigkeitFreitext.AddObservedProperty(this, () => DirektEinstUe);
 
             uiStateHatUeArt = new UIStateValue(UIStateKeyNBHatUeArt);
-            uiStateHatUeArt.AutoRule(this, () => !FromSecurityDeclaration || SiBeUeberpruefungsArt != DeclarationCheckKind.keine);
+            uiStateHatUeArt.AutoRule(this, () => !FromSecurityDeclaration || SiBeUeberpruefungsArt != DeclarationCheckKind.Undefined);
 
             uiStateSeTUe1 = new UIStateValue(UIStateKeyNBSeTUe1);
             uiStateSeTUe1.AutoRule(this, () => !((SeTUe2 ?? false) || SeTUe3 == true || SeTUe3IE == true));
@@ -590,7 +590,7 @@ namespace Else.ViewModel.ViewModels
                 {
                     if (!FromSecurityDeclaration)
                     {
-                        SiBeUeberpruefungsArt = DeclarationCheckKind.keine;
+                        SiBeUeberpruefungsArt = DeclarationCheckKind.Undefined;
                     }
                     DatumDerAktualisierungDerSicherheitserklaerung = null;
                     AktualisierungErgabKeineVeraenderungen = false;
@@ -637,21 +637,21 @@ namespace Else.ViewModel.ViewModels
                 #endregion
 
                 #region MBP
-                if (SiBeUeberpruefungsArt == DeclarationCheckKind.keine)
+                if (SiBeUeberpruefungsArt == DeclarationCheckKind.Undefined)
                 {
                     MbPHatZugestimmt = null;
                     PartnerHatZugestimmt = null;
                 }
-                else if (SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeUeberpruefungPartner)
+                else if (SiBeUeberpruefungsArt == DeclarationCheckKind.Ue1)
                 {
                     MbPHatZugestimmt = null;
                 }
-                else if (SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeSicherheitsueberpruefung
-                    || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeWiederholungSicherheitsueberpruefung
-                    || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeUeberpruefung
-                    || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeSchutz3BiAbA
-                    || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeSchutzSicherung
-                    || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeUeberpruefungHeimatschutzsoldaten)
+                else if (SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2
+                    || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3
+                    || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Erg
+                    || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3IE
+                    || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3Erg
+                    || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Sabotage)
                 {
                     PartnerHatZugestimmt = null;
                 }
@@ -810,12 +810,12 @@ namespace Else.ViewModel.ViewModels
             {
                 return HatMbP
                     || (!FromSecurityDeclaration
-                        && (SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeSicherheitsueberpruefung
-                            || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeWiederholungSicherheitsueberpruefung
-                            || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeUeberpruefung
-                            || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeSchutz3BiAbA
-                            || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeSchutzSicherung
-                            || SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeUeberpruefungHeimatschutzsoldaten));
+                        && (SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2
+                            || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3
+                            || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Erg
+                            || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3IE
+                            || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3Erg
+                            || SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Sabotage));
             }
         }
 
@@ -824,7 +824,7 @@ namespace Else.ViewModel.ViewModels
             get
             {
                 return HatPartner
-                    || (!FromSecurityDeclaration && SiBeUeberpruefungsArt == DeclarationCheckKind.SiBeUeberpruefungPartner);
+                    || (!FromSecurityDeclaration && SiBeUeberpruefungsArt == DeclarationCheckKind.Ue1);
             }
         }
 
@@ -908,7 +908,7 @@ namespace Else.ViewModel.ViewModels
                         return Model.UeberpruefungsArt;
                     }
                 }
-                return DeclarationCheckKind.keine;
+                return DeclarationCheckKind.Undefined;
             }
         }
 
@@ -923,7 +923,7 @@ namespace Else.ViewModel.ViewModels
                         return Model.SiBeUeberpruefungsArt;
                     }
                 }
-                return DeclarationCheckKind.keine;
+                return DeclarationCheckKind.Undefined;
             }
             set
             {
@@ -951,7 +951,7 @@ namespace Else.ViewModel.ViewModels
                         return Model.BisherigeUeberpruefungsArt;
                     }
                 }
-                return DeclarationCheckKind.keine;
+                return DeclarationCheckKind.Undefined;
             }
             set
             {
@@ -2461,7 +2461,7 @@ namespace Else.ViewModel.ViewModels
                         return Model.SiBeSueFlagsUeberpruefungsArt;
                     }
                 }
-                return DeclarationCheckKind.keine;
+                return DeclarationCheckKind.Undefined;
             }
         }
 
@@ -2510,18 +2510,18 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (SessionData.UserEnvironment == UserEnvironment.SiBe)
+                if (SessionData.UserEnvironment == UserEnvironment.MAD)
                 {
-                    return MD.CheckKinds.Where(x => x == DeclarationCheckKind.keine
-                                             || x == DeclarationCheckKind.SiBeSicherheitsueberpruefung
-                                             || x == DeclarationCheckKind.SiBeWiederholungSicherheitsueberpruefung
-                                             || x == DeclarationCheckKind.SiBeUeberpruefung
-                                             || x == DeclarationCheckKind.SiBeSchutz3BiAbA
-                                             || x == DeclarationCheckKind.SiBeSchutzSicherung);
+                    return MD.CheckKinds.Where(x => x == DeclarationCheckKind.Undefined
+                                             || x == DeclarationCheckKind.Ue2
+                                             || x == DeclarationCheckKind.Ue3
+                                             || x == DeclarationCheckKind.Ue2Erg
+                                             || x == DeclarationCheckKind.Ue3IE
+                                             || x == DeclarationCheckKind.Ue3Erg);
                 }
                 else
                 {
-                    return MD.CheckKinds.Where(x => x != DeclarationCheckKind.SiBeUeberpruefung && x != DeclarationCheckKind.SiBeSchutzSicherung);
+                    return MD.CheckKinds.Where(x => x != DeclarationCheckKind.Ue2Erg && x != DeclarationCheckKind.Ue3Erg);
                 }
             }
         }

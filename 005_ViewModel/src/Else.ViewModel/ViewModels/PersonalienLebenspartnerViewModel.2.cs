@@ -254,7 +254,7 @@ namespace Else.ViewModel.ViewModels
 
         #region LichtbildDaten
 
-        public ImageSelectHandler.ImageData LichtbildDaten
+        public Base.ImageSelectHandler.ImageData LichtbildDaten
         {
             get
             {

@@ -1,8 +1,6 @@
 using Caliburn.Micro;
 using Else.Base.Model;
 using Else.Base.Types;
-using Else.Base.Types.Interface;
-using Else.Model.Enums;
 using Else.Model.Items;
 using Else.Model.Models;
 using Else.Model.Types;

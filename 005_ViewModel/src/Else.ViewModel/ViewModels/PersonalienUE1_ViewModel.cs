@@ -13,7 +13,7 @@ namespace Else.ViewModel.ViewModels
         {
             Object componentWohnsitzeDeutschland = null;
 
-            if (PersonalienUe1ViewModel.PathToWohnsitzeDeutschland.Value.GetPropertyDescriptor(this, ref componentWohnsitzeDeutschland) == null
+            if (PersonalienUe1ViewModel.PathToWohnsitzeDeutschland.Value.GetPropertyDescriptor(this, out componentWohnsitzeDeutschland) == null
                 || componentWohnsitzeDeutschland == null)
                 return false;
 

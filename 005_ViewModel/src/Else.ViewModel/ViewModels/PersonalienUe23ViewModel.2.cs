@@ -1,5 +1,4 @@
 using Else.Base.Model;
-using Else.Base.Resources;
 using Else.Base.Types;
 using Else.Model.Items;
 using Else.Model.Models;
@@ -131,7 +130,7 @@ namespace Else.ViewModel.ViewModels
                 uiVisibilityFormerNationalityDetail.Dispose();
 
             if (Model != null)
-                Model.ApplyToDocument(d =>
+                DocumentModel.ApplyToDocument(Model, d =>
                 {
                     d.GeburtstagChanged -= GeburtstagChanged;
                 });

@@ -5,21 +5,15 @@ using System.Linq.Expressions;
 using Caliburn.Micro;
 
 using Else.Base.MasterData;
-using Else.Base.Semantik;
 using Else.Base.Utils;
 using Else.Model;
-using Else.Model.Event;
 using Else.Model.MasterData;
-using Else.ViewModel.Config;
 using Else.ViewModel.Framework;
-using Else.ViewModel.Helpers;
-using Else.ViewModel.Internal;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.WpfBase;
 using Else.WpfBase.Authorization;
 
-using static Else.ViewModel.Config.SearchFieldTypes;
 
 namespace Else.ViewModel.ViewModels
 {

@@ -137,8 +137,8 @@ namespace Else.ViewModel.ViewModels
 
         private void GeburtstagChanged(object sender, Model.Types.GeburtstagChangedEventArgs e)
         {
-            if ((Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.Lebenspartner) ||
-                (!Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.Antragsteller))
+            if ((Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.MbP) ||
+                (!Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.BP))
             {
                 var ignoreChanges = false;
                 if (Wohnsitze != null)
@@ -156,11 +156,11 @@ namespace Else.ViewModel.ViewModels
                     {
                         Wohnsitze.IgnoreChanges = ignoreChanges;
                     }
-                    if (e.Person == PersonKind.Lebenspartner)
+                    if (e.Person == PersonKind.MbP)
                     {
                         DocumentModel.ValidateNavigator(Model, NavigatorItemId.WohnsitzeD_mbP);
                     }
-                    else if (e.Person == PersonKind.Antragsteller)
+                    else if (e.Person == PersonKind.BP)
                     {
                         DocumentModel.ValidateNavigator(Model, NavigatorItemId.WohnsitzeD_bP);
                     }
@@ -172,13 +172,13 @@ namespace Else.ViewModel.ViewModels
         {
             stateZips = new AsyncUIStateValue<StringTrie>(
                 UIStateKeyZips,
-                UIStateFlag.None,
+                UIStateFlag.Enabled,
                 ud => MD.Zips,
                 (data, ud) => Zips = data);
 
             stateCities = new AsyncUIStateValue<StringTrie>(
                 UIStateKeyCities,
-                UIStateFlag.None,
+                UIStateFlag.Enabled,
                 ud => MD.Cities,
                 (data, ud) => Cities = data);
 
@@ -189,18 +189,18 @@ namespace Else.ViewModel.ViewModels
             stateEnabled.AddObservedProperty(this, () => Keine);
             stateEnabled.AddStateValue(stateZips);
             stateEnabled.AddStateValue(stateCities);
-            uiEnabledNew = new UIStateValue(UIStateKeyInternalResidenceNew, UIStateFlag.None);
+            uiEnabledNew = new UIStateValue(UIStateKeyInternalResidenceNew, UIStateFlag.Enabled);
             uiEnabledNew.Rule = () => stateEnabled.Value;
             uiEnabledNew.AddStateValue(stateEnabled);
-            uiEnabledRemove = new UIStateValue(UIStateKeyInternalResidenceRemove, UIStateFlag.None);
+            uiEnabledRemove = new UIStateValue(UIStateKeyInternalResidenceRemove, UIStateFlag.Enabled);
             uiEnabledRemove.Rule = () => stateEnabled.Value && SelectedItem != null;
             uiEnabledRemove.AddStateValue(stateEnabled);
             uiEnabledRemove.AddObservedProperty(this, () => SelectedItem);
-            uiEnabledDetail = new UIStateValue(UIStateKeyInternalResidenceDetail, UIStateFlag.None);
+            uiEnabledDetail = new UIStateValue(UIStateKeyInternalResidenceDetail, UIStateFlag.Enabled);
             uiEnabledDetail.Rule = () => stateEnabled.Value && SelectedItem != null;
             uiEnabledDetail.AddStateValue(stateEnabled);
             uiEnabledDetail.AddObservedProperty(this, () => SelectedItem);
-            uiVisibilityDetail = new UIStateValue(UIStateKeyInternalResidences, UIStateFlag.Visibility);
+            uiVisibilityDetail = new UIStateValue(UIStateKeyInternalResidences, UIStateFlag.Visible);
             uiVisibilityDetail.Rule = () => !Keine.GetValueOrDefault(false);
             uiVisibilityDetail.AddObservedProperty(this, () => Keine);
 
@@ -209,18 +209,18 @@ namespace Else.ViewModel.ViewModels
                                         AuskunftWohnsitzDDR;
             stateEnabledGDR.AddObservedProperty(this, () => KeineDDR);
             stateEnabledGDR.AddObservedProperty(this, () => AuskunftWohnsitzDDR);
-            uiEnabledGDRNew = new UIStateValue(UIStateKeyGDRResidenceNew, UIStateFlag.None);
+            uiEnabledGDRNew = new UIStateValue(UIStateKeyGDRResidenceNew, UIStateFlag.Enabled);
             uiEnabledGDRNew.Rule = () => stateEnabledGDR.Value;
             uiEnabledGDRNew.AddStateValue(stateEnabledGDR);
-            uiEnabledGDRRemove = new UIStateValue(UIStateKeyGDRResidenceRemove, UIStateFlag.None);
+            uiEnabledGDRRemove = new UIStateValue(UIStateKeyGDRResidenceRemove, UIStateFlag.Enabled);
             uiEnabledGDRRemove.Rule = () => stateEnabledGDR.Value && SelectedGDRItem != null;
             uiEnabledGDRRemove.AddStateValue(stateEnabledGDR);
             uiEnabledGDRRemove.AddObservedProperty(this, () => SelectedGDRItem);
-            uiEnabledGDRDetail = new UIStateValue(UIStateKeyGDRResidenceDetail, UIStateFlag.None);
+            uiEnabledGDRDetail = new UIStateValue(UIStateKeyGDRResidenceDetail, UIStateFlag.Enabled);
             uiEnabledGDRDetail.Rule = () => stateEnabledGDR.Value && SelectedGDRItem != null;
             uiEnabledGDRDetail.AddStateValue(stateEnabledGDR);
             uiEnabledGDRDetail.AddObservedProperty(this, () => SelectedGDRItem);
-            uiVisibilityGDRDetail = new UIStateValue(UIStateKeyGDRResidences, UIStateFlag.Visibility);
+            uiVisibilityGDRDetail = new UIStateValue(UIStateKeyGDRResidences, UIStateFlag.Visible);
             uiVisibilityGDRDetail.Rule = () => AuskunftWohnsitzDDR;
             uiVisibilityGDRDetail.AddObservedProperty(this, () => AuskunftWohnsitzDDR);
         }

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using Caliburn.Micro;
 using Else.Base.Utils;
 using Else.Base.Model;
-using Else.Base.Attributes;
 using Else.Model.MasterData;
 using Else.Model.Models;
 using Else.ViewModel.Framework;
@@ -57,22 +56,22 @@ namespace Else.ViewModel.ViewModels
 
         private void InitUIStateRules()
         {
-            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.Ignore,
+            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.Enabled,
                 (ud) => MD.Zips,
                 (data, ud) => Zips = data
                 );
 
-            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Ignore,
+            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled,
                 (ud) => MD.Cities,
                 (data, ud) => Cities = data
                 );
 
-            stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.Ignore,
+            stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.Enabled,
                 (ud) => MD.States,
                 (data, ud) => States = data
                 );
 
-            stateEnabled = new UIStateValue(UIStateKeyViewEnabled, UIStateFlag.Ignore);
+            stateEnabled = new UIStateValue(UIStateKeyViewEnabled, UIStateFlag.Enabled);
             stateEnabled.Rule = () =>
             {
                 return
@@ -85,7 +84,7 @@ namespace Else.ViewModel.ViewModels
             stateEnabled.AddStateValue(stateCities);
             stateEnabled.AddStateValue(stateStates);
 
-            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Ignore);
+            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Enabled);
             uiFederalStates.Rule = () =>
             {
                 return FederalStates != null;

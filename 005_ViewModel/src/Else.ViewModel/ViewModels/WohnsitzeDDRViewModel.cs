@@ -18,7 +18,6 @@ using System.Windows.Threading;
 using Else.Base.Validation;
 using Else.ResourceLib.Properties;
 using Else.ViewModel.Items;
-using Else.WpfBase.DependencyProperties;
 using System.Linq.Expressions;
 using Else.Model.Types;
 
@@ -106,7 +105,7 @@ namespace Else.ViewModel.ViewModels
             uiEnabledGDRDetail.AddStateValue(stateEnabledGDR);
             uiEnabledGDRDetail.AddObservedProperty(this, () => SelectedGDRItem);
 
-            uiVisibilityGDRDetail = new UIStateValue(UIStateKeyGDRResidences, UIStateFlag.Visibility)
+            uiVisibilityGDRDetail = new UIStateValue(UIStateKeyGDRResidences, UIStateFlag.Visible)
             {
                 Rule = () => AuskunftWohnsitzDDR
             };

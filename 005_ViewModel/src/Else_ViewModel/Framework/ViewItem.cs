@@ -65,7 +65,7 @@ namespace Else.ViewModel.Framework
                  propertyName.Equals(nameof(this.AllErrorsSorted)));
         }
 
-        public override void NotifyOfPropertyChange(string propertyName)
+        public override void NotifyOfPropertyChange([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             base.NotifyOfPropertyChange(propertyName);
 
@@ -163,7 +163,7 @@ namespace Else.ViewModel.Framework
         /// <remarks>Valide ist die Eigenschaft, wenn keine Fehler in 'HasErrors' enthalten sind.</remarks>
         public ValidationResult ValidateProperty<TProperty>(Expression<Func<TProperty>> property)
         {
-            return this.ValidateProperty(property.PN());
+            return this.ValidateProperty(CSUtils.PN(property));
         }
 
         public ValidationResult ValidateProperty(string propertyName)
@@ -185,7 +185,7 @@ namespace Else.ViewModel.Framework
         /// <param name="property">Die Eigenschaft, deren Änderung benachrichtigt werden soll.</param>
         public void NotifyOnErrorsChanged<TProperty>(Expression<Func<TProperty>> property)
         {
-            this.NotifyOnErrorsChanged(property.PN());
+            this.NotifyOnErrorsChanged(CSUtils.PN(property));
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace Else.ViewModel.Framework
         /// <param name="errorCountChanged">Gibt an, ob sich der Umfang der Fehlerbenachrichtigung geändert hat.</param>
         public void NotifyOnErrorsChanged<TProperty>(Expression<Func<TProperty>> property, bool hasErrorsPropertyChanged, bool errorCountChanged)
         {
-            this.NotifyOnErrorsChanged(property.PN(), hasErrorsPropertyChanged, errorCountChanged);
+            this.NotifyOnErrorsChanged(CSUtils.PN(property), hasErrorsPropertyChanged, errorCountChanged);
         }
 
         /// <summary>
@@ -381,7 +381,7 @@ namespace Else.ViewModel.Framework
         /// <param name="symetric">falls TRUE, wird auch die umgekehrte Abhängigkeit erzeugt: [<paramref name="property2"/>] -> [<paramref name="property1"/>]</param>
         public void AddPropertyDependency<TProperty1, TProperty2>(Expression<Func<TProperty1>> property1, Expression<Func<TProperty2>> property2, bool symetric = false)
         {
-            this.AddPropertyDependency(property1.GetMemberInfo().Name, property2.GetMemberInfo().Name, symetric);
+            this.AddPropertyDependency(CSUtils.GetMemberInfo(property1).Name, CSUtils.GetMemberInfo(property2).Name, symetric);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ namespace Else.ViewModel.ViewModels
 {
 	using Base.Model;
 	using Base.Utils;
+	using IoC = Base.Utils.IoC;
 	using Base.Validation;
 	using ResourceLib.Properties;
 	using System;
@@ -18,9 +19,6 @@ namespace Else.ViewModel.ViewModels
 	using Else.ViewModel.Items;
 	using Else.ViewModel.Navigator;
 	using Else.WpfBase.Authorization;
-	using Else.WpfBase.ViewModels;
-	using Utils;
-	using Types;
 	using WpfBase.Utils;
 
 	///// <summary>
@@ -142,7 +140,7 @@ namespace Else.ViewModel.ViewModels
 			uiAddOnDetail.AddStateValue(stateEnabled);
 			uiAddOnDetail.AddObservedProperty(this, () => SelectedItem);
 
-			uiVisibilityAddOnDetail = new UIStateValue(UIStateKeyAddOns, UIStateFlag.Collapsed);
+			uiVisibilityAddOnDetail = new UIStateValue(UIStateKeyAddOns, UIStateFlag.Visible);
 			uiVisibilityAddOnDetail.Rule = () => !Keine.GetValueOrDefault(false);
 			uiVisibilityAddOnDetail.AddObservedProperty(this, () => Keine);
 		}

@@ -15,7 +15,6 @@ namespace Else.ViewModel.ViewModels
 	using Else.Model.WohnsitzRechner;
 	using Else.ViewModel.Interfaces;
 	using Else.ViewModel.Items;
-	using Types;
 
 	///// <summary>
 	///// ErgaenzendeAngabenViewModel view model.

@@ -1,5 +1,4 @@
 using Else.ViewModel.Framework;
-using Else.ViewModel.ScreenGroup;
 
 namespace Else.ViewModel.Interfaces
 {

@@ -129,7 +129,7 @@ namespace Else.ViewModel.Items
 			get
 			{
 				if (this.ModelItem == null)
-					return Verfahrensabschluss.None;
+					return Verfahrensabschluss.Undefined;
 				lock (this.ModelItem.Lock)
 				{
 					return this.ModelItem.Abschluss;

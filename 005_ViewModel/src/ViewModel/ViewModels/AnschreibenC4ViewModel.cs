@@ -5,25 +5,13 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.Model.Models;
 using Else.Base.Utils;
-using Else.Base.Extensions;
-using Else.Base.Common;
 using Else.Base.Types;
 using Else.Base.Validation;
-using Else.Model.Validators;
-using Else.Model.Common;
 using System.ComponentModel;
-using Else.Base.Model.Framework;
-using Else.Base.Model.Reference;
 using Else.Base.Model;
-using Else.Base.Data;
 using Caliburn.Micro;
-using Else.ViewModel.Common;
-using Else.Base.Service.Infrastructure;
 using Else.WpfBase.Authorization;
-using Else.WpfBase.Controls.UserControls;
 using Else.WpfBase.Utils;
-using Else.ViewModel.DTO;
-using Else.ViewModel.Models;
 
 using System.Linq.Expressions;
 

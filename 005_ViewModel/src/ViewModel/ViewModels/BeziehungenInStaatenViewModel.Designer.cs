@@ -5,6 +5,7 @@ using Caliburn.Micro;
 using Else.Base.Model;
 using Else.Base.Validation;
 using Else.Model.Models;
+using Else.Model.Items;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;

@@ -94,8 +94,8 @@ namespace Else.ViewModel.ViewModels
 		object sender,
 		GeburtstagChangedEventArgs e)
 		{
-			if (e.Person == PersonKind.vbP ||
-				e.Person == PersonKind.vmbP)
+			if (e.Person == PersonKind.BP ||
+				e.Person == PersonKind.MbP)
 			{
 				if (this.Reisen != null)
 				{
@@ -142,13 +142,13 @@ namespace Else.ViewModel.ViewModels
 						WohnsitzeMbP.Wohnsitze.IgnoreChanges = oldIgnoreChanged;
 					}
 				}
-				if (e.Person == PersonKind.vmbP)
+				if (e.Person == PersonKind.MbP)
 				{
 					DocumentModel.ValidateNavigator(
 						Model,
 						Navigator.NavigatorItemId.WohnsitzeAus_mbP);
 				}
-				else if (e.Person == PersonKind.vbP)
+				else if (e.Person == PersonKind.BP)
 				{
 					DocumentModel.ValidateNavigator(
 						Model,
@@ -171,14 +171,14 @@ namespace Else.ViewModel.ViewModels
 			stateEnabled.AddObservedProperty(this, ()=>ReisenInStaaten);
 			uiTripNew = new UIStateValue(
 				UIStateKeyTripNew,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => stateEnabled.Value,
 			};
 			uiTripNew.AddStateValue(stateEnabled);
 			uiTripRemove = new UIStateValue(
 				UIStateKeyTripRemove,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => stateEnabled.Value && SelectedItem != null,
 			};
@@ -186,7 +186,7 @@ namespace Else.ViewModel.ViewModels
 			uiTripRemove.AddObservedProperty(this, () => SelectedItem);
 			uiTripDetail = new UIStateValue(
 				UIStateKeyTripDetail,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => stateEnabled.Value && SelectedItem != null,
 			};
@@ -194,21 +194,21 @@ namespace Else.ViewModel.ViewModels
 			uiTripDetail.AddObservedProperty(this, () => SelectedItem);
 			uiVisibilityTripDetail = new UIStateValue(
 				UIStateKeyTrips,
-				UIStateFlag.Show)
+				UIStateFlag.Visible)
 			{
 				Rule = () => ReisenInStaaten.GetValueOrDefault(false),
 			};
 			uiVisibilityTripDetail.AddObservedProperty(this, () => ReisenInStaaten);
 			uiP13bPNew = new UIStateValue(
 				UIStateKeyP13bPResidenceNew,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => !WohnsitzeBP.Keine.GetValueOrDefault(false),
 			};
 			uiP13bPNew.AddObservedProperty(WohnsitzeBP, () => WohnsitzeBP.Keine);
 			uiP13bPRemove = new UIStateValue(
 				UIStateKeyP13bPResidenceRemove,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => !WohnsitzeBP.Keine.GetValueOrDefault(false) && SelectedBPResidenceItem != null,
 			};
@@ -216,7 +216,7 @@ namespace Else.ViewModel.ViewModels
 			uiP13bPRemove.AddObservedProperty(this, () => SelectedBPResidenceItem);
 			uiP13bPDetail = new UIStateValue(
 				UIStateKeyP13bPResidenceDetail,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => !WohnsitzeBP.Keine.GetValueOrDefault(false) && SelectedBPResidenceItem != null,
 			};
@@ -224,21 +224,21 @@ namespace Else.ViewModel.ViewModels
 			uiP13bPDetail.AddObservedProperty(this, () => SelectedBPResidenceItem);
 			uiVisibilityP13bPDetail = new UIStateValue(
 				UIStateKeyP13bPResidences,
-				UIStateFlag.Show)
+				UIStateFlag.Visible)
 			{
 				Rule = () => WohnsitzeBP.Keine != true,
 			};
 			uiVisibilityP13bPDetail.AddObservedProperty(WohnsitzeBP, () => WohnsitzeBP.Keine);
 			uiP13mbPNew=new UIStateValue(
 				UIStateKeyP13mbPResidenceNew,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => !WohnsitzeMbP.Keine.GetValueOrDefault(false),
 			};
 			uiP13mbPNew.AddObservedProperty(WohnsitzeMbP, () => WohnsitzeMbP.Keine);
 			uiP13mbPRemove=new UIStateValue(
 				UIStateKeyP13mbPResidenceRemove,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => !WohnsitzeMbP.Keine.GetValueOrDefault(false) && SelectedMbPResidenceItem != null,
 			};
@@ -246,7 +246,7 @@ namespace Else.ViewModel.ViewModels
 			uiP13mbPRemove.AddObservedProperty(this, () => SelectedMbPResidenceItem);
 			uiP13mbPDetail=new UIStateValue(
 				UIStateKeyP13mbPResidenceDetail,
-				UIStateFlag.None)
+				UIStateFlag.Enabled)
 			{
 				Rule = () => !WohnsitzeMbP.Keine.GetValueOrDefault(false) && SelectedMbPResidenceItem != null,
 			};
@@ -254,7 +254,7 @@ namespace Else.ViewModel.ViewModels
 			uiP13mbPDetail.AddObservedProperty(this, () => SelectedMbPResidenceItem);
 			uiVisibilityP13mbPDetail=new UIStateValue(
 				UIStateKeyP13mbPResidences,
-				UIStateFlag.Show)
+				UIStateFlag.Visible)
 			{
 				Rule = () => WohnsitzeMbP.Keine != true,
 			};
@@ -398,14 +398,14 @@ namespace Else.ViewModel.ViewModels
 		/// Hinzufügen einer neuen Reise
 		/// </summary>
 		public void NewTrip()
-			=> NewTrip(VonWemIsVisible ? TripPerson.None : TripPerson.Representee);
+			=> NewTrip(VonWemIsVisible ? TripPerson.Undefined : TripPerson.Requester);
 
 
 		/// <summary>
 		/// Hinzufügen einer neuen Reise
 		/// </summary>
 		public void NewTrip(
-			TripPerson tripPerson = TripPerson.None)
+			TripPerson tripPerson = TripPerson.Undefined)
 		{
 			var item = new ReiseViewItem();
 			item.ModelItem.ParentModel = Model;
@@ -573,13 +573,13 @@ namespace Else.ViewModel.ViewModels
 					dm => dm.VorgangsInformationen);
 				return vInformationen != null &&
 					(IstMbpAktiv && (
-					vInformationen.InspectionType == DeclarationCheckKind.SUEInitial ||
-					vInformationen.InspectionType == DeclarationCheckKind.SUELimitation ||
-					vInformationen.InspectionType == DeclarationCheckKind.SUEExtension ||
-					vInformationen.InspectionType == DeclarationCheckKind.SUEFirstCorrection ||
-					vInformationen.InspectionType == DeclarationCheckKind.SUECorrectionFixed ||
-					vInformationen.InspectionType == DeclarationCheckKind.SUECorrection ||
-					vInformationen.InspectionType == DeclarationCheckKind.PointInTime));
+					vInformationen.InspectionType == DeclarationCheckKind.Ue1 ||
+					vInformationen.InspectionType == DeclarationCheckKind.Ue2Sabotage ||
+					vInformationen.InspectionType == DeclarationCheckKind.Ue2 ||
+					vInformationen.InspectionType == DeclarationCheckKind.Ue2Erg ||
+					vInformationen.InspectionType == DeclarationCheckKind.Ue3 ||
+					vInformationen.InspectionType == DeclarationCheckKind.Ue3Erg ||
+					vInformationen.InspectionType == DeclarationCheckKind.Ue3IE));
 			}
 		}
 
@@ -835,7 +835,7 @@ namespace Else.ViewModel.ViewModels
 				{
 					foreach (var reisenItem in Reisen)
 					{
-						if (reisenItem.Person.Equals(TripPerson.Spouses) ||
+						if (reisenItem.Person.Equals(TripPerson.Partner) ||
 							reisenItem.Person.Equals(TripPerson.Both))
 							return true;
 					}
@@ -854,11 +854,11 @@ namespace Else.ViewModel.ViewModels
 					{
 						var reisenItem = (ReiseViewItem)Reisen[i];
 						if (reisenItem.Person.Equals(TripPerson.Both) ||
-							reisenItem.Person.Equals(TripPerson.None))
+							reisenItem.Person.Equals(TripPerson.Undefined))
 						{
-							reisenItem.Person = TripPerson.Representee;
+							reisenItem.Person = TripPerson.Requester;
 						}
-						else if (reisenItem.Person.Equals(TripPerson.Spouses))
+						else if (reisenItem.Person.Equals(TripPerson.Partner))
 						{
 							Reisen.RemoveAt(i);
 						}

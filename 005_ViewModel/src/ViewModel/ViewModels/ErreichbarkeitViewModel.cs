@@ -1,12 +1,8 @@
-using Base.Ifrastructure.Logging;
 using Caliburn.Micro;
 using Else.Base.Validation;
-using Else.Common.BaseLib.Misc;
-using Else.Model.Misc;
 using Else.Model.Models;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
-using Else.ViewModel.Misc;
 using Else.ViewModel.Navigator;
 using System;
 using System.Collections;

@@ -2,8 +2,6 @@ using Else.Base.Model;
 using Else.Base.MessageBoxHandler;
 using Else.Base.Utils;
 using Else.Base.Validation;
-using Else.Common.BaseLib.Misc;
-using Else.Model.Misc;
 using Else.Model.Models;
 using Else.ResourceLib.Properties;
 using Else.ViewModel.Framework;

@@ -6,6 +6,7 @@ namespace Else.ViewModel.ViewModels {
    using System.Collections.Generic;
 
    using Base.Utils;
+   using IoC = Base.Utils.IoC;
    using Base.MessageBoxHandler;
    using Base.Validation;
    using Caliburn.Micro;
@@ -13,7 +14,6 @@ namespace Else.ViewModel.ViewModels {
    using Model.Models;
    using WpfBase.Authorization;
    using WpfBase.Utils;
-   using Validation;
    using Framework;
    using Interfaces;
    using Items;
@@ -95,11 +95,11 @@ namespace Else.ViewModel.ViewModels {
       } // OnModelLoaded
 
       private void InitUIStateRules() {
-         stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.None, (ud) => MD.Zips, (StringTrie data, object ud) => {
+         stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.Enabled, (ud) => MD.Zips, (StringTrie data, object ud) => {
             Zips = data;
          });
 
-         stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.None, (ud) => MD.Cities, (StringTrie data, object ud) => {
+         stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled, (ud) => MD.Cities, (StringTrie data, object ud) => {
             Cities = data;
          });
 
@@ -116,7 +116,7 @@ namespace Else.ViewModel.ViewModels {
 
          #region uiEnabledNew
 
-         uiEnabledNew = new UIStateValue(UIStateKeyChildrenNew, UIStateFlag.None);
+         uiEnabledNew = new UIStateValue(UIStateKeyChildrenNew, UIStateFlag.Enabled);
          uiEnabledNew.Rule = () => stateEnabled.Value;
          uiEnabledNew.AddStateValue(stateEnabled);
 
@@ -124,7 +124,7 @@ namespace Else.ViewModel.ViewModels {
 
          #region uiEnabledRemove
 
-         uiEnabledRemove = new UIStateValue(UIStateKeyChildrenRemove, UIStateFlag.None);
+         uiEnabledRemove = new UIStateValue(UIStateKeyChildrenRemove, UIStateFlag.Enabled);
          uiEnabledRemove.Rule = () => stateEnabled.Value && SelectedItem != null;
          uiEnabledRemove.AddStateValue(stateEnabled);
          uiEnabledRemove.AddObservedProperty(this, () => SelectedItem);
@@ -133,7 +133,7 @@ namespace Else.ViewModel.ViewModels {
 
          #region uiEnabledDetail
 
-         uiEnabledDetail = new UIStateValue(UIStateKeyChildrenDetail, UIStateFlag.None);
+         uiEnabledDetail = new UIStateValue(UIStateKeyChildrenDetail, UIStateFlag.Enabled);
          uiEnabledDetail.Rule = () => stateEnabled.Value && SelectedItem != null;
          uiEnabledDetail.AddStateValue(stateEnabled);
          uiEnabledDetail.AddObservedProperty(this, () => SelectedItem);
@@ -142,7 +142,7 @@ namespace Else.ViewModel.ViewModels {
 
          #region uiVisibilityDetail
 
-         uiVisibilityDetail = new UIStateValue(UIStateKeyChildren, UIStateFlag.Visibility);
+         uiVisibilityDetail = new UIStateValue(UIStateKeyChildren, UIStateFlag.Visible);
          uiVisibilityDetail.Rule = () => !(Entfaellt ?? false);
          uiVisibilityDetail.AddObservedProperty(this, () => Entfaellt);
 

@@ -5,13 +5,11 @@ using System.Linq.Expressions;
 using System.Windows.Threading;
 using Else.Base.MessageBoxHandler;
 using Else.Base.Model;
-using Else.Base.Threading;
 using Else.Base.Utils;
 using Else.Base.Validation;
 using Else.Model.Items;
 using Else.Model.Models;
 using Else.ResourceLib.Properties;
-using Else.ViewModel.Classes;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
@@ -76,7 +74,7 @@ namespace Else.ViewModel.ViewModels
             stateContactEnabled.AddObservedProperty(this, () => Kontakte);
 
 
-            uiContactNew = new UIStateValue(UIStateKeyContactNew, UIStateFlag.Disabled)
+            uiContactNew = new UIStateValue(UIStateKeyContactNew, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -86,7 +84,7 @@ namespace Else.ViewModel.ViewModels
             uiContactNew.AddStateValue(stateContactEnabled);
 
 
-            uiContactRemove = new UIStateValue(UIStateKeyContactRemove, UIStateFlag.Disabled)
+            uiContactRemove = new UIStateValue(UIStateKeyContactRemove, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -97,7 +95,7 @@ namespace Else.ViewModel.ViewModels
             uiContactRemove.AddObservedProperty(this, () => SelectedItem);
 
 
-            uiContactDetail = new UIStateValue(UIStateKeyContactDetail, UIStateFlag.Disabled)
+            uiContactDetail = new UIStateValue(UIStateKeyContactDetail, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {

@@ -20,7 +20,7 @@ namespace Else.ViewModel.ViewModels
 
         private void InitUIStateRules()
         {
-            uiStateCanContinue = new UIStateValue(UIStateKeysNewDeclaration.NewOrderCanContinue, UIStateFlag.Disabled);
+            uiStateCanContinue = new UIStateValue(UIStateKeysNewDeclaration.NewOrderCanContinue, UIStateFlag.Enabled);
             uiStateCanContinue.AutoRule(this, () => InitialOrderKind != OrderKind.Undefined);
         }
 

@@ -27,29 +27,29 @@ namespace Else.ViewModel.ViewModels
 
         private void InitUIStateRules()
         {
-            uiStateCanContinue = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationCanContinue, UIStateFlag.Disabled);
+            uiStateCanContinue = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationCanContinue, UIStateFlag.Enabled);
             uiStateCanContinue.AutoRule(this, () => PersonKind != DeclarationPersonKind.Undefined && CheckKind != DeclarationCheckKind.Undefined);
 
-            uiStatePersonSelected = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationPersonSelected, UIStateFlag.Disabled);
+            uiStatePersonSelected = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationPersonSelected, UIStateFlag.Enabled);
             uiStatePersonSelected.AutoRule(this, () => PersonKind != DeclarationPersonKind.Undefined);
             
-            uiStateUe1 = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe1, UIStateFlag.Disabled);
-            uiStateUe1.AutoRule(this, () => PersonKind != DeclarationPersonKind.HauptamtlicherZusaetzlicheUeberprSAMtlProz);
+            uiStateUe1 = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe1, UIStateFlag.Enabled);
+            uiStateUe1.AutoRule(this, () => PersonKind != DeclarationPersonKind.MADEmployee);
 
-            uiStateUe2Sabotage = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe2Sabotage, UIStateFlag.Disabled);
-            uiStateUe2Sabotage.AutoRule(this, () => PersonKind != DeclarationPersonKind.HauptamtlicherZusaetzlicheUeberprSAMtlProz);
+            uiStateUe2Sabotage = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe2Sabotage, UIStateFlag.Enabled);
+            uiStateUe2Sabotage.AutoRule(this, () => PersonKind != DeclarationPersonKind.MADEmployee);
 
-            uiStateUe2 = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe2, UIStateFlag.Disabled);
+            uiStateUe2 = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe2, UIStateFlag.Enabled);
             uiStateUe2.AutoRule(this, () => true);
 
-            uiStateUe3 = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe3, UIStateFlag.Disabled);
+            uiStateUe3 = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe3, UIStateFlag.Enabled);
             uiStateUe3.AutoRule(this, () => true);
 
-            uiStateUe3Erg = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe3Erg, UIStateFlag.Disabled);
-            uiStateUe3Erg.AutoRule(this, () => PersonKind == DeclarationPersonKind.HauptamtlicherZusaetzlicheUeberprSAMtlProz);
+            uiStateUe3Erg = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe3Erg, UIStateFlag.Enabled);
+            uiStateUe3Erg.AutoRule(this, () => PersonKind == DeclarationPersonKind.MADEmployee);
 
-            uiStateUe3IE = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe3IE, UIStateFlag.Disabled);
-            uiStateUe3IE.AutoRule(this, () => PersonKind != DeclarationPersonKind.HauptamtlicherZusaetzlicheUeberprSAMtlProz);            
+            uiStateUe3IE = new UIStateValue(UIStateKeysNewDeclaration.NewDeclarationUe3IE, UIStateFlag.Enabled);
+            uiStateUe3IE.AutoRule(this, () => PersonKind != DeclarationPersonKind.MADEmployee);            
         }
 
         protected override async Task OnActivateAsync(CancellationToken cancellationToken)
@@ -124,13 +124,13 @@ namespace Else.ViewModel.ViewModels
                 CheckKind = DeclarationCheckKind.Undefined;
             }
 
-            if(PersonKind == DeclarationPersonKind.HauptamtlicherZusaetzlicheUeberprSAMtlProz)
+            if(PersonKind == DeclarationPersonKind.MADEmployee)
             {
                 switch (CheckKind)
                 {
-                    case DeclarationCheckKind.UeAbsatz1:
-                    case DeclarationCheckKind.UeAbsatz2:
-                    case DeclarationCheckKind.UeAbsatz3:
+                    case DeclarationCheckKind.Ue1:
+                    case DeclarationCheckKind.Ue2Sabotage:
+                    case DeclarationCheckKind.Ue3IE:
                         CheckKind = DeclarationCheckKind.Undefined;
                         break;
                 }
@@ -139,10 +139,10 @@ namespace Else.ViewModel.ViewModels
             {
                 switch (CheckKind)
                 {
-                    case DeclarationCheckKind.Erstausstellung:
+                    case DeclarationCheckKind.Ue3Erg:
                         CheckKind = DeclarationCheckKind.Undefined;
                         break;
-                    case DeclarationCheckKind.UeAbsatz5:
+                    case DeclarationCheckKind.Ue2Erg:
                         CheckKind = DeclarationCheckKind.Undefined;
                         break;
                 }

@@ -1,23 +1,19 @@
 namespace Else.ViewModel.ViewModels
 {
-	using Base.DataAccess;
-	using Base.ExpressionsUtils;
 	using Base.MasterData;
 	using Base.MessageBoxHandler;
 	using Base.Model;
-	using Base.Text;
 	using Base.Types;
 	using Base.Utils;
+	using PropertyUtils = Base.Utils.PropertyUtils;
+	using IoC = Base.Utils.IoC;
 	using Caliburn.Micro;
 	using Framework;
 	using Interfaces;
 	using Items;
-	using Model.Commands;
-	using Model.IntFilters;
 	using Model.Interfaces;
 	using Model.MasterData;
 	using Model.Models;
-	using Model.Navigator;
 	using Model.Types;
 	using Navigator;
 	using ResourceLib.Properties;
@@ -27,14 +23,11 @@ namespace Else.ViewModel.ViewModels
 	using System.Linq;
 	using System.Threading.Tasks;
 	using WpfBase.Authorization;
-	using WpfBase.Behaviors;
-	using WpfBase.Commands;
 	using WpfBase.Utils;
-	using Expr = Base.ExpressionsUtils.Expressions;
 
 	public partial class PersonalienLebenspartnerViewModel : ValidatableScreen, IPersonalienLebenspartner
 	{
-		public async Task UpdatePersonData(bool direct)
+		public async Task UpdatePersonData(bool direct = true)
 		{
 			if (ignoreUpdatePersonData) return;
 
@@ -113,7 +106,7 @@ namespace Else.ViewModel.ViewModels
 					GeburtsstaatText = null;
 					Geburtsstaat = null;
 
-					Geschlecht = Sex.unbekannt;
+					Geschlecht = Sex.Undefined;
 					FamilienstandGemeinschaft = false;
 					FamilienstandVerwitwet = false;
 					FamilienstandLedig = false;
@@ -173,12 +166,12 @@ namespace Else.ViewModel.ViewModels
 			PropertyUtils.PropDescPath pdp = Ue23PathToWohnsitzeDeutschland.Value;
 			if (pdp == null) return;
 			if (pdp.GetPropertyDescriptor(this, out vmDeu) != null && vmDeu != null)
-				((WohnsitzDeutschlandViewModel)vmDeu).GetActivityUpdater(out deuData, out deuAction);
+				((WohnsitzDeutschlandViewModel)vmDeu).GetActivityUpdater(ref deuData, ref deuAction);
 			vmDeu = null;
 
 			pdp = Ue23PathToWohnsitzeAusland.Value;
 			if (pdp.GetPropertyDescriptor(this, out vmAus) != null && vmAus != null)
-				((WohnsitzAuslandViewModel)vmAus).GetActivityUpdater(out ausData, out ausAction);
+				((WohnsitzAuslandViewModel)vmAus).GetActivityUpdater(ref ausData, ref ausAction);
 			vmAus = null;
 
 			hasData = deuData || ausData;
@@ -193,7 +186,7 @@ namespace Else.ViewModel.ViewModels
 			PropertyUtils.PropDescPath pdp = Ue23PathToAuskunftsPersonen.Value;
 			if (pdp == null) return;
 			if (pdp.GetPropertyDescriptor(this, out vmObject) != null && vmObject != null)
-				((AuskunftspersonenViewModel)vmObject).GetActivityUpdater(out hasData, out apAction);
+				((AuskunftspersonenViewModel)vmObject).GetActivityUpdater(ref hasData, ref apAction);
 
 			if (apAction != null) actions.Add(apAction);
 		}
@@ -205,7 +198,7 @@ namespace Else.ViewModel.ViewModels
 			PropertyUtils.PropDescPath pdp = Ue23PathToInternetSozialeNetze.Value;
 			if (pdp == null) return;
 			if (pdp.GetPropertyDescriptor(this, out vmObject) != null && vmObject != null)
-				((MADInternetSozialeNetzeViewModel)vmObject).GetActivityUpdater(out hasData, out isnAction);
+				((MADInternetSozialeNetzeViewModel)vmObject).GetActivityUpdater(ref hasData, ref isnAction);
 			vmObject = null;
 
 			if (isnAction != null) actions.Add(isnAction);
@@ -220,7 +213,7 @@ namespace Else.ViewModel.ViewModels
 				PropertyUtils.PropDescPath pdp = Ue23PathToBeziehungenInStaaten.Value;
 				if (pdp == null) return;
 				if (pdp.GetPropertyDescriptor(this, out vmObject) != null && vmObject != null)
-					((BeziehungenInStaatenViewModel)vmObject).GetActivityUpdater(out hasData, out bsAction);
+					((BeziehungenInStaatenViewModel)vmObject).GetActivityUpdater(ref hasData, ref bsAction);
 				vmObject = null;
 				if (bsAction != null) actions.Add(bsAction);
 			}
@@ -229,7 +222,7 @@ namespace Else.ViewModel.ViewModels
 				PropertyUtils.PropDescPath pdp = Ue1PathToBeziehungenInStaaten.Value;
 				if (pdp == null) return;
 				if (pdp.GetPropertyDescriptor(this, out vmObject) != null && vmObject != null)
-					((BeziehungenInStaatenViewModel)vmObject).GetActivityUpdater(out hasData, out bsAction);
+					((BeziehungenInStaatenViewModel)vmObject).GetActivityUpdater(ref hasData, ref bsAction);
 				vmObject = null;
 				if (bsAction != null) actions.Add(bsAction);
 			}
@@ -244,7 +237,7 @@ namespace Else.ViewModel.ViewModels
 				PropertyUtils.PropDescPath pdp = Ue23PathToErreichbarkeiten.Value;
 				if (pdp == null) return;
 				if (pdp.GetPropertyDescriptor(this, out vmObject) != null && vmObject != null)
-					((ErreichbarkeitViewModel)vmObject).GetActivityUpdater(out hasData, out erAction);
+					((ErreichbarkeitViewModel)vmObject).GetActivityUpdater(ref hasData, ref erAction);
 				vmObject = null;
 				if (erAction != null) actions.Add(erAction);
 			}
@@ -253,7 +246,7 @@ namespace Else.ViewModel.ViewModels
 				PropertyUtils.PropDescPath pdp = Ue1PathToErreichbarkeiten.Value;
 				if (pdp == null) return;
 				if (pdp.GetPropertyDescriptor(this, out vmObject) != null && vmObject != null)
-					((ErreichbarkeitViewModel)vmObject).GetActivityUpdater(out hasData, out erAction);
+					((ErreichbarkeitViewModel)vmObject).GetActivityUpdater(ref hasData, ref erAction);
 				vmObject = null;
 				if (erAction != null) actions.Add(erAction);
 			}
@@ -267,7 +260,7 @@ namespace Else.ViewModel.ViewModels
 				foreach (NationalityViewItem itm in Staatsangehoerigkeiten)
 				{
 					bool checkAsDefaultDeutsch = (!germanExists && MDState.IstDefaultOderDeutschland(itm.Nationality)
-						&& itm.Status == Else.Model.Types.NationalityStatus.vorhanden && string.IsNullOrEmpty(itm.Bemerkung));
+						&& itm.Status == Else.Model.Types.NationalityStatus.Currently && string.IsNullOrEmpty(itm.Bemerkung));
 					if (!germanExists)
 					{
 						if (checkAsDefaultDeutsch) germanExists = true;

@@ -1,16 +1,13 @@
 using Caliburn.Micro;
-using Else.Base.Framework;
 using Else.Base.Model;
 using Else.Base.Utils;
 using Else.Model.Interfaces;
 using Else.Model.MasterData;
 using Else.Model.Models;
 using Else.Model.Types;
-using Else.ViewModel.Dialogs;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
-using Else.Wpf.Base.Dialogs;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Caliburn.Micro;
-using Else.Base.Model.Types;
-using Else.Base.Util;
 using Else.Model.Types;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Items;

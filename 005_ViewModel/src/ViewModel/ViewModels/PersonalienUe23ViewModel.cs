@@ -1,28 +1,22 @@
-extern alias DV;
-using DV::Else.Base;
-using DV::Else.Base.Collections;
-using DV::Else.Base.ImageSelectHandler;
-using DV::Else.Base.MasterData;
-using DV::Else.Base.Messages;
-using DV::Else.Base.Net;
-using DV::Else.Base.Types;
-using DV::Else.Base.Utils;
-using DV::Else.Model.Interfaces;
-using DV::Else.Model.Items;
-using DV::Else.Model.MasterData;
-using DV::Else.Model.Models;
-using DV::Else.Model.Types;
-using DV::Else.ResourceLib;
-using DV::Else.ViewModel.Framework;
-using DV::Else.ViewModel.Interfaces;
-using DV::Else.ViewModel.Items;
-using DV::Else.ViewModel.Navigator;
-using DV::Else.WpfBase.Authorization;
-using DV::Else.WpfBase.Messages;
-using DV::System.ComponentModel;
-using DV::System.ComponentModel.Validation;
-using DV::System.Net;
-using DV::System.Windows.Input;
+using Else.Base;
+using Else.Base.ImageSelectHandler;
+using Else.Base.MasterData;
+using Else.Base.Types;
+using Else.Base.Utils;
+using Else.Model.Interfaces;
+using Else.Model.Items;
+using Else.Model.MasterData;
+using Else.Model.Models;
+using Else.Model.Types;
+using Else.ResourceLib;
+using Else.ViewModel.Framework;
+using Else.ViewModel.Interfaces;
+using Else.ViewModel.Items;
+using Else.ViewModel.Navigator;
+using Else.WpfBase.Authorization;
+using System.ComponentModel;
+using System.Net;
+using System.Windows.Input;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -178,7 +172,7 @@ namespace Else.ViewModel.ViewModels
 
         private void GeburtstagChanged(object sender, GeburtstagChangedEventArgs e)
         {
-            if (e.Person == PersonKind.PKSoldat)
+            if (e.Person == PersonKind.BP)
             {
                 DocumentModel.ValidateNavigator(Model, NavigatorItemId.Sonstiges_bP);
             }
@@ -186,7 +180,7 @@ namespace Else.ViewModel.ViewModels
 
         private void UpdateLebenspartner()
         {
-            if (PathToLebenspartnerKeine.Value.GetPropertyDescriptor(this, out var obj) is PropertyDescriptorEx descriptor && obj != null)
+            if (PathToLebenspartnerKeine.Value.GetPropertyDescriptor(this, out var obj) is Base.Utils.PropertyUtils.IPropDesc descriptor && obj != null)
             {
                 // Existiert ein Partner?
                 bool existsPartner = FamilienstandVerheiratet.GetValueOrDefault()
@@ -223,31 +217,12 @@ namespace Else.ViewModel.ViewModels
 
         private async Task<bool> UpdateWohnsitzeDDR()
         {
-            if (Model != null)
-            {
-                if (WohnhaftInDDR == false)
-                {
-                    Model.wohnsitzeDDR.Clear();
-                }
-                else
-                {
-                    if (MetaDataContent.IsOnlineModel)
-                    {
-                        var s = await Else.WpfBase.WaitCursor.ShowWhileBackgroundWork("Update Wohnsitze");
+            object componentWohnsitzeDeutschland = null;
+            if (PathToWohnsitzeDeutschland.Value.GetPropertyDescriptor(this, out componentWohnsitzeDeutschland) == null
+                || componentWohnsitzeDeutschland == null)
+                return false;
 
-                        try
-                        {
-                            return await MetaDataContent.ServerContext.UpdateWohnsitzeDDRAsync(Model);
-                        }
-                        finally
-                        {
-                            s.Dispose();
-                        }
-                    }
-                }
-            }
-
-            return true;
+            return await ((WohnsitzDeutschlandViewModel)componentWohnsitzeDeutschland).UpdateWohnsitzeDDR();
         }
 
         #endregion

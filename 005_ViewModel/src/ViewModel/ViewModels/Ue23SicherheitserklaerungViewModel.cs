@@ -68,12 +68,12 @@ namespace Else.ViewModel.ViewModels
 			IElseParameterProvider mbpProvider = Else.Base.Utils.IoC.Get<IElseParameterProvider>();
 			if (mbpProvider != null)
 			{
-				WohnsitzDeutschlandSeit = (string)mbpProvider.GetParameterValue(WohnsitzBereich.WohnsitzBereich1, ElseParameterId.ElseParameter1, returnDefaultIfNotExist: true);
-				WohnsitzAuslandSeit = (string)mbpProvider.GetParameterValue(WohnsitzBereich.WohnsitzBereich2, ElseParameterId.ElseParameter1, returnDefaultIfNotExist: true);
-				_ = (string)mbpProvider.GetParameterValue(WohnsitzBereich.WohnsitzErgaenzungsbereich, ElseParameterId.ElseParameter1, returnDefaultIfNotExist: true);
-				WohnsitzDeutschlandSeitMbP = (string)mbpProvider.GetParameterValue(WohnsitzBereich.WohnsitzBereich1, ElseParameterId.ElseParameter1, returnDefaultIfNotExist: false);
-				WohnsitzAuslandSeitMbP = (string)mbpProvider.GetParameterValue(WohnsitzBereich.WohnsitzBereich2, ElseParameterId.ElseParameter1, returnDefaultIfNotExist: false);
-				AusbildungsZeitraum = (string)mbpProvider.GetParameterValue(ElseParameterId.ElseParameter7, returnDefaultIfNotExist: true);
+				WohnsitzDeutschlandSeit = (string)mbpProvider.GetParameterValue(WohnsitzBereich.Deutschland, ElseParameterId.WohnsitzErfassungsText, isBP: true);
+				WohnsitzAuslandSeit = (string)mbpProvider.GetParameterValue(WohnsitzBereich.Ausland, ElseParameterId.WohnsitzErfassungsText, isBP: true);
+				_ = (string)mbpProvider.GetParameterValue(WohnsitzBereich.SMBS, ElseParameterId.WohnsitzErfassungsText, isBP: true);
+				WohnsitzDeutschlandSeitMbP = (string)mbpProvider.GetParameterValue(WohnsitzBereich.Deutschland, ElseParameterId.WohnsitzErfassungsText, isBP: false);
+				WohnsitzAuslandSeitMbP = (string)mbpProvider.GetParameterValue(WohnsitzBereich.Ausland, ElseParameterId.WohnsitzErfassungsText, isBP: false);
+				AusbildungsZeitraum = (string)mbpProvider.GetParameterValue(ElseParameterId.AusbildungErfassungsText, isBP: true);
 			}
 			string defaultSeitValue;
 			defaultSeitValue = WohnsitzDeutschlandSeitMbP ?? Resources.const_laenger_2_Monate_letzten_5_Jahre;
@@ -336,9 +336,9 @@ namespace Else.ViewModel.ViewModels
 		{
 			get
 			{
-				return CheckKind == DeclarationCheckKind.SatzSiEinfachUe3 ||
-				CheckKind == DeclarationCheckKind.AbschlussSiEinfachUe3 ||
-				CheckKind == DeclarationCheckKind.WH;
+				return CheckKind == DeclarationCheckKind.Ue3 ||
+				CheckKind == DeclarationCheckKind.Ue3IE ||
+				CheckKind == DeclarationCheckKind.Ue3Erg;
 			}
 		}
 
@@ -347,7 +347,7 @@ namespace Else.ViewModel.ViewModels
 			get
 			{
 				IVorgangsinformationenModel vig = DocumentModel.GetDocumentProperty(this.Model, d => d.VorgangsInformationen);
-				return vig != null && vig.InspectionPerson == DeclarationPersonKind.MAD;
+				return vig != null && vig.InspectionPerson == DeclarationPersonKind.MADEmployee;
 			}
 		}
 
@@ -356,7 +356,7 @@ namespace Else.ViewModel.ViewModels
 			get
 			{
 				IVorgangsinformationenModel vig = DocumentModel.GetDocumentProperty(this.Model, d => d.VorgangsInformationen);
-				return vig != null && vig.InspectionPerson == DeclarationPersonKind.MAD && (vig.InspectionType == DeclarationCheckKind.SatzSiBeUe23 || vig.InspectionType == DeclarationCheckKind.WH);
+				return vig != null && vig.InspectionPerson == DeclarationPersonKind.MADEmployee && (vig.InspectionType == DeclarationCheckKind.Ue2Erg || vig.InspectionType == DeclarationCheckKind.Ue3Erg);
 			}
 		}
 
@@ -612,7 +612,7 @@ namespace Else.ViewModel.ViewModels
 					}
 				}
 
-				return DeclarationPersonKind.Unknown;
+				return DeclarationPersonKind.Undefined;
 			}
 		}
 
@@ -629,7 +629,7 @@ namespace Else.ViewModel.ViewModels
 					}
 				}
 
-				return DeclarationCheckKind.Unknown;
+				return DeclarationCheckKind.Undefined;
 			}
 			set
 			{

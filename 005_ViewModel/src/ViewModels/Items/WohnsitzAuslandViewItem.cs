@@ -1,4 +1,3 @@
-using Else.Base.Core;
 using Else.Base.MasterData;
 using Else.Base.Types;
 using Else.Base.Utils;

@@ -611,13 +611,13 @@ namespace Else.ViewModel.ViewModels
         {
             stateCities = new AsyncUIStateValue<StringTrie>(
                 UIStateKeyCities,
-                UIStateFlag.None,
+                UIStateFlag.Enabled,
                 ud => this.MD.Cities,
                 (data, ud) => this.Cities = data);
 
             stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(
                 UIStateKeyStates,
-                UIStateFlag.None,
+                UIStateFlag.Enabled,
                 ud => this.MD.States,
                 (data, ud) => this.States = data);
 
@@ -628,7 +628,7 @@ namespace Else.ViewModel.ViewModels
             stateEnabled.AddStateValue(stateCities);
             stateEnabled.AddStateValue(stateStates);
 
-            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.None)
+            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Enabled)
             {
                 Rule = () => this.FederalStates != null
             };
@@ -640,14 +640,14 @@ namespace Else.ViewModel.ViewModels
             };
             stateEnabledPreviousName.AddObservedProperty(this, () => KeineFruehereNamen);
 
-            uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.None)
+            uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value
             };
             uiPreviousNameNew.AddStateValue(stateEnabled);
             uiPreviousNameNew.AddStateValue(stateEnabledPreviousName);
 
-            uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.None)
+            uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value && SelectedPreviousNameItem != null
             };
@@ -655,7 +655,7 @@ namespace Else.ViewModel.ViewModels
             uiPreviousNameRemove.AddStateValue(stateEnabledPreviousName);
             uiPreviousNameRemove.AddObservedProperty(this, () => SelectedPreviousNameItem);
 
-            uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.None)
+            uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value && SelectedPreviousNameItem != null
             };
@@ -663,62 +663,62 @@ namespace Else.ViewModel.ViewModels
             uiPreviousNameDetail.AddStateValue(stateEnabledPreviousName);
             uiPreviousNameDetail.AddObservedProperty(this, () => SelectedPreviousNameItem);
 
-            uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames, UIStateFlag.Visibility)
+            uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames, UIStateFlag.Visible)
             {
                 Rule = () => { return true; }
             };
 
-            uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.None)
+            uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && !KeineWeiterenVornamen.GetValueOrDefault(false)
             };
             uiFirstNameNew.AddStateValue(stateEnabled);
             uiFirstNameNew.AddObservedProperty(this, () => KeineWeiterenVornamen);
 
-            uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.None)
+            uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedFirstNameItem != null
             };
             uiFirstNameRemove.AddStateValue(stateEnabled);
             uiFirstNameRemove.AddObservedProperty(this, () => SelectedFirstNameItem);
 
-            uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.None)
+            uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedFirstNameItem != null
             };
             uiFirstNameDetail.AddStateValue(stateEnabled);
             uiFirstNameDetail.AddObservedProperty(this, () => SelectedFirstNameItem);
 
-            uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames, UIStateFlag.Visibility)
+            uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames, UIStateFlag.Visible)
             {
                 Rule = () => { return true; }
             };
 
-            uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.None)
+            uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value
             };
             uiNationalityNew.AddStateValue(stateEnabled);
 
-            uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.None)
+            uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedNationalityItem != null
             };
             uiNationalityRemove.AddStateValue(stateEnabled);
             uiNationalityRemove.AddObservedProperty(this, () => SelectedNationalityItem);
 
-            uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.None)
+            uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedNationalityItem != null
             };
             uiNationalityDetail.AddStateValue(stateEnabled);
             uiNationalityDetail.AddObservedProperty(this, () => SelectedNationalityItem);
 
-            uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities, UIStateFlag.Visibility)
+            uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities, UIStateFlag.Visible)
             {
                 Rule = () => { return true; }
             };
-            uiResidenceVisible = new UIStateValue(UIStateKeyResidenceVisible, UIStateFlag.Visibility)
+            uiResidenceVisible = new UIStateValue(UIStateKeyResidenceVisible, UIStateFlag.Visible)
             {
                 Rule = () => { return true; }
             };

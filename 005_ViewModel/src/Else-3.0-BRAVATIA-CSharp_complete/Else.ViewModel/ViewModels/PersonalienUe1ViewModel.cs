@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using Caliburn.Micro;
 using Else.Base.MasterData;
-using Else.Base.Resources;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model.Models;
@@ -12,7 +11,6 @@ using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.Model.Items;
 using Else.WpfBase.Authorization;
-using Else.Base.Marking;
 using Else.Model.MasterData;
 
 namespace Else.ViewModel.ViewModels

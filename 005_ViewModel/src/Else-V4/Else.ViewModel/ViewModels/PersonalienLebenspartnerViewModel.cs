@@ -19,7 +19,7 @@ namespace Else.ViewModel.ViewModels
       {
          #region Master data
 
-         stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.None, 
+         stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled, 
             (ud) =>
             {
                return MD.Cities;
@@ -29,7 +29,7 @@ namespace Else.ViewModel.ViewModels
                Cities = data;
             });
 
-         stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.None,
+         stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.Enabled,
             (ud) =>
             {
                return MD.States;
@@ -52,7 +52,7 @@ namespace Else.ViewModel.ViewModels
          #region IState
 
          //---------------------------------------
-         uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.None)
+         uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Enabled)
          {
             Rule = () => FederalStates != null,
          };
@@ -71,7 +71,7 @@ namespace Else.ViewModel.ViewModels
          stateEnabledPreviousName.AddObservedProperty(this, () => KeineFruehereNamen);
 
          //---------------------------------------
-         uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.None)
+         uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value,
          };
@@ -80,7 +80,7 @@ namespace Else.ViewModel.ViewModels
          uiPreviousNameNew.AddStateValue(stateEnabledPreviousName);
 
          //---------------------------------------
-         uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.None)
+         uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value && SelectedPreviousNameItem != null,
          };
@@ -90,7 +90,7 @@ namespace Else.ViewModel.ViewModels
          uiPreviousNameRemove.AddObservedProperty(this, () => SelectedPreviousNameItem);
 
          //---------------------------------------
-         uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.None)
+         uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value && SelectedPreviousNameItem != null,
          };
@@ -109,7 +109,7 @@ namespace Else.ViewModel.ViewModels
          #region FirstName
 
          //---------------------------------------
-         uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.None)
+         uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !KeineWeiterenVornamen.GetValueOrDefault(false) 
          };
@@ -118,7 +118,7 @@ namespace Else.ViewModel.ViewModels
          uiFirstNameNew.AddObservedProperty(this, () => KeineWeiterenVornamen);
 
          //---------------------------------------
-         uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.None)
+         uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && SelectedFirstNameItem != null,
          };
@@ -127,7 +127,7 @@ namespace Else.ViewModel.ViewModels
          uiFirstNameRemove.AddObservedProperty(this, () => SelectedFirstNameItem);
 
          //---------------------------------------
-         uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.None)
+         uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && SelectedFirstNameItem != null,
          };
@@ -152,7 +152,7 @@ namespace Else.ViewModel.ViewModels
          stateEnabledPreviousFirstName.AddObservedProperty(this, () => KeineFruehereVornamen);
 
          //---------------------------------------
-         uiPreviousFirstNameNew = new UIStateValue(UIStateKeyPreviousFirstNameNew, UIStateFlag.None)
+         uiPreviousFirstNameNew = new UIStateValue(UIStateKeyPreviousFirstNameNew, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledPreviousFirstName.Value,
          };
@@ -161,7 +161,7 @@ namespace Else.ViewModel.ViewModels
          uiPreviousFirstNameNew.AddStateValue(stateEnabledPreviousFirstName);
 
          //---------------------------------------
-         uiPreviousFirstNameRemove = new UIStateValue(UIStateKeyPreviousFirstNameRemove, UIStateFlag.None)
+         uiPreviousFirstNameRemove = new UIStateValue(UIStateKeyPreviousFirstNameRemove, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledPreviousFirstName.Value && SelectedPreviousFirstNameItem != null,
          };
@@ -171,7 +171,7 @@ namespace Else.ViewModel.ViewModels
          uiPreviousFirstNameRemove.AddObservedProperty(this, () => SelectedPreviousFirstNameItem);
 
          //---------------------------------------
-         uiPreviousFirstNameDetail = new UIStateValue(UIStateKeyPreviousFirstNameDetail, UIStateFlag.None)
+         uiPreviousFirstNameDetail = new UIStateValue(UIStateKeyPreviousFirstNameDetail, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledPreviousFirstName.Value && SelectedPreviousFirstNameItem != null,
          };
@@ -190,7 +190,7 @@ namespace Else.ViewModel.ViewModels
          #region Nationality
 
          //---------------------------------------
-         uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.None)
+         uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value,
          };
@@ -198,7 +198,7 @@ namespace Else.ViewModel.ViewModels
          uiNationalityNew.AddStateValue(stateEnabled);
 
          //---------------------------------------
-         uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.None)
+         uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && SelectedNationalityItem != null,
          };
@@ -207,7 +207,7 @@ namespace Else.ViewModel.ViewModels
          uiNationalityRemove.AddObservedProperty(this, () => SelectedNationalityItem);
 
          //---------------------------------------
-         uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.None)
+         uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && SelectedNationalityItem != null,
          };
@@ -231,7 +231,7 @@ namespace Else.ViewModel.ViewModels
 
          stateEnabledFormerNationality.AddObservedProperty(this, () => KeineFrueherenStaatsangehoerigkeiten);
 
-         uiFormerNationalityNew = new UIStateValue(UIStateKeyFormerNationalityNew, UIStateFlag.None)
+         uiFormerNationalityNew = new UIStateValue(UIStateKeyFormerNationalityNew, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledFormerNationality.Value,
          };
@@ -240,7 +240,7 @@ namespace Else.ViewModel.ViewModels
          uiFormerNationalityNew.AddStateValue(stateEnabledFormerNationality);
 
          //---------------------------------------
-         uiFormerNationalityRemove = new UIStateValue(UIStateKeyFormerNationalityRemove, UIStateFlag.None)
+         uiFormerNationalityRemove = new UIStateValue(UIStateKeyFormerNationalityRemove, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledFormerNationality.Value && SelectedFormerNationalityItem != null,
          };
@@ -250,7 +250,7 @@ namespace Else.ViewModel.ViewModels
          uiFormerNationalityRemove.AddStateValue(stateEnabledFormerNationality);
 
          //---------------------------------------
-         uiFormerNationalityDetail = new UIStateValue(UIStateKeyFormerNationalityDetail, UIStateFlag.None)
+         uiFormerNationalityDetail = new UIStateValue(UIStateKeyFormerNationalityDetail, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && stateEnabledFormerNationality.Value && SelectedFormerNationalityItem != null,
          };
@@ -274,7 +274,7 @@ namespace Else.ViewModel.ViewModels
          };
 
          //---------------------------------------
-         stateRanks = new AsyncUIStateValue<StringTrie>(UIStateKeyRanks, UIStateFlag.None,
+         stateRanks = new AsyncUIStateValue<StringTrie>(UIStateKeyRanks, UIStateFlag.Enabled,
             (ud) =>
             {
                return MD.Ranks;
@@ -294,7 +294,7 @@ namespace Else.ViewModel.ViewModels
          #endregion
 
          //---------------------------------------
-         uiMbpDetails = new UIStateValue(UIStateKeyMbPDetails, UIStateFlag.None)
+         uiMbpDetails = new UIStateValue(UIStateKeyMbPDetails, UIStateFlag.Enabled)
          {
             Rule = () => !Entfaellt.GetValueOrDefault(false),
          };
@@ -303,7 +303,7 @@ namespace Else.ViewModel.ViewModels
 
          #region FamilyState
 
-         uiStateSingle = new UIStateValue(UIStateKeyPartnershipSingle, UIStateFlag.None)
+         uiStateSingle = new UIStateValue(UIStateKeyPartnershipSingle, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !
                (FamilienstandVerheiratet.GetValueOrDefault(false) 
@@ -322,7 +322,7 @@ namespace Else.ViewModel.ViewModels
          uiStateSingle.AddObservedProperty(this, () => FamilienstandGetrennt);
          uiStateSingle.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-         uiStateMarried = new UIStateValue(UIStateKeyPartnershipMarried, UIStateFlag.None)
+         uiStateMarried = new UIStateValue(UIStateKeyPartnershipMarried, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !
                (FamilienstandLedig.GetValueOrDefault(false) 
@@ -339,7 +339,7 @@ namespace Else.ViewModel.ViewModels
          uiStateMarried.AddObservedProperty(this, () => FamilienstandLebenspartnerschaft);
          uiStateMarried.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-         uiStateWidowed = new UIStateValue(UIStateKeyPartnershipWidowed, UIStateFlag.None)
+         uiStateWidowed = new UIStateValue(UIStateKeyPartnershipWidowed, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !
                (FamilienstandLedig.GetValueOrDefault(false) 
@@ -358,7 +358,7 @@ namespace Else.ViewModel.ViewModels
          uiStateWidowed.AddObservedProperty(this, () => FamilienstandGetrennt);
          uiStateWidowed.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-         uiStateDivorced = new UIStateValue(UIStateKeyPartnershipDivorced, UIStateFlag.None)
+         uiStateDivorced = new UIStateValue(UIStateKeyPartnershipDivorced, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !
                (FamilienstandLedig.GetValueOrDefault(false) 
@@ -377,7 +377,7 @@ namespace Else.ViewModel.ViewModels
          uiStateDivorced.AddObservedProperty(this, () => FamilienstandGetrennt);
          uiStateDivorced.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-         uiStatePartnership = new UIStateValue(UIStateKeyPartnershipPartnership, UIStateFlag.None)
+         uiStatePartnership = new UIStateValue(UIStateKeyPartnershipPartnership, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !
                (FamilienstandLedig.GetValueOrDefault(false) 
@@ -394,7 +394,7 @@ namespace Else.ViewModel.ViewModels
          uiStatePartnership.AddObservedProperty(this, () => FamilienstandGeschieden);
          uiStatePartnership.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-         uiStateLivingApart = new UIStateValue(UIStateKeyPartnershipLivingApart, UIStateFlag.None)
+         uiStateLivingApart = new UIStateValue(UIStateKeyPartnershipLivingApart, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && (FamilienstandVerheiratet.GetValueOrDefault(false) || FamilienstandLebenspartnerschaft.GetValueOrDefault(false)),
          };
@@ -403,14 +403,14 @@ namespace Else.ViewModel.ViewModels
          uiStateLivingApart.AddObservedProperty(this, () => FamilienstandVerheiratet);
          uiStateLivingApart.AddObservedProperty(this, () => FamilienstandLebenspartnerschaft);
 
-         uiStatePermanentPartnership = new UIStateValue(UIStateKeyPartnershipPermanentPartnership, UIStateFlag.None)
+         uiStatePermanentPartnership = new UIStateValue(UIStateKeyPartnershipPermanentPartnership, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value,
          };
 
          uiStatePermanentPartnership.AddStateValue(stateEnabled);
 
-         uiStatePartnerDied = new UIStateValue(UIStateKeyPartnershipPartnerDied, UIStateFlag.None)
+         uiStatePartnerDied = new UIStateValue(UIStateKeyPartnershipPartnerDied, UIStateFlag.Enabled)
          {
             Rule = () => stateEnabled.Value && !
                (FamilienstandLedig.GetValueOrDefault(false) 

@@ -9,7 +9,6 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 
 using Else.Base.Validation;
-using Else.Base.Tracing;
 
 namespace Else.ViewModel.ViewModels
 {

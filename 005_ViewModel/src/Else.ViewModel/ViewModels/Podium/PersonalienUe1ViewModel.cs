@@ -1,24 +1,15 @@
 using Caliburn.Micro;
 using Else.Base;
-using Else.Base.Collections;
-using Else.Base.Enumerations;
 using Else.Base.ImageSelectHandler;
 using Else.Base.MasterData;
-using Else.Base.Resources;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model.MasterData;
 using Else.Model.Models;
-using Else.ResourceLib.AssemblyMarkers;
-using Else.ViewModel.Events;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.WpfBase.Authorization;
-using Else.WpfBase.BaseControls;
-using Else.WpfBase.Events;
-using Else.WpfBase.Resources;
-using Else.WpfBase.Utilities;
 using System.Collections.Generic;
 using System.Windows;
 

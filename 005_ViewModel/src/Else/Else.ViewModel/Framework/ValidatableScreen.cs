@@ -3,7 +3,6 @@ using Else.Base.Model;
 using Else.Base.Utils;
 using Else.Base.Validation;
 using Else.Model.Interfaces;
-using Else.Model.Localization;
 using Else.Model.Models;
 using Else.ViewModel.Interfaces;
 using Else.WpfBase.Authorization;
@@ -303,7 +302,7 @@ namespace Else.ViewModel.Framework
         }
 
         //---------------------------------------------------------------------
-        public override void NotifyOfPropertyChange(string propertyName)
+        public override void NotifyOfPropertyChange([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             base.NotifyOfPropertyChange(propertyName);
 
@@ -365,7 +364,7 @@ namespace Else.ViewModel.Framework
         //---------------------------------------------------------------------
         public void ValidatePropertyAsync<TProperty>(Expression<Func<TProperty>> property)
         {
-            propertyValidator.ValidatePropertyAsync(property.GetMemberInfo().Name);
+            propertyValidator.ValidatePropertyAsync(CSUtils.GetMemberInfo(property).Name);
         }
 
         //---------------------------------------------------------------------
@@ -374,7 +373,7 @@ namespace Else.ViewModel.Framework
                 Expression<Func<TProperty2>> property2,
                 bool symetric = false)
         {
-            AddPropertyDependency(property1.GetMemberInfo().Name, property2.GetMemberInfo().Name, symetric);
+            AddPropertyDependency(CSUtils.GetMemberInfo(property1).Name, CSUtils.GetMemberInfo(property2).Name, symetric);
         }
 
         //---------------------------------------------------------------------
@@ -582,7 +581,7 @@ namespace Else.ViewModel.Framework
                         {
                             d.FailureCounter.SetValidationResult(modelContainer.Model, propertyName,
                                                                     this.propertyValidator.GetValidationResult(propertyName),
-                                                                    ref errorHashBeforeValidation, ref errorHashAfterValidation);
+                                                                    out errorHashBeforeValidation, out errorHashAfterValidation);
                         });
                 }
 
@@ -1122,6 +1121,15 @@ namespace Else.ViewModel.Framework
                 }
 
                 return this.lockObject;
+            }
+        }
+
+        //---------------------------------------------------------------------
+        protected static T WithLock<T>(IModel model, Func<T> func)
+        {
+            lock (model.Lock)
+            {
+                return func();
             }
         }
 

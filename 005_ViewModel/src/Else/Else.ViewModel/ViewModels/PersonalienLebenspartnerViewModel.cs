@@ -12,7 +12,7 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using static Else.Base.Utils.PropertyUtils;
+using Else.Base.Utils.PropertyUtils;
 
 namespace Else.ViewModel.ViewModels
 {

@@ -11,7 +11,7 @@ namespace Else.ViewModel.Interfaces
   /// <summary> 
   /// Provides access to AuskunftspersonViewModel via AuskunftspersonView IoC
   /// </summary>
-  public interface IAuskunftsperson : IModelContainer
+  public interface IAuskunftsperson : Caliburn.Micro.IScreen, IModelContainer
   {
     string Name { get; set; }
     string Vornamen { get; set; }

@@ -8,7 +8,6 @@ using Else.Model.Models;
 using Else.Model.Types;
 using Else.ResourceLib;
 using Else.ViewModel.Framework;
-using Else.ViewModel.Framework.Command;
 using Else.ViewModel.Items;
 using Else.ViewModel.ViewModels;
 

@@ -8,7 +8,7 @@ namespace Else.ViewModel.Interfaces
   /// <summary> 
   /// Provides access to BeziehungenKriminelleVereinigungenViewModel via BeziehungenKriminelleVereinigungenView IoC
   /// </summary>
-  public interface IBeziehungenKriminelleVereinigungen : IModelContainer
+  public interface IBeziehungenKriminelleVereinigungen : Caliburn.Micro.IScreen, IModelContainer
   {
     bool? Beziehungen { get; set; }
     bool? Gespraech { get; set; }

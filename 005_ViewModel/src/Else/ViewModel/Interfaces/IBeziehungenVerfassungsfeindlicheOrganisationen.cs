@@ -7,7 +7,7 @@ namespace Else.ViewModel.Interfaces
   /// <summary> 
   /// Provides access to BeziehungenExtremistischBestrebterOrganisationenViewModel via BeziehungenExtremistischBestrebterOrganisationenView IoC
   /// </summary>
-  public interface IBeziehungenVerfassungsfeindlicheOrganisationen : IModelContainer
+  public interface IBeziehungenVerfassungsfeindlicheOrganisationen : Caliburn.Micro.IScreen, IModelContainer
   {
     bool? Beziehungen { get; set; }
     bool? Gespraech { get; set; }

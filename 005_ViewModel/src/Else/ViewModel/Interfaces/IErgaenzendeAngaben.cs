@@ -3,7 +3,6 @@ using Else.Base;
 using Else.Base.Types;
 using Else.Model.Items;
 using Else.Model.Scripting;
-using Else.Model.WohnsitzLueckenPruefung;
 using Else.Model.WohnsitzRechner;
 using Else.ResourceLib;
 using Else.ViewModel.Framework;
@@ -14,7 +13,7 @@ namespace Else.ViewModel.Interfaces
   /// <summary> 
   /// Provides access to ErgaenzendeAngabenViewModel via ErgaenzendeAngabenView-IoC
   /// </summary>
-  public interface IErgaenzendeAngaben : IModelContainer
+  public interface IErgaenzendeAngaben : Caliburn.Micro.IScreen, IModelContainer
   {
     IEnumerable<ErgaenzendeAngabenViewItem> AutomatischeErgaenzendeAngaben { get; set; }
     bool? Keine { get; set; }

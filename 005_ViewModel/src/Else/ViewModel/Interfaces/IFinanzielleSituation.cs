@@ -7,7 +7,7 @@ namespace Else.ViewModel.Interfaces
   /// <summary> 
   /// Provides access to FinanzielleSituationViewModel via IFinanzielleSituationView IoC
   /// </summary>
-  public interface IFinanzielleSituation : IModelContainer, IErgaenzendeAngabenProvider
+  public interface IFinanzielleSituation : Caliburn.Micro.IScreen, IModelContainer, IErgaenzendeAngabenProvider
   {
     bool? Verpflichtungen { get; set; }
     bool? Gespraech { get; set; }

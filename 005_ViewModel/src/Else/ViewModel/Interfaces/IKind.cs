@@ -6,7 +6,6 @@ using Else.Model.MasterData;
 using Else.Model.Types;
 using Else.ResourceLib;
 using Else.ViewModel.Framework;
-using Else.ViewModel.Framework.Command;
 using Else.ViewModel.Items;
 
 namespace Else.ViewModel.Interfaces

@@ -8,7 +8,7 @@ namespace Else.ViewModel.Interfaces
   /// <summary> 
   /// Provides access to KontakteNachrichtendiensteViewModel via KontakteNachrichtendiensteView IoC
   /// </summary>
-  public interface IKontakteNachrichtendienste : IModelContainer
+  public interface IKontakteNachrichtendienste : Caliburn.Micro.IScreen, IModelContainer
   {
     bool? Kontakte { get; set; }
     bool? Gespraech { get; set; }

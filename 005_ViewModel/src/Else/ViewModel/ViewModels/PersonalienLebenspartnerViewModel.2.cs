@@ -4,27 +4,16 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Navigator;
 using Else.Base.Types;
 using Else.Base.MasterData;
-using Else.Base.Services.Attributes;
 using Else.Base.Utils;
-using Else.Base.Services;
+using static Else.Base.Utils.CSUtils;
 using Else.Model.Models;
-using Else.Base.Utils.ErrorDetection;
 using Else.Base.Model;
 using Else.Model.Items;
-using Else.Translations;
-using Else.Base.MasterData.Services;
 using System.Windows;
-using Else.Model.Validation.DocumentContent;
-using Else.Base.Resources;
 using Else.Model.MasterData;
 using System.ComponentModel;
-using Else.WpfBase.Dialogs;
 using System;
-using Else.Base.Log;
-using Else.ResourceLib.Images;
 using Else.WpfBase.Utils;
-using Else.WpfBase.Behaviors;
-using Else.Base.Services.VLov;
 using Else.ViewModel.Items;
 
 namespace Else.ViewModel.ViewModels

@@ -11,7 +11,6 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.WpfBase.Authorization;
-using Else.WpfBase.Helper;
 using System.Collections.Generic;
 
 namespace Else.ViewModel.ViewModels

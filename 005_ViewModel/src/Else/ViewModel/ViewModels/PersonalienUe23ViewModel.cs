@@ -1,6 +1,5 @@
 using Else.Base;
 using Else.Base.MasterData;
-using Else.Base.Resource;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model;

@@ -15,7 +15,6 @@ namespace Else.ViewModel.ViewModels
     using Else.ViewModel.Interfaces;
     using Else.ViewModel.Items;
     using Else.ViewModel.Navigator;
-    using Else.ViewModels;
     using Else.WpfBase.Authorization;
     using Else.WpfBase.Utils;
     using System;
@@ -223,8 +222,8 @@ namespace Else.ViewModel.ViewModels
 
         private void GeburtstagChanged(object sender, GeburtstagChangedEventArgs e)
         {
-            if ((this.Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.Lebenspartner) ||
-                (!this.Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.Ehepartner))
+            if ((this.Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.MbP) ||
+                (!this.Model.IstLebenspartnerWohnsitz && e.Person == PersonKind.BP))
             {
                 bool ignoreChanged = false;
                 if (this.Wohnsitze != null)
@@ -245,11 +244,11 @@ namespace Else.ViewModel.ViewModels
                     }
                 }
 
-                if (e.Person == PersonKind.Lebenspartner)
+                if (e.Person == PersonKind.MbP)
                 {
                     DocumentModel.ValidateNavigator(this.Model, NavigatorItemId.WohnsitzeAus_mbP);
                 }
-                else if (e.Person == PersonKind.Ehepartner)
+                else if (e.Person == PersonKind.BP)
                 {
                     DocumentModel.ValidateNavigator(this.Model, NavigatorItemId.WohnsitzeAus_bP);
                 }
@@ -268,33 +267,33 @@ namespace Else.ViewModel.ViewModels
             };
             this.stateEnabled.AddObservedProperty(this, () => this.Keine);
 
-            this.uiEnabledNew = new UIStateValue(this.UIStateKeyExternalResidenceNew, UIStateFlag.Invalid)
+            this.uiEnabledNew = new UIStateValue(this.UIStateKeyExternalResidenceNew, UIStateFlag.Enabled)
             {
                 Rule = () => this.stateEnabled.Value
             };
             this.uiEnabledNew.AddStateValue(this.stateEnabled);
 
-            this.uiEnabledRemove = new UIStateValue(this.UIStateKeyExternalResidenceRemove, UIStateFlag.Invalid)
+            this.uiEnabledRemove = new UIStateValue(this.UIStateKeyExternalResidenceRemove, UIStateFlag.Enabled)
             {
                 Rule = () => this.stateEnabled.Value && this.SelectedItem != null
             };
             this.uiEnabledRemove.AddStateValue(this.stateEnabled);
             this.uiEnabledRemove.AddObservedProperty(this, () => this.SelectedItem);
 
-            this.uiEnabledDetail = new UIStateValue(this.UIStateKeyExternalResidenceDetail, UIStateFlag.Invalid)
+            this.uiEnabledDetail = new UIStateValue(this.UIStateKeyExternalResidenceDetail, UIStateFlag.Enabled)
             {
                 Rule = () => this.stateEnabled.Value && this.SelectedItem != null
             };
             this.uiEnabledDetail.AddStateValue(this.stateEnabled);
             this.uiEnabledDetail.AddObservedProperty(this, () => this.SelectedItem);
 
-            this.uiVisibilityDetail = new UIStateValue(this.UIStateKeyExternalResidences, UIStateFlag.Collapsed)
+            this.uiVisibilityDetail = new UIStateValue(this.UIStateKeyExternalResidences, UIStateFlag.Visible)
             {
                 Rule = () => !this.Keine.GetValueOrDefault(false)
             };
             this.uiVisibilityDetail.AddObservedProperty(this, () => this.Keine);
 
-            this.uiVisibilityObsolete = new UIStateValue(this.UIStateKeyObsoleteResidence, UIStateFlag.Collapsed)
+            this.uiVisibilityObsolete = new UIStateValue(this.UIStateKeyObsoleteResidence, UIStateFlag.Visible)
             {
                 Rule = () => this.IstLebenspartnerWohnsitz
             };

@@ -176,7 +176,7 @@ namespace Else.ViewModel.ViewModels
           {
             Model.PartnerOhneDatenConfirmed.Confirmed = false;
 
-            this.ApplyToParent<IErgaenzendeAngabenCollector>(p => p.IsShowPartnerWithoutData(Model));
+            this.ApplyToParent<IErgaenzendeAngabenCollector>((eac, userData) => { eac.AutomatischeErgaenzendeAngabenChanged(); return true; });
           }
         }
       }
@@ -596,18 +596,18 @@ namespace Else.ViewModel.ViewModels
     {
       get
       {
-        IVorgangsinformationenModel vorgangsinformationenModel = this.Model.GetDocumentProperty(d => d.VorgangsInformationen);
+        IVorgangsinformationenModel vorgangsinformationenModel = DocumentModel.GetDocumentProperty(this.Model, d => d.VorgangsInformationen);
 
         if (vorgangsinformationenModel != null)
         {
           switch (vorgangsinformationenModel.InspectionType)
           {
-            case Else.Model.Types.DeclarationCheckKind.MilitaryDetainee:
-            case Else.Model.Types.DeclarationCheckKind.CivilServantMilitaryDetainee:
-            case Else.Model.Types.DeclarationCheckKind.EmployedMilitaryDetainee:
-            case Else.Model.Types.DeclarationCheckKind.BeneficiaryMilitaryDetainee:
-            case Else.Model.Types.DeclarationCheckKind.EncroachedEmployedMilitaryDetainee:
-            case Else.Model.Types.DeclarationCheckKind.EncroachedBeneficiaryMilitaryDetainee:
+            case Else.Model.Types.DeclarationCheckKind.Ue2Sabotage:
+            case Else.Model.Types.DeclarationCheckKind.Ue2:
+            case Else.Model.Types.DeclarationCheckKind.Ue2Erg:
+            case Else.Model.Types.DeclarationCheckKind.Ue3:
+            case Else.Model.Types.DeclarationCheckKind.Ue3Erg:
+            case Else.Model.Types.DeclarationCheckKind.Ue3IE:
               return true;
           }
         }

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Threading;
 using Caliburn.Micro;
-using Else.Base.Database;
 using Else.Base.MasterData;
 using Else.Base.MessageBoxHandler;
 using Else.Base.Model;
-using Else.Base.MVVMHandling;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Base.Validation;
@@ -406,7 +404,7 @@ namespace Else.ViewModel.ViewModels
                 if (!(selItem.ModelItem).CheckEmpty(c))
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: string.Format(
+                        null, string.Format(
                             Resources.const_selektierten_frueheren_Namen_entfernen,
                             selItem.Name)) == MBResult.No)
                     {
@@ -428,7 +426,7 @@ namespace Else.ViewModel.ViewModels
                 if (KeineFruehereNamen == true)
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: Resources.const_alle_frueheren_Namen_entfernen) == MBResult.No)
+                        null, Resources.const_alle_frueheren_Namen_entfernen) == MBResult.No)
                     {
                         KeineFruehereNamen = false;
                         return;
@@ -472,7 +470,7 @@ namespace Else.ViewModel.ViewModels
                 if (!(selItem.ModelItem).CheckEmpty(c))
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: string.Format(
+                        null, string.Format(
                             Resources.const_selektierten_Vornamen_entfernen,
                             selItem.Vorname)) == MBResult.No)
                     {
@@ -494,7 +492,7 @@ namespace Else.ViewModel.ViewModels
                 if (KeineWeiterenVornamen == true)
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: Resources.const_alle_weiteren_Vornamen_entfernen) == MBResult.No)
+                        null, Resources.const_alle_weiteren_Vornamen_entfernen) == MBResult.No)
                     {
                         KeineWeiterenVornamen = false;
                         return;
@@ -538,7 +536,7 @@ namespace Else.ViewModel.ViewModels
                 if (!(selItem.ModelItem).CheckEmpty(c))
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: string.Format(
+                        null, string.Format(
                             Resources.const_selektierten_frueheren_Vornamen_entfernen,
                             selItem.Vorname)) == MBResult.No)
                     {
@@ -560,7 +558,7 @@ namespace Else.ViewModel.ViewModels
                 if (KeineFruehereVornamen == true)
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: Resources.const_alle_frueheren_Vornamen_entfernen) == MBResult.No)
+                        null, Resources.const_alle_frueheren_Vornamen_entfernen) == MBResult.No)
                     {
                         KeineFruehereVornamen = false;
                         return;
@@ -604,7 +602,7 @@ namespace Else.ViewModel.ViewModels
                 if (!(selItem.ModelItem).CheckEmpty(c))
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: string.Format(
+                        null, string.Format(
                             Resources.const_selektierten_Staatsangehoerigkeit_entfernen,
                             MDModels.MDState.GetCitizenShip(selItem.Nationality, selItem.NationalityText))) == MBResult.No)
                     {
@@ -646,7 +644,7 @@ namespace Else.ViewModel.ViewModels
                 if (!(selItem.ModelItem).CheckEmpty(c))
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: string.Format(
+                        null, string.Format(
                             Resources.const_selektierten_Staatsangehoerigkeit_entfernen,
                             MDModels.MDState.GetCitizenShip(selItem.Nationality, selItem.NationalityText))) == MBResult.No)
                     {
@@ -668,7 +666,7 @@ namespace Else.ViewModel.ViewModels
                 if (KeineFrueherenStaatsangehoerigkeiten == true)
                 {
                     if (await IoC.Get<IMessageBoxHandler>().AskYesNo(
-                        message: Resources.const_alle_frueheren_Staatsangehoerigkeiten_entfernen) == MBResult.No)
+                        null, Resources.const_alle_frueheren_Staatsangehoerigkeiten_entfernen) == MBResult.No)
                     {
                         KeineFrueherenStaatsangehoerigkeiten = false;
                         return;

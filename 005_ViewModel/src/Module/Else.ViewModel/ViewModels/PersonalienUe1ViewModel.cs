@@ -4,10 +4,7 @@ using Else.Base.MasterData;
 using Else.Base.Utils;
 using Else.Model;
 using Else.Model.MasterData;
-using Else.Model.Extensions;
-using Else.Model.FileMaker;
 using Else.Model.Interfaces;
-using Else.ViewModel.Extensions;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
@@ -21,19 +18,16 @@ namespace Else.ViewModel.ViewModels
     {
         #region AsyncUIStateValue Cities
 
-        AsyncUIStateValue<StringTrie> stateCities;
 
         #endregion //  AsyncUIStateValue Cities
 
         #region AsyncUIStateValue States
 
-        AsyncUIStateValue<IEnumerable<MDState>> stateStates;
 
         #endregion //  AsyncUIStateValue States
 
         #region StateValue, gültige Objekte
 
-        StateRule stateEnabled;
 
         #endregion // StateValue, gültige Objekte
 
@@ -41,12 +35,12 @@ namespace Else.ViewModel.ViewModels
         {
             #region AsyncUIStateValue Cities
 
-            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.None, ud => MD.Cities, (data, ud) => Cities = data);
+            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled, ud => MD.Cities, (data, ud) => Cities = data);
 
             #endregion //  AsyncUIStateValue Cities
             #region AsyncUIStateValue States
 
-            stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.None, ud => MD.States, (data, ud) => States = data);
+            stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.Enabled, ud => MD.States, (data, ud) => States = data);
 
             #endregion //  AsyncUIStateValue States
             #region StateValue, gültige Objekte
@@ -62,7 +56,7 @@ namespace Else.ViewModel.ViewModels
             #endregion // StateValue, gültige Objekte
 
             #region  UIStateValue Bundesländer, Ausgabefeld
-            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.None)
+            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Enabled)
             {
                 Rule = () => FederalStates != null
             };
@@ -82,7 +76,7 @@ namespace Else.ViewModel.ViewModels
             #region  UIStateValue Neu (Namen anlegen)
 #if ELSEDE
 
-            uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.None)
+            uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value
             };
@@ -93,7 +87,7 @@ namespace Else.ViewModel.ViewModels
 
             #region  UIStateValue Löschen (Namen entfernen)
 #if ELSEDE
-            uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.None)
+            uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value && SelectedPreviousNameItem != null
             };
@@ -105,7 +99,7 @@ namespace Else.ViewModel.ViewModels
 
             #region  UIStateValue Detailansicht frühere Namen
 #if ELSEDE
-            uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.None)
+            uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousName.Value && SelectedPreviousNameItem != null
             };
@@ -117,7 +111,7 @@ namespace Else.ViewModel.ViewModels
 
             #region StateRule Visibility der früheren Namen (so dumm das auch aussieht)
 
-            uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames, UIStateFlag.StateControl)
+            uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames, UIStateFlag.Visible)
             {
                 Rule = () => true, // Die Detailansicht ist IMMER sichtbar
             };
@@ -127,7 +121,7 @@ namespace Else.ViewModel.ViewModels
             #region  UIStateValue Vornamen, Neu (Namen anlegen)
 #if ELSEDE
 
-            uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.None)
+            uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && KeineWeiterenVornamen != true
             };
@@ -138,7 +132,7 @@ namespace Else.ViewModel.ViewModels
 
             #region  UIStateValue Vornamen, Löschen (Namen entfernen)
 #if ELSEDE
-            uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.None)
+            uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedFirstNameItem != null
             };
@@ -149,7 +143,7 @@ namespace Else.ViewModel.ViewModels
 
             #region  UIStateValue Vornamen, Detailansicht frühere Namen
 #if ELSEDE
-            uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.None)
+            uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedFirstNameItem != null
             };
@@ -161,7 +155,7 @@ namespace Else.ViewModel.ViewModels
             #region StateRule Vornamen, Visibility der früheren Namen (so dumm das auch aussieht)
 #if ELSEDE
 
-            uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames, UIStateFlag.StateControl)
+            uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames, UIStateFlag.Visible)
             {
                 Rule = () => true, // Die Detailansicht ist IMMER sichtbar
             };
@@ -182,7 +176,7 @@ namespace Else.ViewModel.ViewModels
             #region  UIStateValue Frühere Vornamen, Neu (Namen anlegen)
 #if ELSEDE
 
-            uiPreviousFirstNameNew = new UIStateValue(UIStateKeyPreviousFirstNameNew, UIStateFlag.None)
+            uiPreviousFirstNameNew = new UIStateValue(UIStateKeyPreviousFirstNameNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousFirstName.Value
             };
@@ -193,7 +187,7 @@ namespace Else.ViewModel.ViewModels
 
             #region  UIStateValue Frühere Vornamen, Löschen (Namen entfernen)
 #if ELSEDE
-            uiPreviousFirstNameRemove = new UIStateValue(UIStateKeyPreviousFirstNameRemove, UIStateFlag.None)
+            uiPreviousFirstNameRemove = new UIStateValue(UIStateKeyPreviousFirstNameRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousFirstName.Value && SelectedPreviousFirstNameItem != null
             };
@@ -205,7 +199,7 @@ namespace Else.ViewModel.ViewModels
 
             #region  UIStateValue Frühere Vornamen, Detailansicht frühere Namen
 #if ELSEDE
-            uiPreviousFirstNameDetail = new UIStateValue(UIStateKeyPreviousFirstNameDetail, UIStateFlag.None)
+            uiPreviousFirstNameDetail = new UIStateValue(UIStateKeyPreviousFirstNameDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledPreviousFirstName.Value && SelectedPreviousFirstNameItem != null
             };
@@ -218,7 +212,7 @@ namespace Else.ViewModel.ViewModels
             #region StateRule Visibility der früheren Vornamen (so dumm das auch aussieht)
 #if ELSEDE
 
-            uiVisibilityPreviousFirstNameDetail = new UIStateValue(UIStateKeyPreviousFirstNames, UIStateFlag.StateControl)
+            uiVisibilityPreviousFirstNameDetail = new UIStateValue(UIStateKeyPreviousFirstNames, UIStateFlag.Visible)
             {
                 Rule = () => true, // Die Detailansicht ist IMMER sichtbar
             };
@@ -227,7 +221,7 @@ namespace Else.ViewModel.ViewModels
 
 
             #region  UIStateValue Neu (Staatsangehörigkeit anlegen)
-            uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.None)
+            uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value
             };
@@ -235,7 +229,7 @@ namespace Else.ViewModel.ViewModels
             #endregion // UIStateValue Neu (Staatsangehörigkeit anlegen)
 
             #region  UIStateValue Löschen (Staatsangehörigkeit entfernen)
-            uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.None)
+            uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedNationalityItem != null
             };
@@ -244,7 +238,7 @@ namespace Else.ViewModel.ViewModels
             #endregion // UIStateValue Löschen (Staatsangehörigkeit entfernen)
 
             #region  UIStateValue Detailansicht Staatsangehörigkeit
-            uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.None)
+            uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && SelectedNationalityItem != null
             };
@@ -254,7 +248,7 @@ namespace Else.ViewModel.ViewModels
 
             #region StateRule Visibility der Staatsangehörigkeiten (so dumm das auch aussieht)
 
-            uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities, UIStateFlag.StateControl)
+            uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities, UIStateFlag.Visible)
             {
                 Rule = () => true, // Die Detailansicht ist IMMER sichtbar
             };
@@ -270,7 +264,7 @@ namespace Else.ViewModel.ViewModels
             #endregion // UIStateValue Der Bürger hatte vorher andere Staatsangehörigkeiten
 
             #region  UIStateValue Früher, Neu (Staatsangehörigkeit anlegen)
-            uiFormerNationalityNew = new UIStateValue(UIStateKeyFormerNationalityNew, UIStateFlag.None)
+            uiFormerNationalityNew = new UIStateValue(UIStateKeyFormerNationalityNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledFormerNationality.Value
             };
@@ -279,7 +273,7 @@ namespace Else.ViewModel.ViewModels
             #endregion // UIStateValue Früher, Neu (Staatsangehörigkeit anlegen)
 
             #region  UIStateValue Früher, Löschen (Staatsangehörigkeit entfernen)
-            uiFormerNationalityRemove = new UIStateValue(UIStateKeyFormerNationalityRemove, UIStateFlag.None)
+            uiFormerNationalityRemove = new UIStateValue(UIStateKeyFormerNationalityRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledFormerNationality.Value && SelectedFormerNationalityItem != null
             };
@@ -290,7 +284,7 @@ namespace Else.ViewModel.ViewModels
             #endregion // UIStateValue Früher, Löschen (Staatsangehörigkeit entfernen)
 
             #region  UIStateValue Früher, Detailansicht Staatsangehörigkeit
-            uiFormerNationalityDetail = new UIStateValue(UIStateKeyFormerNationalityDetail, UIStateFlag.None)
+            uiFormerNationalityDetail = new UIStateValue(UIStateKeyFormerNationalityDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && stateEnabledFormerNationality.Value && SelectedFormerNationalityItem != null
             };
@@ -300,18 +294,18 @@ namespace Else.ViewModel.ViewModels
             #endregion // UIStateValue Früher, Detailansicht Staatsangehörigkeit
 
             #region StateRule Visibility der früheren Staatsangehörigkeiten (so dumm das auch aussieht)
-            uiVisibilityFormerNationalityDetail = new UIStateValue(UIStateKeyFormerNationalities, UIStateFlag.StateControl)
+            uiVisibilityFormerNationalityDetail = new UIStateValue(UIStateKeyFormerNationalities, UIStateFlag.Visible)
             {
                 Rule = () => true, // Die Detailansicht ist IMMER sichtbar
             };
             #endregion // StateRule Visibility der Staatsangehörigkeiten (so dumm das auch aussieht)
 
             #region AsyncUIStateValue MDDienstgrade
-            stateRanks = new AsyncUIStateValue<StringTrie>(UIStateKeyRanks, UIStateFlag.None, ud => MD.Ranks, (data, ud) => Ranks = data
+            stateRanks = new AsyncUIStateValue<StringTrie>(UIStateKeyRanks, UIStateFlag.Enabled, ud => MD.Ranks, (data, ud) => Ranks = data
                 );
 
 
-            uiProfessionRanks = new UIStateValue(UIStateKeyProfessionRanks, UIStateFlag.StateControl)
+            uiProfessionRanks = new UIStateValue(UIStateKeyProfessionRanks, UIStateFlag.Enabled)
             {
                 Rule = () => IstSoldatOderBeamter
             };
@@ -319,7 +313,7 @@ namespace Else.ViewModel.ViewModels
             #endregion AsyncUIStateValue MDDienstgrade
 
             #region StateValues for selecting a marital status
-            uiStateSingle = new UIStateValue(UIStateKeyPartnershipSingle, UIStateFlag.None)
+            uiStateSingle = new UIStateValue(UIStateKeyPartnershipSingle, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -344,7 +338,7 @@ namespace Else.ViewModel.ViewModels
             uiStateSingle.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
 
-            uiStateMarried = new UIStateValue(UIStateKeyPartnershipMarried, UIStateFlag.None)
+            uiStateMarried = new UIStateValue(UIStateKeyPartnershipMarried, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -366,7 +360,7 @@ namespace Else.ViewModel.ViewModels
             uiStateMarried.AddObservedProperty(this, () => FamilienstandLebenspartnerschaft);
             uiStateMarried.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-            uiStateWidowed = new UIStateValue(UIStateKeyPartnershipWidowed, UIStateFlag.None)
+            uiStateWidowed = new UIStateValue(UIStateKeyPartnershipWidowed, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -390,7 +384,7 @@ namespace Else.ViewModel.ViewModels
             uiStateWidowed.AddObservedProperty(this, () => FamilienstandGetrennt);
             uiStateWidowed.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-            uiStateDivorced = new UIStateValue(UIStateKeyPartnershipDivorced, UIStateFlag.None)
+            uiStateDivorced = new UIStateValue(UIStateKeyPartnershipDivorced, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -414,7 +408,7 @@ namespace Else.ViewModel.ViewModels
             uiStateDivorced.AddObservedProperty(this, () => FamilienstandGetrennt);
             uiStateDivorced.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-            uiStatePartnership = new UIStateValue(UIStateKeyPartnershipPartnership, UIStateFlag.None)
+            uiStatePartnership = new UIStateValue(UIStateKeyPartnershipPartnership, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -436,7 +430,7 @@ namespace Else.ViewModel.ViewModels
             uiStatePartnership.AddObservedProperty(this, () => FamilienstandGeschieden);
             uiStatePartnership.AddObservedProperty(this, () => FamilienstandLebenspartnerVerstorben);
 
-            uiStateLivingApart = new UIStateValue(UIStateKeyPartnershipLivingApart, UIStateFlag.None)
+            uiStateLivingApart = new UIStateValue(UIStateKeyPartnershipLivingApart, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -449,7 +443,7 @@ namespace Else.ViewModel.ViewModels
             uiStateLivingApart.AddObservedProperty(this, () => FamilienstandVerheiratet);
             uiStateLivingApart.AddObservedProperty(this, () => FamilienstandLebenspartnerschaft);
 
-            uiStatePermanentPartnership = new UIStateValue(UIStateKeyPartnershipPermanentPartnership, UIStateFlag.None)
+            uiStatePermanentPartnership = new UIStateValue(UIStateKeyPartnershipPermanentPartnership, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {
@@ -459,7 +453,7 @@ namespace Else.ViewModel.ViewModels
 
             uiStatePermanentPartnership.AddStateValue(stateEnabled);
 
-            uiStatePartnerDied = new UIStateValue(UIStateKeyPartnershipPartnerDied, UIStateFlag.None)
+            uiStatePartnerDied = new UIStateValue(UIStateKeyPartnershipPartnerDied, UIStateFlag.Enabled)
             {
                 Rule = () =>
                 {

@@ -20,7 +20,6 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Items;
 using Else.WpfBase.Authorization;
 using Else.WpfBase.Utils;
-using UIStateKeys = Else.ResourceLib.UIStateKeys;
 
 namespace Else.ViewModel.ViewModels
 {
@@ -213,7 +212,7 @@ namespace Else.ViewModel.ViewModels
             stateCities = new AsyncUIStateValue<StringTrie>
                                (
                                    UIStateKeyCities,
-                                   UIStateFlag.None,
+                                   UIStateFlag.Enabled,
                                    ud =>
                                    {
                                        return MD.Cities;
@@ -229,7 +228,7 @@ namespace Else.ViewModel.ViewModels
             stateStates = new AsyncUIStateValue<IEnumerable<MDState>>
                                (
                                    UIStateKeyStates,
-                                   UIStateFlag.None,
+                                   UIStateFlag.Enabled,
                                    ud =>
                                    {
                                        return MD.States;
@@ -254,7 +253,7 @@ namespace Else.ViewModel.ViewModels
 
             // FederalStates bestimmen --- Start
             uiFederalStates = new UIStateValue(UIStateKeyFederalStates,
-                                               UIStateFlag.None);
+                                               UIStateFlag.Enabled);
             uiFederalStates.Rule = () =>
                                    {
                                        return FederalStates != null;
@@ -277,7 +276,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung PreviousNameNew ---- Start
             uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew,
-                                                 UIStateFlag.None);
+                                                 UIStateFlag.Enabled);
             uiPreviousNameNew.Rule = () =>
                                      {
                                          return stateEnabled.Value &&
@@ -289,7 +288,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung PreviousNameRemove ---- Start
             uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove,
-                                                    UIStateFlag.None);
+                                                    UIStateFlag.Enabled);
             uiPreviousNameRemove.Rule = () =>
                                         {
                                             return stateEnabled.Value &&
@@ -304,7 +303,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung PreviousNameDetail ---- Start
             uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail,
-                                                    UIStateFlag.None);
+                                                    UIStateFlag.Enabled);
             uiPreviousNameDetail.Rule = () =>
                                         {
                                             return stateEnabled.Value &&
@@ -319,7 +318,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung PreviousNameDetail ---- Start
             uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames,
-                                                              UIStateFlag.AlwaysVisible);
+                                                              UIStateFlag.Visible);
             uiVisibilityPreviousNameDetail.Rule = () =>
                                                   {
                                                       return true;
@@ -333,7 +332,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung FirstNameNew ---- Start
             uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew,
-                                              UIStateFlag.None);
+                                              UIStateFlag.Enabled);
             uiFirstNameNew.Rule = () =>
                                   {
                                       return stateEnabled.Value &&
@@ -346,7 +345,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung FirstNameRemove ---- Start
             uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove,
-                                                 UIStateFlag.None);
+                                                 UIStateFlag.Enabled);
             uiFirstNameRemove.Rule = () =>
                                      {
                                          return stateEnabled.Value &&
@@ -359,7 +358,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung FirstNameDetail ---- Start
             uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail,
-                                                 UIStateFlag.None);
+                                                 UIStateFlag.Enabled);
             uiFirstNameDetail.Rule = () =>
                                      {
                                          return stateEnabled.Value &&
@@ -372,7 +371,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung FirstNameDetail ---- Start
             uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames,
-                                                           UIStateFlag.AlwaysVisible);
+                                                           UIStateFlag.Visible);
             uiVisibilityFirstNameDetail.Rule = () =>
                                                {
                                                    return true;
@@ -382,7 +381,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung ResidenceVisible ---- Start
             uiResidenceVisible = new UIStateValue(UIStateKeyResidenceVisible,
-                                                  UIStateFlag.AlwaysVisible);
+                                                  UIStateFlag.Visible);
             uiResidenceVisible.Rule = () =>
                                       {
                                           return IstGeschwister;
@@ -391,7 +390,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung MiscVisible ---- Start
             uiMiscVisible = new UIStateValue(UIStateKeyMiscVisible,
-                                             UIStateFlag.AlwaysVisible);
+                                             UIStateFlag.Visible);
             uiMiscVisible.Rule = () =>
                                  {
                                      return true;
@@ -400,7 +399,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung SexVisible ---- Start
             uiSexVisible = new UIStateValue(UIStateKeySexVisible,
-                                            UIStateFlag.AlwaysVisible);
+                                            UIStateFlag.Visible);
             uiSexVisible.Rule = () =>
                                 {
                                     return !IstGeschwister;
@@ -413,7 +412,7 @@ namespace Else.ViewModel.ViewModels
             // Enable-Kontext-Bedingungen für das Fenster Nationalitäten ---- Start
             // Visibility-Kontext-Bedingung NationalityNew ---- Start
             uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew,
-                                                UIStateFlag.None);
+                                                UIStateFlag.Enabled);
             uiNationalityNew.Rule = () =>
                                     {
                                         return stateEnabled.Value;
@@ -423,7 +422,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung NationalityRemove ---- Start
             uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove,
-                                                   UIStateFlag.None);
+                                                   UIStateFlag.Enabled);
             uiNationalityRemove.Rule = () =>
                                        {
                                            return stateEnabled.Value &&
@@ -436,7 +435,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung NationalityDetail ---- Start
             uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail,
-                                                   UIStateFlag.None);
+                                                   UIStateFlag.Enabled);
             uiNationalityDetail.Rule = () =>
                                        {
                                            return stateEnabled.Value &&
@@ -449,7 +448,7 @@ namespace Else.ViewModel.ViewModels
 
             // Visibility-Kontext-Bedingung NationalityDetail ---- Start
             uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities,
-                                                             UIStateFlag.AlwaysVisible);
+                                                             UIStateFlag.Visible);
             uiVisibilityNationalityDetail.Rule = () =>
                                                  {
                                                      return true;

@@ -274,8 +274,8 @@ namespace Else.ViewModel.ViewModels
         /// </summary>
         public bool IsUe2
         {
-            get { return SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungGemaessSicherheitsueberpruefungsgesetzSUEG ||
-                        SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungEmpfindlichkeitsgrad2; }
+            get { return SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2 ||
+                        SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Sabotage; }
         }
 
         #endregion
@@ -306,10 +306,10 @@ namespace Else.ViewModel.ViewModels
 
         private void InitUIStateRules()
         {
-            this.uiStateADPhotoElectronicalBp = new UIStateValue(this.UIStateKeyADPhotoElectronicalBp, UIStateFlag.Undefined);
+            this.uiStateADPhotoElectronicalBp = new UIStateValue(this.UIStateKeyADPhotoElectronicalBp, UIStateFlag.Enabled);
             this.uiStateADPhotoElectronicalBp.Rule = () => { return false; };
 
-            this.uiStateADPhotoPhysicalBp = new UIStateValue(this.UIStateKeyADPhotoPhysicalBp, UIStateFlag.Undefined);
+            this.uiStateADPhotoPhysicalBp = new UIStateValue(this.UIStateKeyADPhotoPhysicalBp, UIStateFlag.Enabled);
             this.uiStateADPhotoPhysicalBp.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
@@ -318,10 +318,10 @@ namespace Else.ViewModel.ViewModels
             this.uiStateADPhotoPhysicalBp.AddObservedProperty(this, () => this.PhotoKindElectronicFromSecurityDeclarationBp);
             this.uiStateADPhotoPhysicalBp.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateADPhotoElectronicalMbp = new UIStateValue(this.UIStateKeyADPhotoElectronicalMbp, UIStateFlag.Undefined);
+            this.uiStateADPhotoElectronicalMbp = new UIStateValue(this.UIStateKeyADPhotoElectronicalMbp, UIStateFlag.Enabled);
             this.uiStateADPhotoElectronicalMbp.Rule = () => { return false; };
 
-            this.uiStateADPhotoPhysicalMbp = new UIStateValue(this.UIStateKeyADPhotoPhysicalMbp, UIStateFlag.Undefined);
+            this.uiStateADPhotoPhysicalMbp = new UIStateValue(this.UIStateKeyADPhotoPhysicalMbp, UIStateFlag.Enabled);
             this.uiStateADPhotoPhysicalMbp.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
@@ -330,79 +330,79 @@ namespace Else.ViewModel.ViewModels
             this.uiStateADPhotoPhysicalMbp.AddObservedProperty(this, () => this.PhotoKindElectronicFromSecurityDeclarationMbp);
             this.uiStateADPhotoPhysicalMbp.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateUeFirst = new UIStateValue(this.UIStateKeyADUeFirst, UIStateFlag.Undefined);
+            this.uiStateUeFirst = new UIStateValue(this.UIStateKeyADUeFirst, UIStateFlag.Enabled);
             this.uiStateUeFirst.Rule = () => { return true; };
 
-            this.uiStateUeRepeated = new UIStateValue(this.UIStateKeyADUeRepeated, UIStateFlag.Undefined);
+            this.uiStateUeRepeated = new UIStateValue(this.UIStateKeyADUeRepeated, UIStateFlag.Enabled);
             this.uiStateUeRepeated.Rule = () => { return true; };
 
-            this.uiStateUeRepeatedIsTrue = new UIStateValue(this.UIStateKeyADUeRepeatedIsTrue, UIStateFlag.Undefined);
-            this.uiStateUeRepeatedIsTrue.Rule = () => { return this.UeberpruefungsModus == DeclarationModus.Wiederholung; };
+            this.uiStateUeRepeatedIsTrue = new UIStateValue(this.UIStateKeyADUeRepeatedIsTrue, UIStateFlag.Enabled);
+            this.uiStateUeRepeatedIsTrue.Rule = () => { return this.UeberpruefungsModus == DeclarationModus.Repeated; };
             this.uiStateUeRepeatedIsTrue.AddObservedProperty(this, () => this.UeberpruefungsModus);
 
-            this.uiStateADUe1 = new UIStateValue(this.UIStateKeyADUe1, UIStateFlag.Undefined);
+            this.uiStateADUe1 = new UIStateValue(this.UIStateKeyADUe1, UIStateFlag.Enabled);
             this.uiStateADUe1.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
-                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungEmpfindlichkeitsgrad1;
+                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue1;
             };
             this.uiStateADUe1.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
             this.uiStateADUe1.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateADUe2 = new UIStateValue(this.UIStateKeyADUe2, UIStateFlag.Undefined);
+            this.uiStateADUe2 = new UIStateValue(this.UIStateKeyADUe2, UIStateFlag.Enabled);
             this.uiStateADUe2.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
-                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungGemaessSicherheitsueberpruefungsgesetzSUEG;
+                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2;
             };
             this.uiStateADUe2.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
             this.uiStateADUe2.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateADUe2OrSabo = new UIStateValue(this.UIStateKeyADUe2OrSabo, UIStateFlag.Undefined);
+            this.uiStateADUe2OrSabo = new UIStateValue(this.UIStateKeyADUe2OrSabo, UIStateFlag.Enabled);
             this.uiStateADUe2OrSabo.Rule = () => { return false; };
 
-            this.uiStateADUe2Sabo = new UIStateValue(this.UIStateKeyADUe2Sabo, UIStateFlag.Undefined);
+            this.uiStateADUe2Sabo = new UIStateValue(this.UIStateKeyADUe2Sabo, UIStateFlag.Enabled);
             this.uiStateADUe2Sabo.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
-                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungEmpfindlichkeitsgrad2;
+                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue2Sabotage;
             };
             this.uiStateADUe2Sabo.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
             this.uiStateADUe2Sabo.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateADUe3 = new UIStateValue(this.UIStateKeyADUe3, UIStateFlag.Undefined);
+            this.uiStateADUe3 = new UIStateValue(this.UIStateKeyADUe3, UIStateFlag.Enabled);
             this.uiStateADUe3.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
-                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungEmpfindlichkeitsgrad3;
+                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3;
             };
             this.uiStateADUe3.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
             this.uiStateADUe3.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateADUe3IE = new UIStateValue(this.UIStateKeyADUe3IE, UIStateFlag.Undefined);
+            this.uiStateADUe3IE = new UIStateValue(this.UIStateKeyADUe3IE, UIStateFlag.Enabled);
             this.uiStateADUe3IE.Rule = () =>
             {
                 return !this.FromSecurityDeclaration ||
-                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.StandardsicherheitspruefungImmunitaetsunterricht;
+                    this.SiBeUeberpruefungsArt == DeclarationCheckKind.Ue3IE;
             };
             this.uiStateADUe3IE.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
             this.uiStateADUe3IE.AddObservedProperty(this, () => this.FromSecurityDeclaration);
 
-            this.uiStateADbPConfirmedIsTrue = new UIStateValue(this.UIStateKeyADbPConfirmedIsTrue, UIStateFlag.Undefined);
+            this.uiStateADbPConfirmedIsTrue = new UIStateValue(this.UIStateKeyADbPConfirmedIsTrue, UIStateFlag.Enabled);
             this.uiStateADbPConfirmedIsTrue.Rule = () => { return BPHatZugestimmt ?? false; };
             this.uiStateADbPConfirmedIsTrue.AddObservedProperty(this, () => this.BPHatZugestimmt);
 
-            this.uiStateADmbPConfirmedIsTrue = new UIStateValue(this.UIStateKeyADmbPConfirmedIsTrue, UIStateFlag.Undefined);
+            this.uiStateADmbPConfirmedIsTrue = new UIStateValue(this.UIStateKeyADmbPConfirmedIsTrue, UIStateFlag.Enabled);
             this.uiStateADmbPConfirmedIsTrue.Rule = () => { return this.HatMbP && (MbPHatZugestimmt ?? false); };
             this.uiStateADmbPConfirmedIsTrue.AddObservedProperty(this, () => this.HatMbP);
             this.uiStateADmbPConfirmedIsTrue.AddObservedProperty(this, () => this.MbPHatZugestimmt);
 
-            this.uiStateADPartnerConfirmedIsTrue = new UIStateValue(this.UIStateKeyADPartnerConfirmedIsTrue, UIStateFlag.Undefined);
+            this.uiStateADPartnerConfirmedIsTrue = new UIStateValue(this.UIStateKeyADPartnerConfirmedIsTrue, UIStateFlag.Enabled);
             this.uiStateADPartnerConfirmedIsTrue.Rule = () => { return this.HatPartner && (PartnerHatZugestimmt ?? false); };
             this.uiStateADPartnerConfirmedIsTrue.AddObservedProperty(this, () => this.HatPartner);
             this.uiStateADPartnerConfirmedIsTrue.AddObservedProperty(this, () => this.PartnerHatZugestimmt);
 
-            this.uiStateSEinstUe = new UIStateValue(this.UIStateKeySEinstUe, UIStateFlag.Undefined);
+            this.uiStateSEinstUe = new UIStateValue(this.UIStateKeySEinstUe, UIStateFlag.Enabled);
             this.uiStateSEinstUe.Rule = () => { return this.Model.SiBeSueFlags.SEinstUe.Enabled; };
             this.uiStateSEinstUe.AddObservedProperty(this, () => this.UeberpruefungsModus);
             this.uiStateSEinstUe.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
@@ -410,11 +410,11 @@ namespace Else.ViewModel.ViewModels
             this.uiStateSEinstUe.AddObservedProperty(this, () => this.DirektEinstUe);
             this.uiStateSEinstUe.AddObservedProperty(this, () => this.FunktionalerSaboSchutz);
 
-            this.uiStateSEinstUeIsTrue = new UIStateValue(this.UIStateKeySEinstUeIsTrue, UIStateFlag.Undefined);
+            this.uiStateSEinstUeIsTrue = new UIStateValue(this.UIStateKeySEinstUeIsTrue, UIStateFlag.Enabled);
             this.uiStateSEinstUeIsTrue.Rule = () => { return (SEinstUe ?? false); };
             this.uiStateSEinstUeIsTrue.AddObservedProperty(this, () => this.SEinstUe);
 
-            this.uiStateBeorderungUe = new UIStateValue(this.UIStateKeyBeorderungUe, UIStateFlag.Undefined);
+            this.uiStateBeorderungUe = new UIStateValue(this.UIStateKeyBeorderungUe, UIStateFlag.Enabled);
             this.uiStateBeorderungUe.Rule = () => { return this.Model.SiBeSueFlags.BeoHUe.Enabled; };
             this.uiStateBeorderungUe.AddObservedProperty(this, () => this.UeberpruefungsModus);
             this.uiStateBeorderungUe.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
@@ -422,29 +422,29 @@ namespace Else.ViewModel.ViewModels
             this.uiStateBeorderungUe.AddObservedProperty(this, () => this.DirektEinstUe);
             this.uiStateBeorderungUe.AddObservedProperty(this, () => this.FunktionalerSaboSchutz);
 
-            this.uiStateBeorderungUeIsTrue = new UIStateValue(this.UIStateKeyBeorderungUeIsTrue, UIStateFlag.Undefined);
+            this.uiStateBeorderungUeIsTrue = new UIStateValue(this.UIStateKeyBeorderungUeIsTrue, UIStateFlag.Enabled);
             this.uiStateBeorderungUeIsTrue.Rule = () => { return (BeorderungUe ?? false); };
             this.uiStateBeorderungUeIsTrue.AddObservedProperty(this, () => this.BeorderungUe);
 
-            this.uiStateDirektEinstUe = new UIStateValue(this.UIStateKeyDirektEinstUe, UIStateFlag.Undefined);
+            this.uiStateDirektEinstUe = new UIStateValue(this.UIStateKeyDirektEinstUe, UIStateFlag.Enabled);
             this.uiStateDirektEinstUe.Rule = () => { return this.Model.SiBeSueFlags.DEinstUe.Enabled; };
             this.uiStateDirektEinstUe.AddObservedProperty(this, () => this.UeberpruefungsModus);
             this.uiStateDirektEinstUe.AddObservedProperty(this, () => this.SEinstUe);
             this.uiStateDirektEinstUe.AddObservedProperty(this, () => this.BeorderungUe);
             this.uiStateDirektEinstUe.AddObservedProperty(this, () => this.FunktionalerSaboSchutz);
 
-            this.uiStateDirektEinstUeIsTrue = new UIStateValue(this.UIStateKeyDirektEinstUeIsTrue, UIStateFlag.Undefined);
+            this.uiStateDirektEinstUeIsTrue = new UIStateValue(this.UIStateKeyDirektEinstUeIsTrue, UIStateFlag.Enabled);
             this.uiStateDirektEinstUeIsTrue.Rule = () => { return (DirektEinstUe ?? false); };
             this.uiStateDirektEinstUeIsTrue.AddObservedProperty(this, () => this.DirektEinstUe);
 
-            this.uiStateFunktSaboSchutz = new UIStateValue(this.UIStateKeyFunktSaboSchutz, UIStateFlag.Undefined);
+            this.uiStateFunktSaboSchutz = new UIStateValue(this.UIStateKeyFunktSaboSchutz, UIStateFlag.Enabled);
             this.uiStateFunktSaboSchutz.Rule = () => { return this.Model.SiBeSueFlags.FunktSaboSchutz.Enabled; };
             this.uiStateFunktSaboSchutz.AddObservedProperty(this, () => this.UeberpruefungsModus);
             this.uiStateFunktSaboSchutz.AddObservedProperty(this, () => this.SEinstUe);
             this.uiStateFunktSaboSchutz.AddObservedProperty(this, () => this.BeorderungUe);
             this.uiStateFunktSaboSchutz.AddObservedProperty(this, () => this.DirektEinstUe);
 
-            this.uiStateSiBeDienststelle = new UIStateValue(this.UIStateKeySiBeDienststelle, UIStateFlag.Undefined);
+            this.uiStateSiBeDienststelle = new UIStateValue(this.UIStateKeySiBeDienststelle, UIStateFlag.Enabled);
             this.uiStateSiBeDienststelle.Rule = () =>
             {
                 return (SEinstUe ?? false) || (BeorderungUe ?? false) || (DirektEinstUe ?? false);
@@ -453,7 +453,7 @@ namespace Else.ViewModel.ViewModels
             this.uiStateSiBeDienststelle.AddObservedProperty(this, () => this.BeorderungUe);
             this.uiStateSiBeDienststelle.AddObservedProperty(this, () => this.DirektEinstUe);
 
-            this.uiStateTaetigkeitsbezeichnung = new UIStateValue(this.UIStateKeyTaetigkeitsbezeichnung, UIStateFlag.Undefined);
+            this.uiStateTaetigkeitsbezeichnung = new UIStateValue(this.UIStateKeyTaetigkeitsbezeichnung, UIStateFlag.Enabled);
             this.uiStateTaetigkeitsbezeichnung.Rule = () => this.Model.SiBeSueFlags.Taetigkeit.Enabled;
             this.uiStateTaetigkeitsbezeichnung.AddObservedProperty(this, () => this.UeberpruefungsModus);
             this.uiStateTaetigkeitsbezeichnung.AddObservedProperty(this, () => this.SiBeUeberpruefungsArt);
@@ -471,9 +471,9 @@ namespace Else.ViewModel.ViewModels
             if (e.PropertyName.Equals(CSUtils.PN<DeclarationCheckKind>(() => SiBeUeberpruefungsArt)))
             {
                 UpdateFlagsRules();
-                if (SiBeUeberpruefungsArt == DeclarationCheckKind.SicherheitsueberpruefungEmpfindlichkeitsgrad1)
+                if (SiBeUeberpruefungsArt == DeclarationCheckKind.Ue1)
                 {
-                    LichtbildArtMbp = PhotoKind.Physical;
+                    LichtbildArtMbp = PhotoKind.PhysicalPhoto;
                 }
 
                 if (!HatMbP)
@@ -515,9 +515,9 @@ namespace Else.ViewModel.ViewModels
             if (e.PropertyName.Equals(CSUtils.PN<DeclarationModus>(() => UeberpruefungsModus)))
             {
                 UpdateFlagsRules();
-                if (UeberpruefungsModus != DeclarationModus.Wiederholung)
+                if (UeberpruefungsModus != DeclarationModus.Repeated)
                 {
-                    WiederholungsArt = RepeatedNumber.None;
+                    WiederholungsArt = RepeatedNumber.Undefined;
                 }
 
 
@@ -565,7 +565,7 @@ namespace Else.ViewModel.ViewModels
                     {
                         if (lastMbPHatZugestimmt.HasValue && MbPHatZugestimmt == false)
                         {
-                            LichtbildArtMbp = PhotoKind.Physical;
+                            LichtbildArtMbp = PhotoKind.PhysicalPhoto;
                         }
                         lastMbPHatZugestimmt = MbPHatZugestimmt;
                     }
@@ -722,7 +722,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                return MD.GetVSRanks(SiBeUeberpruefungsArt, this.UeberpruefungsModus == DeclarationModus.Wiederholung);
+                return MD.GetVSRanks(SiBeUeberpruefungsArt, this.UeberpruefungsModus == DeclarationModus.Repeated);
             }
         }
 
@@ -904,7 +904,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Model == null) return PhotoKind.Physical;
+                if (Model == null) return PhotoKind.PhysicalPhoto;
                 lock (Model.Lock)
                 {
                     return Model.LichtbildArtBp;
@@ -931,7 +931,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Model == null) return PhotoKind.Physical;
+                if (Model == null) return PhotoKind.PhysicalPhoto;
                 lock (Model.Lock)
                 {
                     return Model.LichtbildArtMbp;
@@ -1254,7 +1254,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Model == null) return DeclarationCheckKind.ZuPruefen;
+                if (Model == null) return DeclarationCheckKind.Undefined;
                 lock (Model.Lock) return Model.UeberpruefungsArt;
             }
             set
@@ -1276,7 +1276,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Model == null) return DeclarationCheckKind.ZuPruefen;
+                if (Model == null) return DeclarationCheckKind.Undefined;
                 lock (Model.Lock) return Model.SiBeUeberpruefungsArt;
             }
             set
@@ -1298,7 +1298,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Model == null) return DeclarationCheckKind.ZuPruefen;
+                if (Model == null) return DeclarationCheckKind.Undefined;
                 lock (Model.Lock) return Model.SiBeReportUeberpruefungsArt;
             }
         }
@@ -1307,7 +1307,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Model == null) return DeclarationModus.NichtAngegeben;
+                if (Model == null) return DeclarationModus.Undefined;
                 lock (Model.Lock) return Model.UeberpruefungsModus;
             }
             set

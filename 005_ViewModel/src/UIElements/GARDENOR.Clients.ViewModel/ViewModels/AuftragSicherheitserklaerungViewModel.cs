@@ -5,7 +5,6 @@ using Else.Base.MasterData;
 using Else.Base.Model;
 using Else.Base.Types;
 using Else.Base.Validation;
-using Else.Model.Ext;
 using Else.Model.MasterData;
 using Else.Model.Models;
 using Else.ViewModel.Framework;

@@ -112,7 +112,7 @@ namespace Else.ViewModel.ViewModels
       this.uiInternetpraesenzDetailBp.Rule = (Func<bool>) (() => this.stateInternetpraesenzEnabled.Value && this.SelectedInternetpraesenzBp != null);
       this.uiInternetpraesenzDetailBp.AddStateValue((StateValue) this.stateInternetpraesenzEnabled);
       this.uiInternetpraesenzDetailBp.AddObservedProperty<InternetPraesenzViewItem>((INotifyPropertyChanged) this, (Expression<Func<InternetPraesenzViewItem>>) (() => this.SelectedInternetpraesenzBp));
-      this.uiInternetpraesenzVisiblityDetailBp = new UIStateValue((object) this.UIStateKeyInternetpraesenzenBp, UIStateFlag.DependencyProperty);
+      this.uiInternetpraesenzVisiblityDetailBp = new UIStateValue((object) this.UIStateKeyInternetpraesenzenBp, UIStateFlag.Visible);
       this.uiInternetpraesenzVisiblityDetailBp.Rule = (Func<bool>) (() => this.EigeneInternetSeiten.GetValueOrDefault(false));
       this.uiInternetpraesenzVisiblityDetailBp.AddObservedProperty<bool?>((INotifyPropertyChanged) this, (Expression<Func<bool?>>) (() => this.EigeneInternetSeiten));
       this.uiInternetpraesenzNewMbp = new UIStateValue((object) this.UIStateKeyInternetpraesenzNewMbp);
@@ -126,7 +126,7 @@ namespace Else.ViewModel.ViewModels
       this.uiInternetpraesenzDetailMbp.Rule = (Func<bool>) (() => this.stateInternetpraesenzEnabled.Value && this.SelectedInternetpraesenzMbp != null);
       this.uiInternetpraesenzDetailMbp.AddStateValue((StateValue) this.stateInternetpraesenzEnabled);
       this.uiInternetpraesenzDetailMbp.AddObservedProperty<InternetPraesenzViewItem>((INotifyPropertyChanged) this, (Expression<Func<InternetPraesenzViewItem>>) (() => this.SelectedInternetpraesenzMbp));
-      this.uiInternetpraesenzVisiblityDetailMbp = new UIStateValue((object) this.UIStateKeyInternetpraesenzenMbp, UIStateFlag.DependencyProperty);
+      this.uiInternetpraesenzVisiblityDetailMbp = new UIStateValue((object) this.UIStateKeyInternetpraesenzenMbp, UIStateFlag.Visible);
       this.uiInternetpraesenzVisiblityDetailMbp.Rule = (Func<bool>) (() => this.EigeneInternetSeiten.GetValueOrDefault(false));
       this.uiInternetpraesenzVisiblityDetailMbp.AddObservedProperty<bool?>((INotifyPropertyChanged) this, (Expression<Func<bool?>>) (() => this.EigeneInternetSeiten));
       this.stateSozialesNetzEnabled = new StateRule();
@@ -143,7 +143,7 @@ namespace Else.ViewModel.ViewModels
       this.uiSozialesNetzDetailBp.Rule = (Func<bool>) (() => this.stateSozialesNetzEnabled.Value && this.SelectedSozialesNetzBp != null);
       this.uiSozialesNetzDetailBp.AddStateValue((StateValue) this.stateSozialesNetzEnabled);
       this.uiSozialesNetzDetailBp.AddObservedProperty<SozialesNetzwerkViewItem>((INotifyPropertyChanged) this, (Expression<Func<SozialesNetzwerkViewItem>>) (() => this.SelectedSozialesNetzBp));
-      this.uiSozialesNetzVisiblityDetailBp = new UIStateValue((object) this.UIStateKeySozialeNetzeBp, UIStateFlag.DependencyProperty);
+      this.uiSozialesNetzVisiblityDetailBp = new UIStateValue((object) this.UIStateKeySozialeNetzeBp, UIStateFlag.Visible);
       this.uiSozialesNetzVisiblityDetailBp.Rule = (Func<bool>) (() => this.MitgliedschaftSozialeNetze.GetValueOrDefault(false));
       this.uiSozialesNetzVisiblityDetailBp.AddObservedProperty<bool?>((INotifyPropertyChanged) this, (Expression<Func<bool?>>) (() => this.MitgliedschaftSozialeNetze));
       this.uiSozialesNetzNewMbp = new UIStateValue((object) this.UIStateKeySozialesNetzNewMbp);
@@ -157,7 +157,7 @@ namespace Else.ViewModel.ViewModels
       this.uiSozialesNetzDetailMbp.Rule = (Func<bool>) (() => this.stateSozialesNetzEnabled.Value && this.SelectedSozialesNetzMbp != null);
       this.uiSozialesNetzDetailMbp.AddStateValue((StateValue) this.stateSozialesNetzEnabled);
       this.uiSozialesNetzDetailMbp.AddObservedProperty<SozialesNetzwerkViewItem>((INotifyPropertyChanged) this, (Expression<Func<SozialesNetzwerkViewItem>>) (() => this.SelectedSozialesNetzMbp));
-      this.uiSozialesNetzVisiblityDetailMbp = new UIStateValue((object) this.UIStateKeySozialeNetzeMbp, UIStateFlag.DependencyProperty);
+      this.uiSozialesNetzVisiblityDetailMbp = new UIStateValue((object) this.UIStateKeySozialeNetzeMbp, UIStateFlag.Visible);
       this.uiSozialesNetzVisiblityDetailMbp.Rule = (Func<bool>) (() => this.MitgliedschaftSozialeNetze.GetValueOrDefault(false));
       this.uiSozialesNetzVisiblityDetailMbp.AddObservedProperty<bool?>((INotifyPropertyChanged) this, (Expression<Func<bool?>>) (() => this.MitgliedschaftSozialeNetze));
     }

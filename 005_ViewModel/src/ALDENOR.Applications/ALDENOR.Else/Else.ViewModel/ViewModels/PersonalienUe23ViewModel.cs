@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using Else.Base.MasterData;
 using Else.Base.MessageBoxHandler;
-using Else.Base.MVVM;
 using Else.Base.Types;
 using Else.Base.Utils;
 using Else.Model.MasterData;
@@ -12,7 +11,6 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using Else.WpfBase.Authorization;
-using Else.WpfBase.UIAdapters;
 using Else.WpfBase.Utils;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using Else.Model.Items;
 using Else.Model.MasterData;
 using Else.Model.Models;
 using Else.Model.Types;
-using Else.ViewModel.Attributes;
 using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
@@ -109,7 +108,7 @@ namespace Else.ViewModel.ViewModels
 
         private void GeburtstagChanged(object sender, GeburtstagChangedEventArgs e)
         {
-            if(e.Person == PersonKind.Antragsteller)
+            if(e.Person == PersonKind.BP)
             {
                 NotifyOfPropertyChange(() => Schulentlassung);
                 DocumentModel.ValidateNavigator(Model, Navigator.NavigatorItemId.Werdegang);
@@ -153,12 +152,12 @@ namespace Else.ViewModel.ViewModels
         #region UI-State
         private void InitUIStateRules()
         {
-            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.ENABLED,
+            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.Enabled,
                                                        (ud) => MD.Zips,
                                                     (data, ud) => Zips = data);
 
 
-            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.ENABLED,
+            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled,
                                                        (ud) => MD.Cities,
                                                     (data, ud) => Cities = data);
 
@@ -194,7 +193,7 @@ namespace Else.ViewModel.ViewModels
             uiActivityDetail.AddStateValue(stateEnabled);
 
 
-            uiVisibilityActivityDetail = new UIStateValue(UIStateKeyActivities, UIStateFlag.VISIBLE)
+            uiVisibilityActivityDetail = new UIStateValue(UIStateKeyActivities, UIStateFlag.Visible)
             {
                 Rule = () => true
             };

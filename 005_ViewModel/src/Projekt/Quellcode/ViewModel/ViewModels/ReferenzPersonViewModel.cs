@@ -41,41 +41,41 @@ namespace Else.ViewModel.ViewModels
 
             this.AddPropertyDependency(            
                 () => Geburtsstaat, () => Cities,
-                notifyChange: false); 
+                symetric: false); 
             this.AddPropertyDependency(            
                 () => Geburtsstaat, () => FederalStates,
-                notifyChange: false);
+                symetric: false);
             // GeburtsstaatText 
             // wird direkt von aussen gesetzt, notifyChange: true ist daher wichtig!
             this.AddPropertyDependency(
                 () => Geburtsstaat, () => GeburtsstaatText,
-                notifyChange: true);
+                symetric: true);
             this.AddPropertyDependency(
                 () => Geburtsstaat, () => Geburtsbundesland,
-                notifyChange: false);          
+                symetric: false);          
             this.AddPropertyDependency(
                 () => Geburtsstaat, () => Geburtskreis,
-                notifyChange: false);
+                symetric: false);
 
             this.AddPropertyDependency(
                 () => Seit, () => Geschlecht,
-                notifyChange: false);
+                symetric: false);
 
             this.AddPropertyDependency(
                 () => Seit, () => GeburtsDatum,
-                notifyChange: true);
+                symetric: true);
 
             this.AddPropertyDependency(
                 () => Seit, () => BeruflicherKontakt,
-                notifyChange: false);
+                symetric: false);
 
             this.AddPropertyDependency(
                 () => Seit, () => PrivaterKontakt,
-                notifyChange: false);
+                symetric: false);
 
             this.AddPropertyDependency(
                 () => BeruflicherKontakt, () => PrivaterKontakt,
-                notifyChange: true);
+                symetric: true);
 
             // bei Namensänderung Confirmed zurücksetzen → Hinweis erscheint wieder
             this.PropertyChanged += Self_PropertyChanged;
@@ -120,7 +120,7 @@ namespace Else.ViewModel.ViewModels
                 stateStates.Start();
 
                 // Geburtstag und Seit aufeinander abgestimmt?
-                Model.ApplyToDocument(
+                DocumentModel.ApplyToDocument(Model, 
                     d => d.GeburtstagChanged += GeburtstagChanged);
             }
         }
@@ -134,21 +134,21 @@ namespace Else.ViewModel.ViewModels
             // Asynchron ermitteln, um Start zu beschleunigen
             stateCities = new AsyncUIStateValue<StringTrie>(
                         UIStateKeyCities,
-                        UIStateFlag.None,
-                        computeValue: ud => MD.Cities,
-                        setValue: (data, ud) => Cities = data);
+                        UIStateFlag.Enabled,
+                        dataProvider: ud => MD.Cities,
+                        postProcessing: (data, ud) => Cities = data);
 
             // States: 
             // Asynchron abrufen, um schnelleren Start zu ermöglichen.
             stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(
                         UIStateKeyStates,
-                        UIStateFlag.None,
-                        computeValue: ud => MD.States,
-                        setValue: (data, ud) => States = data);
+                        UIStateFlag.Enabled,
+                        dataProvider: ud => MD.States,
+                        postProcessing: (data, ud) => States = data);
 
             uiFederalStates = new UIStateValue(
                UIStateKeyFederalStates,
-               UIStateFlag.None);          
+               UIStateFlag.Enabled);          
             uiFederalStates.Rule = () => FederalStates != null;
             uiFederalStates.AddObservedProperty(this,
                 () => FederalStates);
@@ -162,19 +162,19 @@ namespace Else.ViewModel.ViewModels
 
         private void GeburtstagChanged(object sender, GeburtstagChangedEventArgs e)
         {
-            if (e.Person == PersonKind.Kreditnehmer1)
+            if (e.Person == PersonKind.BP)
             {
                 NotifyOfPropertyChange(() => Seit);
                 if (ParentViewModel is IUe23Sicherheitserklaerung ue23)
                 {
                     if (this == ue23.ReferenzPerson1)
-                        Model.ValidateNavigator(NavigatorItemId.RefPers1);
+                        DocumentModel.ValidateNavigator(Model, NavigatorItemId.RefPers1);
                     else
                     if (this == ue23.ReferenzPerson2)
-                        Model.ValidateNavigator(NavigatorItemId.RefPers2);
+                        DocumentModel.ValidateNavigator(Model, NavigatorItemId.RefPers2);
                     else
                     if (this == ue23.ReferenzPerson3)
-                        Model.ValidateNavigator(NavigatorItemId.RefPers3);
+                        DocumentModel.ValidateNavigator(Model, NavigatorItemId.RefPers3);
                 }
             }
         }
@@ -255,7 +255,7 @@ namespace Else.ViewModel.ViewModels
         {
             get
             {
-                if (Geschlecht == Sex.KeineGeschlechtsangabe)
+                if (Geschlecht == Sex.Undefined)
                 {
                     if (Model?.NoSexSelectedConfirmed.Confirmed == true)
                     {
@@ -281,7 +281,7 @@ namespace Else.ViewModel.ViewModels
 
         protected override void Dispose(bool disposing)
         {         
-            Model?.ApplyToDocument(
+            DocumentModel.ApplyToDocument(Model, 
                 d => d.GeburtstagChanged -= GeburtstagChanged);
 
             uiFederalStates?.Dispose();

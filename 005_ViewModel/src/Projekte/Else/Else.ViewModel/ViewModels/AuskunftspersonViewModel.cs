@@ -9,20 +9,14 @@ using System.Linq.Expressions;
 using Else.Base.Types;
 using Else.Base.Model;
 using Else.WpfBase.Authorization;
-using Else.WpfBase.ExtensionMethods;
 using Else.ResourceLib;
 using Else.Base.MasterData;
 using Else.Base.Validation;
 using Else.Base.Utils;
 using Else.Model.MasterData;
 using Else.Model.Models;
-using Else.Model.Services;
-using Else.Model.Barcode;
 using Else.ViewModel.Framework;
-using Else.ViewModel.Messages;
 using Else.ViewModel.Interfaces;
-using Else.Base.CustomCollections;
-using Else.Model.Models.ValidationRules;
 
 
 namespace Else.ViewModel.ViewModels
@@ -71,16 +65,16 @@ namespace Else.ViewModel.ViewModels
 		private void InitUIStateRules()
 		{
 			stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities,
-					UIStateFlag.None,
+					UIStateFlag.Enabled,
 					(ud) => MD.Cities,
 					(data, ud) => Cities = data);
 
 			stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates,
-					UIStateFlag.None,
+					UIStateFlag.Enabled,
 					(ud) => MD.States,
 					(data, ud) => States = data);
 
-			uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.None);
+			uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Enabled);
 			uiFederalStates.Rule = () => FederalStates != null;
 			uiFederalStates.AddObservedProperty(this, () => FederalStates);
 		}

@@ -18,7 +18,6 @@ using Else.ViewModel.Items;
 using b = Else.Base.Validation;
 using Else.ResourceLib;
 using Else.Base.Validation;
-using Else.Model.Models.Interfaces;
 namespace Else.ViewModel.ViewModels
 {
     public class GeschwisterViewModel : ValidatableScreen, IGeschwister, IModelContainer, IMADErgaenzendeAngabenProvider
@@ -133,20 +132,20 @@ namespace Else.ViewModel.ViewModels
             stateEnabled.AddStateValue(stateZips);
             stateEnabled.AddStateValue(stateCities);
 
-            uiEnabledNew = new UIStateValue(UIStateKeys.MorePersonsNew, UIStateFlag.None)
+            uiEnabledNew = new UIStateValue(UIStateKeys.MorePersonsNew, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value
             };
             uiEnabledNew.AddStateValue(stateEnabled);
 
-            uiEnabledRemove = new UIStateValue(UIStateKeys.MorePersonsRemove, UIStateFlag.None)
+            uiEnabledRemove = new UIStateValue(UIStateKeys.MorePersonsRemove, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && (SelectedItem != null)
             };
             uiEnabledRemove.AddStateValue(stateEnabled);
             uiEnabledRemove.AddObservedProperty(this, () => SelectedItem);
 
-            uiEnabledDetail = new UIStateValue(UIStateKeys.MorePersonsDetail, UIStateFlag.None)
+            uiEnabledDetail = new UIStateValue(UIStateKeys.MorePersonsDetail, UIStateFlag.Enabled)
             {
                 Rule = () => stateEnabled.Value && (SelectedItem != null)
             };

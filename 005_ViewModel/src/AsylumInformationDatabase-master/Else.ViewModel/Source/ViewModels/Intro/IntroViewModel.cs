@@ -6,14 +6,9 @@ using Else.ViewModel.Framework;
 using Else.ViewModel.Interfaces;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Else.ViewModel.Utils;
-using Else.ViewModel.Model;
-using Else.Base.Serialization;
 using Else.ViewModel.Items;
-using System.Data.Services.Client;
 using Else.Base.Utils;
 using Else.Model.Models;
-using Else.Base.Config;
 using Else.WpfBase.Authorization;
 
 namespace Else.ViewModel.ViewModels

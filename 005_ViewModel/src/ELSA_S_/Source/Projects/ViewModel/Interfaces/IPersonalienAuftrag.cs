@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Else.Model.Types;
 using Else.Model.Items;
 using Else.ViewModel.Items;
-using Else.ViewModel.ImageSelectHandler;
 using Else.Base.ImageSelectHandler;
 using Else.Base.MasterData;
 using Else.Model.MasterData;

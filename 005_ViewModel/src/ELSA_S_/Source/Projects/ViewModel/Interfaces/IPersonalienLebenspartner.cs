@@ -7,7 +7,6 @@ using Else.Model.Types;
 using Else.Model.Items;
 using Else.ViewModel.Items;
 using Else.Base.ImageSelectHandler;
-using Else.ViewModel.ImageSelectHandler;
 using Else.Base.MasterData;
 using Else.Model.MasterData;
 

@@ -6,7 +6,6 @@ using Else.Model.Items;
 using Else.Model.MasterData;
 using Else.Model.Types;
 using Else.ViewModel.Framework;
-using Else.ViewModel.ImageSelectHandler;
 using Else.ViewModel.Interfaces;
 using Else.ViewModel.Items;
 using System.Collections.Generic;

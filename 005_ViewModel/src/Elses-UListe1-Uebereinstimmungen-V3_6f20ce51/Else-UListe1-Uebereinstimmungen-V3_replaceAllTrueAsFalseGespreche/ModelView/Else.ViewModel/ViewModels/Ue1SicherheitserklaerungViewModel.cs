@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Text;
 using Else.Base.Model;
 using Else.Base.Utils;
-using Else.Base.Utils.Logging;
 using Else.Base.Validation;
 using Else.Model.Models;
 using Else.ResourceLib.Properties;
@@ -16,14 +15,10 @@ using Else.ViewModel.Items;
 using Else.ViewModel.Navigator;
 using Caliburn.Micro;
 using System.Collections;
-using Else.ViewModel.Helper;
-using Else.ViewModel.Showerror;
-using Else.Base.Utils.DataAccess;
 using Else.Model.Interfaces;
 using Else.Model.WohnsitzRechner;
 using Else.Model.Types;
 using Else.Model;
-using IoC = Caliburn.Micro.IoC;
 
 namespace Else.ViewModel.ViewModels
 {
@@ -77,10 +72,10 @@ namespace Else.ViewModel.ViewModels
             var parProvider = Else.Base.Utils.IoC.Get<IElseParameterProvider>();
             if(parProvider != null)
             {
-                WohnsitzDeutschlandSeit = parProvider.GetParameterValue(WohnsitzBereich.Deutschland,     ElseParameterId.Standards, true);
-                WohnsitzAuslandSeit =parProvider.GetParameterValue(     WohnsitzBereich.Ausland,        ElseParameterId.Standards, true);
-                                         parProvider.GetParameterValue( WohnsitzBereich.Int1JahrAusland,ElseParameterId.Standards, true);
-                AusbildungsZeitraum =parProvider.GetParameterValue(     ElseParameterId.Ausbildung,                      true);
+                WohnsitzDeutschlandSeit = (string)parProvider.GetParameterValue(WohnsitzBereich.Deutschland,     ElseParameterId.WohnsitzErfassungsText, true);
+                WohnsitzAuslandSeit =(string)parProvider.GetParameterValue(     WohnsitzBereich.Ausland,        ElseParameterId.WohnsitzErfassungsText, true);
+                                         parProvider.GetParameterValue( WohnsitzBereich.SMBS,ElseParameterId.WohnsitzErfassungsText, true);
+                AusbildungsZeitraum =(string)parProvider.GetParameterValue(     ElseParameterId.AusbildungErfassungsText,                      true);
             }
 			var wohnsitzDeutschlandSeit = WohnsitzDeutschlandSeit ?? Resources.const_laenger_2_Monate_letzten_5_Jahre;
 			DocumentText.Add("WohnsitzDeutschlandSeit", wohnsitzDeutschlandSeit);
@@ -94,8 +89,8 @@ namespace Else.ViewModel.ViewModels
 		{
 			get
 			{
-				var inspVorgangsinformationen = Model.GetDocumentProperty(m => m.VorgangsInformationen);
-				return (inspVorgangsinformationen != null && inspVorgangsinformationen.InspectionPerson == Types.DeclarationPersonKind.EU1_Dienstleistende);
+				var inspVorgangsinformationen = DocumentModel.GetDocumentProperty(Model, m => m.VorgangsInformationen);
+				return (inspVorgangsinformationen != null && inspVorgangsinformationen.InspectionPerson == DeclarationPersonKind.VoluntaryMilitaryService);
 			}
 		}
 
@@ -230,7 +225,7 @@ namespace Else.ViewModel.ViewModels
 		public void AutomatischeErgaenzendeAngabenChanged()
 		{
 			_ErgaenzendeAngaben.AutomatischeErgaenzendeAngaben = AutomatischeErgaenzendeAngaben;
-			Model.ValidateNavigator(NavigatorItemId.ErgAngaben);
+			DocumentModel.ValidateNavigator(Model, NavigatorItemId.ErgAngaben);
 		}
 
 		private List<IErgaenzendeAngabenProvider> EAProvider
@@ -259,8 +254,8 @@ namespace Else.ViewModel.ViewModels
 		{
 			get
 			{
-				var inspVorgangsinformationen = Model.GetDocumentProperty(m => m.VorgangsInformationen);
-				return (inspVorgangsinformationen != null && inspVorgangsinformationen.InspectionPerson == Types.DeclarationPersonKind.EU1_MAD_Person);
+				var inspVorgangsinformationen = DocumentModel.GetDocumentProperty(Model, m => m.VorgangsInformationen);
+				return (inspVorgangsinformationen != null && inspVorgangsinformationen.InspectionPerson == DeclarationPersonKind.MADEmployee);
 			}
 		}
 
@@ -412,7 +407,7 @@ namespace Else.ViewModel.ViewModels
 			var tmp = Model;
 		}
 
-		public Types.DeclarationPersonKind PersonKind
+		public DeclarationPersonKind PersonKind
 		{
 			get
 			{
@@ -423,7 +418,7 @@ namespace Else.ViewModel.ViewModels
 						return Model.PersonKind;
 					}
 				}
-				return default(Types.DeclarationPersonKind);
+				return default(DeclarationPersonKind);
 			}
 		}
 

@@ -200,7 +200,7 @@ namespace Else.ViewModel.ViewModels
         {
             //  rule: UIStateKeyParentUnknownOrPostprocessing
             uiParentUnknownOrPostprocessing
-                = new UIStateValue(UIStateKeyParentUnknownOrPostprocessing, UIStateFlag.Disabled);
+                = new UIStateValue(UIStateKeyParentUnknownOrPostprocessing, UIStateFlag.Enabled);
             uiParentUnknownOrPostprocessing.Rule = () =>
             {
                 return Unbekannt.GetValueOrDefault(true) || BemerkungenZuUnbekanntNachbearbeitungErforderlich;
@@ -210,17 +210,17 @@ namespace Else.ViewModel.ViewModels
             uiParentUnknownOrPostprocessing.AddObservedProperty(this, () => BemerkungenZuUnbekanntNachbearbeitungErforderlich);
 
             //  rule: UIStateKeyZips
-            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.None
+            stateZips = new AsyncUIStateValue<StringTrie>(UIStateKeyZips, UIStateFlag.Enabled
                 , (ud) => { return MD.Zips; }
                 , (data, ud) => { Zips = data; });
 
             //  rule: UIStateKeyCities
-            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.None
+            stateCities = new AsyncUIStateValue<StringTrie>(UIStateKeyCities, UIStateFlag.Enabled
                 , (ud) => { return MD.Cities; }
                 , (data, ud) => { Cities = data; });
 
             //  rule: UIStateKeyStates
-            stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.None
+            stateStates = new AsyncUIStateValue<IEnumerable<MDState>>(UIStateKeyStates, UIStateFlag.Enabled
                 , (ud) => { return MD.States; }
                 , (data, ud) => { States = data; });
 
@@ -236,7 +236,7 @@ namespace Else.ViewModel.ViewModels
             stateEnabled.AddStateValue(stateStates);
 
             //  rule:uiFederalStates
-            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.None);
+            uiFederalStates = new UIStateValue(UIStateKeyFederalStates, UIStateFlag.Enabled);
             uiFederalStates.Rule = () =>
             {
                 return FederalStates != null;
@@ -252,7 +252,7 @@ namespace Else.ViewModel.ViewModels
             stateEnabledPreviousName.AddObservedProperty(this, () => KeineFruehereNamen);
 
             // rule: uiPreviousNameNew
-            uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.None);
+            uiPreviousNameNew = new UIStateValue(UIStateKeyPreviousNameNew, UIStateFlag.Enabled);
             uiPreviousNameNew.Rule = () =>
             {
                 return stateEnabled.Value
@@ -262,7 +262,7 @@ namespace Else.ViewModel.ViewModels
             uiPreviousNameNew.AddStateValue(stateEnabledPreviousName);
 
             // rule: uiPreviousNameRemove
-            uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.None);
+            uiPreviousNameRemove = new UIStateValue(UIStateKeyPreviousNameRemove, UIStateFlag.Enabled);
             uiPreviousNameRemove.Rule = () =>
             {
                 return stateEnabled.Value
@@ -274,7 +274,7 @@ namespace Else.ViewModel.ViewModels
             uiPreviousNameRemove.AddObservedProperty(this, () => SelectedPreviousNameItem);
 
             // rule: uiPreviousNameDetail
-            uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.None);
+            uiPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNameDetail, UIStateFlag.Enabled);
             uiPreviousNameDetail.Rule = () =>
             {
                 return stateEnabled.Value
@@ -286,14 +286,14 @@ namespace Else.ViewModel.ViewModels
             uiPreviousNameDetail.AddObservedProperty(this, () => SelectedPreviousNameItem);
 
             //  rule: uiVisibilityPreviousNameDetail
-            uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames, UIStateFlag.Disabled);
+            uiVisibilityPreviousNameDetail = new UIStateValue(UIStateKeyPreviousNames, UIStateFlag.Visible);
             uiVisibilityPreviousNameDetail.Rule = () =>
             {
                 return true;
             };
 
             // rule: uiFirstNameNew
-            uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.None);
+            uiFirstNameNew = new UIStateValue(UIStateKeyFirstNameNew, UIStateFlag.Enabled);
             uiFirstNameNew.Rule = () =>
             {
                 return stateEnabled.Value
@@ -303,7 +303,7 @@ namespace Else.ViewModel.ViewModels
             uiFirstNameNew.AddObservedProperty(this, () => KeineWeiterenVornamen);
 
             // rule: uiFirstNameRemove
-            uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.None);
+            uiFirstNameRemove = new UIStateValue(UIStateKeyFirstNameRemove, UIStateFlag.Enabled);
             uiFirstNameRemove.Rule = () =>
             {
                 return stateEnabled.Value
@@ -313,7 +313,7 @@ namespace Else.ViewModel.ViewModels
             uiFirstNameRemove.AddObservedProperty(this, () => SelectedFirstNameItem);
 
             // rule: uiFirstNameDetail
-            uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.None);
+            uiFirstNameDetail = new UIStateValue(UIStateKeyFirstNameDetail, UIStateFlag.Enabled);
             uiFirstNameDetail.Rule = () =>
             {
                 return stateEnabled.Value
@@ -323,14 +323,14 @@ namespace Else.ViewModel.ViewModels
             uiFirstNameDetail.AddObservedProperty(this, () => SelectedFirstNameItem);
 
             //  rule: uiVisibilityFirstNameDetail
-            uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames, UIStateFlag.Disabled);
+            uiVisibilityFirstNameDetail = new UIStateValue(UIStateKeyFirstNames, UIStateFlag.Visible);
             uiVisibilityFirstNameDetail.Rule = () =>
             {
                 return true;
             };
 
             //  rule: uiAddress
-            uiAddress = new UIStateValue(UIStateKeyAddress, UIStateFlag.None);
+            uiAddress = new UIStateValue(UIStateKeyAddress, UIStateFlag.Enabled);
             uiAddress.Rule = () =>
             {
                 return stateEnabled.Value
@@ -340,7 +340,7 @@ namespace Else.ViewModel.ViewModels
             uiAddress.AddObservedProperty(this, () => Verstorben);
 
             // rule: uiNationalityNew
-            uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.None);
+            uiNationalityNew = new UIStateValue(UIStateKeyNationalityNew, UIStateFlag.Enabled);
             uiNationalityNew.Rule = () =>
             {
                 return stateEnabled.Value;
@@ -348,7 +348,7 @@ namespace Else.ViewModel.ViewModels
             uiNationalityNew.AddStateValue(stateEnabled);
 
             // rule: uiNationalityRemove
-            uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.None);
+            uiNationalityRemove = new UIStateValue(UIStateKeyNationalityRemove, UIStateFlag.Enabled);
             uiNationalityRemove.Rule = () =>
             {
                 return stateEnabled.Value
@@ -358,7 +358,7 @@ namespace Else.ViewModel.ViewModels
             uiNationalityRemove.AddObservedProperty(this, () => SelectedNationalityItem);
 
             // rule: uiNationalityDetail
-            uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.None);
+            uiNationalityDetail = new UIStateValue(UIStateKeyNationalityDetail, UIStateFlag.Enabled);
             uiNationalityDetail.Rule = () =>
             {
                 return stateEnabled.Value
@@ -368,7 +368,7 @@ namespace Else.ViewModel.ViewModels
             uiNationalityDetail.AddObservedProperty(this, () => SelectedNationalityItem);
 
             //  rule: uiVisibilityNationalityDetail
-            uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities, UIStateFlag.Disabled);
+            uiVisibilityNationalityDetail = new UIStateValue(UIStateKeyNationalities, UIStateFlag.Visible);
             uiVisibilityNationalityDetail.Rule = () =>
             {
                 return true;
@@ -739,7 +739,7 @@ namespace Else.ViewModel.ViewModels
 
                     if (Staatsangehoerigkeiten != null)
                         foreach (NationalityViewItem nvi in Staatsangehoerigkeiten)
-                            nvi.Status = Else.Model.Types.NationalityStatus.NeitherParent;
+                            nvi.Status = Else.Model.Types.NationalityStatus.Undefined;
                 }
             }
 
@@ -776,7 +776,7 @@ namespace Else.ViewModel.ViewModels
                 if (Staatsangehoerigkeiten != null)
                 {
                     NationalityViewItem nvi = Staatsangehoerigkeiten.FirstOrDefault(
-                        x => !x.Status.Equals(Else.Model.Types.NationalityStatus.NeitherParent));
+                        x => !x.Status.Equals(Else.Model.Types.NationalityStatus.Undefined));
 
                     if (nvi != null)
                         return true;
