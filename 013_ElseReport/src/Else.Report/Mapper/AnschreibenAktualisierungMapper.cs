@@ -1,7 +1,6 @@
 using System;
 using Else.Base.Model;
 using Else.Base.Utils;
-using Else.Model.BusinessData;
 using Else.Model.Interfaces;
 using Else.Report.Utils;
 

@@ -1,6 +1,5 @@
 using Else.Base.Model;
 using Else.Base.Utils;
-using Else.Model.BusinessData;
 using Else.Model.Interfaces;
 using Else.Report.Utils;
 
@@ -52,18 +51,18 @@ namespace Else.Report.Mapper
 		    SetField( FieldID.DerzeitigeTaetigkeit, doc.AnschreibenC1.DerzeitigeNichtZukuenftigeTaetigkeit);
 		    SetField( FieldID.TaetigkeitAls, doc.AnschreibenC1.Taetigkeit );
 		    
-		    SetField( FieldID.SUeberpruefung,  doc.AnschreibenC1.Ueberprüfungsmodus  == Else.Model.Types.DeclarationModus.SecurityCheck  );
-		    SetField( FieldID.WUeberpruefung,  doc.AnschreibenC1.Ueberprüfungsmodus  == Else.Model.Types.DeclarationModus.RepeatCheck );
+		    SetField( FieldID.SUeberpruefung,  doc.AnschreibenC1.Ueberprüfungsmodus  == Else.Model.Types.DeclarationModus.First  );
+		    SetField( FieldID.WUeberpruefung,  doc.AnschreibenC1.Ueberprüfungsmodus  == Else.Model.Types.DeclarationModus.Repeated );
 		    SetField( FieldID.SicherheitsueberpruefungUe1,  Else.Model.Types.DeclarationCheckKind.Ue1.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
 
-		    SetField( FieldID.SicherheitsueberpruefungUe2,  Else.Model.Types.DeclarationCheckKind.Ue2SecureArea.Equals( doc.AnschreibenC1.UeberpruefungsArt )
+		    SetField( FieldID.SicherheitsueberpruefungUe2,  Else.Model.Types.DeclarationCheckKind.Ue2Erg.Equals( doc.AnschreibenC1.UeberpruefungsArt )
 		    										     || Else.Model.Types.DeclarationCheckKind.Ue2.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
 
-		    SetField( FieldID.SicherheitsueberpruefungUe2Sab,  Else.Model.Types.DeclarationCheckKind.Ue2Sab.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
+		    SetField( FieldID.SicherheitsueberpruefungUe2Sab,  Else.Model.Types.DeclarationCheckKind.Ue2Sabotage.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
 
 		    SetField( FieldID.SicherheitsueberpruefungUe3,  Else.Model.Types.DeclarationCheckKind.Ue3.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
 
-		    SetField( FieldID.SicherheitsueberpruefungUe3ie,  Else.Model.Types.DeclarationCheckKind.Ue3SecureExtended.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
+		    SetField( FieldID.SicherheitsueberpruefungUe3ie,  Else.Model.Types.DeclarationCheckKind.Ue3IE.Equals( doc.AnschreibenC1.UeberpruefungsArt ) );
 
 		    
 		    SetField( FieldID.CheckElseGefordert, doc.AnschreibenC1.ElseGefordert );

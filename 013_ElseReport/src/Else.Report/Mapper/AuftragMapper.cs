@@ -60,10 +60,10 @@ namespace Else.Report.Mapper
 			var mad = doc.Auftragsdaten.MADStelle;
 			SetField(FieldID.MADStelle, mad?.Place);
 			SetField(FieldID.MADOrt, mad?.Text );
-            SetField(FieldID.ElektronischesLichtbild, doc.Auftragsdaten.LichtbildArtBp == PhotoKind.Electroniv);
-            SetField(FieldID.PhysikalischesLichtbild, doc.Auftragsdaten.LichtbildArtBp == PhotoKind.Physical);
-            SetField(FieldID.ElektronischesLichtbildMbp, doc.Auftragsdaten.LichtbildArtMbp == PhotoKind.Electroniv);
-            SetField(FieldID.PhysikalischesLichtbildMbp, doc.Auftragsdaten.LichtbildArtMbp == PhotoKind.Physical);
+            SetField(FieldID.ElektronischesLichtbild, doc.Auftragsdaten.LichtbildArtBp == PhotoKind.ElectronicalPhoto);
+            SetField(FieldID.PhysikalischesLichtbild, doc.Auftragsdaten.LichtbildArtBp == PhotoKind.PhysicalPhoto);
+            SetField(FieldID.ElektronischesLichtbildMbp, doc.Auftragsdaten.LichtbildArtMbp == PhotoKind.ElectronicalPhoto);
+            SetField(FieldID.PhysikalischesLichtbildMbp, doc.Auftragsdaten.LichtbildArtMbp == PhotoKind.PhysicalPhoto);
 			
 			SetField(FieldID.FormularC15, doc.Auftragsdaten.AnlageC15Vorhanden);
 			
@@ -83,23 +83,23 @@ namespace Else.Report.Mapper
 			SetField(FieldID.BpDZE, doc.AuftragSicherheitserklaerung.DienstzeitEnde);
 			SetField(FieldID.BpStatus, GetMDText(doc.AuftragSicherheitserklaerung.Status));
 			
-			SetField(FieldID.Sicherheitsueberpruefung, DeclarationModus.SecurityCheck.Equals( doc.Auftragsdaten.UeberpruefungsModus ));
-			SetField(FieldID.WdhUeberpruefung, DeclarationModus.RepeatCheck.Equals( doc.Auftragsdaten.UeberpruefungsModus ));
-			SetField(FieldID.WdhGemaess2702, RepeatedNumber.Par2702.Equals( doc.Auftragsdaten.WiederholungsArt ));
-			SetField(FieldID.WdhGemaess2703, RepeatedNumber.Par2703.Equals( doc.Auftragsdaten.WiederholungsArt ));
-			SetField(FieldID.WdhGemaess2709, RepeatedNumber.Par2709.Equals( doc.Auftragsdaten.WiederholungsArt ));
+			SetField(FieldID.Sicherheitsueberpruefung, DeclarationModus.First.Equals( doc.Auftragsdaten.UeberpruefungsModus ));
+			SetField(FieldID.WdhUeberpruefung, DeclarationModus.Repeated.Equals( doc.Auftragsdaten.UeberpruefungsModus ));
+			SetField(FieldID.WdhGemaess2702, RepeatedNumber.Nr_2702.Equals( doc.Auftragsdaten.WiederholungsArt ));
+			SetField(FieldID.WdhGemaess2703, RepeatedNumber.Nr_2703.Equals( doc.Auftragsdaten.WiederholungsArt ));
+			SetField(FieldID.WdhGemaess2709, RepeatedNumber.Nr_2709.Equals( doc.Auftragsdaten.WiederholungsArt ));
 			
 			SetField(FieldID.SicherheitsueberpruefungUe1, DeclarationCheckKind.Ue1.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
 			SetField(FieldID.SicherheitsueberpruefungUe2, DeclarationCheckKind.Ue2.Equals( doc.Auftragsdaten.UeberpruefungsArt ) ||
-			                                              DeclarationCheckKind.Ue2SecureArea.Equals( doc.Auftragsdaten.UeberpruefungsArt ) ||
-			                                              DeclarationCheckKind.Ue2Sab.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
+			                                              DeclarationCheckKind.Ue2Erg.Equals( doc.Auftragsdaten.UeberpruefungsArt ) ||
+			                                              DeclarationCheckKind.Ue2Sabotage.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
 			SetField(FieldID.SicherheitsueberpruefungUe2VS, DeclarationCheckKind.Ue2.Equals( doc.Auftragsdaten.UeberpruefungsArt ) ||
-			                                              DeclarationCheckKind.Ue2SecureArea.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
-			SetField(FieldID.SicherheitsueberpruefungUe2Sab, DeclarationCheckKind.Ue2Sab.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
+			                                              DeclarationCheckKind.Ue2Erg.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
+			SetField(FieldID.SicherheitsueberpruefungUe2Sab, DeclarationCheckKind.Ue2Sabotage.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
 			
 			SetField(FieldID.SicherheitsueberpruefungUe3, DeclarationCheckKind.Ue3.Equals( doc.Auftragsdaten.UeberpruefungsArt ) ||
-			                                              DeclarationCheckKind.Ue3Secure.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
-			SetField(FieldID.SicherheitsueberpruefungUe3ie, DeclarationCheckKind.Ue3SecureExtended.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
+			                                              DeclarationCheckKind.Ue3Erg.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
+			SetField(FieldID.SicherheitsueberpruefungUe3ie, DeclarationCheckKind.Ue3IE.Equals( doc.Auftragsdaten.UeberpruefungsArt ));
 			
 			SetField(FieldID.SicherheitsempfTaetigkeit, GetMDText(doc.Auftragsdaten.Taetigkeitsbezeichnung));
 			

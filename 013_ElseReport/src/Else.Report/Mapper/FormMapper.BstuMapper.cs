@@ -4,7 +4,6 @@ using Else.Base.Utils;
 using Else.Model.Interfaces;
 using Else.Model.Items;
 using Else.Model.Report;
-using Else.Report.Interfaces;
 using Else.Report.Utils;
 using Else.ResourceLib.Properties;
 using System.Linq;

@@ -5,14 +5,12 @@ using Else.Model.Items;
 using Else.Model.Report;
 using Else.Model.Types;
 using Else.Report.Utils;
-using Else.Report.Interfaces;
 using Else.ResourceLib.Properties;
 using org.pdfclown.documents;
 using org.pdfclown.documents.contents;
 using org.pdfclown.documents.contents.composition;
 using org.pdfclown.documents.contents.fonts;
 using org.pdfclown.documents.contents.xObjects;
-using org.pdfclown.documents.files;
 using org.pdfclown.documents.interaction.annotations;
 using org.pdfclown.documents.interaction.forms;
 using org.pdfclown.files;
@@ -21,6 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using Resources = Else.ResourceLib.Properties.Resources;
 
 namespace Else.Report.Mapper
 {
@@ -322,7 +321,7 @@ namespace Else.Report.Mapper
         private int ShowTextWithBlockComposer(BlockComposer blockComposer, string content)
         {
             var lines = content.Split(new String[] { Environment.NewLine }, StringSplitOptions.None);
-            var size = new SizeF(0, FormMapper.FONTSIZE - 3.7f);
+            var size = new SizeF(0, (float)FormMapper.FONTSIZE - 3.7f);
             int charactersShown = 0;
             for (int i = 0; i < lines.Length; i++)
             {
@@ -354,13 +353,13 @@ namespace Else.Report.Mapper
 
         private Document GetNewPageDocument()
         {
-            File file = new File(GetTemplate(Mode.kueberlauf));
+            File file = new File(GetTemplate(Mode.Empty));
             return file.Document;
         }
 
         private Page GetNewPage()
         {
-            File file = new File(GetTemplate(Mode.kueberlauf));
+            File file = new File(GetTemplate(Mode.Empty));
             return file.Document.Pages[0];
         }
     }

@@ -8,6 +8,7 @@ namespace Else.Model.Types
 		Undefined,
 		First,
 		Repeated,
-		Actualized
+		Actualized,
+		Nachbericht
 	}
 }

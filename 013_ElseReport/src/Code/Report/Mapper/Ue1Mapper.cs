@@ -102,10 +102,10 @@ namespace Else.Report.Mapper
              ************************/
 
             SetField(FieldID.PersonVornamen,
-                value: m.Personalien.Rufname ?? "",
-                additionalValues: m.Personalien.WeitereVornamen,
-                list: Ueberschuss,
-                documentId: m.Personalien.DocumentId);
+                rufname: m.Personalien.Rufname ?? "",
+                l: m.Personalien.WeitereVornamen,
+                ueberschuss: Ueberschuss,
+                docId: m.Personalien.DocumentId);
 
             /***********************
              * 2) Früher Vornamen
@@ -125,9 +125,9 @@ namespace Else.Report.Mapper
              *      - Personalnummer
              ************************/
 
-            SetField(FieldID.PersonMaennlich, Sex.Maennlich.Equals(m.Personalien.Geschlecht));
-            SetField(FieldID.PersonWeiblich, Sex.Weiblich.Equals(m.Personalien.Geschlecht));
-            SetField(FieldID.PersonDiverse, Sex.Divers.Equals(m.Personalien.Geschlecht));
+            SetField(FieldID.PersonMaennlich, Sex.Male.Equals(m.Personalien.Geschlecht));
+            SetField(FieldID.PersonWeiblich, Sex.Female.Equals(m.Personalien.Geschlecht));
+            SetField(FieldID.PersonDiverse, Sex.Diverse.Equals(m.Personalien.Geschlecht));
 
             if (m.Personalien.GeburtsdatumOderPersonenKennfiffer.IsValid)
             {
@@ -171,7 +171,7 @@ namespace Else.Report.Mapper
              * 5) Staatsangehörigkeit
              ************************/
             SetField(FieldID.PersonStaatsangehoerigkeit,
-                m.Personalien.Staatsangehoerigkeiten, Ueberschuss, checkBoxMode: true);
+                m.Personalien.Staatsangehoerigkeiten, Ueberschuss, aktuell: true);
 
 
             /***********************
@@ -287,10 +287,10 @@ namespace Else.Report.Mapper
                 m.LebensPartnerPersonalien.FruehereNamen, Ueberschuss);
 
             SetField(FieldID.PartnerVornamen,
-                value: m.LebensPartnerPersonalien.Rufname ?? "",
-                additionalValues: m.LebensPartnerPersonalien.WeitereVornamen,
-                list: Ueberschuss,
-                documentId: m.LebensPartnerPersonalien.DocumentId);
+                rufname: m.LebensPartnerPersonalien.Rufname ?? "",
+                l: m.LebensPartnerPersonalien.WeitereVornamen,
+                ueberschuss: Ueberschuss,
+                docId: m.LebensPartnerPersonalien.DocumentId);
 
 
 
@@ -324,7 +324,7 @@ namespace Else.Report.Mapper
              * 5) Staatsangehörigkeit
              ************************/
             SetField(FieldID.PartnerStaatsangehoerigkeit,
-                m.LebensPartnerPersonalien.Staatsangehoerigkeiten, Ueberschuss, checkBoxMode: true);
+                m.LebensPartnerPersonalien.Staatsangehoerigkeiten, Ueberschuss, aktuell: true);
 
 
 
@@ -345,9 +345,9 @@ namespace Else.Report.Mapper
 
             #region b) Persönliche Daten
 
-            SetField(FieldID.PartnerMaennlich, Sex.Maennlich.Equals(m.LebensPartnerPersonalien.Geschlecht));
-            SetField(FieldID.PartnerWeiblich, Sex.Weiblich.Equals(m.LebensPartnerPersonalien.Geschlecht));
-            SetField(FieldID.PartnerDiverse, Sex.Divers.Equals(m.LebensPartnerPersonalien.Geschlecht));
+            SetField(FieldID.PartnerMaennlich, Sex.Male.Equals(m.LebensPartnerPersonalien.Geschlecht));
+            SetField(FieldID.PartnerWeiblich, Sex.Female.Equals(m.LebensPartnerPersonalien.Geschlecht));
+            SetField(FieldID.PartnerDiverse, Sex.Diverse.Equals(m.LebensPartnerPersonalien.Geschlecht));
 
             /***********************
              * 6) Frühere Staatsangehörigkeiten

@@ -8,7 +8,6 @@ using Else.Model.Report;
 using Else.Model.Models;
 using Else.Model.Items;
 using Else.Base.Types;
-using Else.Resources;
 using Else.Base.Utils;
 using Else.Model.Interfaces;
 using Else.Model.Types;

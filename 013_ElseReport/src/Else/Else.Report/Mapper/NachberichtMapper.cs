@@ -10,7 +10,6 @@ using Else.Model.Interfaces;
 using Else.Model.Types;
 using Else.Base.Types;
 using Else.Base.Utils;
-using Else.Resources;
 
 namespace Else.Report.Mapper
 {

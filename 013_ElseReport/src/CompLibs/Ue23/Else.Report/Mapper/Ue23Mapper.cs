@@ -66,10 +66,10 @@ namespace Else.Report.Mapper
             }
 
             this.SetAllFields(KopfGeburtsdatum, FormMapper.DateToFormattedString(ue23Model.Personalien.GeburtsDatum, "dd.MM.yyyy"));
-            this.SetField(KopfAbschlusspruefung, ue23Model.CheckKind == DeclarationCheckKind.ERSTUEBERPRUEFUNG_NACH_AND_AND);
-            this.SetField(KopfGleichwertigeUeberpruefung, ue23Model.CheckKind == DeclarationCheckKind.ERSTUEBERPRUEFUNG_GLEICHWERTIG || ue23Model.CheckKind == DeclarationCheckKind.ERSTUEBERPRUEFUNG_NACH_SABSI);
-            this.SetField(KopfWiederholungsueberpruefung, ue23Model.CheckKind == DeclarationCheckKind.WIEDERHOLUNGSUEBERPRUEFUNG_GLEICHWERTIG || ue23Model.CheckKind == DeclarationCheckKind.WIEDERHOLUNGSUEBERPRUEFUNG_FORTFUEHRUNG);
-            this.SetField(KopfAnsprechpartnerbetreuung, ue23Model.CheckKind == DeclarationCheckKind.ANSPRECHPARTNERBETREUUNG);
+            this.SetField(KopfAbschlusspruefung, ue23Model.CheckKind == DeclarationCheckKind.Undefined);
+            this.SetField(KopfGleichwertigeUeberpruefung, ue23Model.CheckKind == DeclarationCheckKind.Undefined || ue23Model.CheckKind == DeclarationCheckKind.Undefined);
+            this.SetField(KopfWiederholungsueberpruefung, ue23Model.CheckKind == DeclarationCheckKind.Undefined || ue23Model.CheckKind == DeclarationCheckKind.Undefined);
+            this.SetField(KopfAnsprechpartnerbetreuung, ue23Model.CheckKind == DeclarationCheckKind.Undefined);
 
             this.SetFieldByExpression(PersonName, this.Ueberschuss, () => ue23Model.Personalien.NameKomplett);
             this.SetField(PersonKeineFruehereNamen, ue23Model.Personalien.KeineFruehereNamen);
@@ -77,9 +77,9 @@ namespace Else.Report.Mapper
             this.SetField(PersonVornamen, ue23Model.Personalien.Rufname ?? string.Empty, ue23Model.Personalien.WeitereVornamen, this.Ueberschuss, ue23Model.Personalien.DocumentId);
             this.SetField(PersonKeineFruehereVornamen, ue23Model.Personalien.KeineFruehereVornamen);
             this.SetField(PersonFruehereVornamen, ue23Model.Personalien.FruehereVornamen, this.Ueberschuss);
-            this.SetField(PersonMaennlich, Sex.MALE.Equals(ue23Model.Personalien.Geschlecht));
-            this.SetField(PersonWeiblich, Sex.FEMALE.Equals(ue23Model.Personalien.Geschlecht));
-            this.SetField(PersonDivers, Sex.DIVERS.Equals(ue23Model.Personalien.Geschlecht));
+            this.SetField(PersonMaennlich, Sex.Male.Equals(ue23Model.Personalien.Geschlecht));
+            this.SetField(PersonWeiblich, Sex.Female.Equals(ue23Model.Personalien.Geschlecht));
+            this.SetField(PersonDivers, Sex.Diverse.Equals(ue23Model.Personalien.Geschlecht));
 
             if (ue23Model.Personalien.GeburtsdatumOderPersonenKennfiffer.IsValid)
             {
@@ -150,9 +150,9 @@ namespace Else.Report.Mapper
             this.SetField(PartnerVornamen, ue23Model.LebensPartnerPersonalien.Rufname ?? string.Empty, ue23Model.LebensPartnerPersonalien.WeitereVornamen, this.Ueberschuss, ue23Model.LebensPartnerPersonalien.DocumentId);
             this.SetField(PartnerKeineFruehereVornamen, ue23Model.LebensPartnerPersonalien.KeineFruehereVornamen);
             this.SetField(PartnerFruehereVornamen, ue23Model.LebensPartnerPersonalien.FruehereVornamen, this.Ueberschuss);
-            this.SetField(PartnerMaennlich, Sex.MALE.Equals(ue23Model.LebensPartnerPersonalien.Geschlecht));
-            this.SetField(PartnerWeiblich, Sex.FEMALE.Equals(ue23Model.LebensPartnerPersonalien.Geschlecht));
-            this.SetField(PartnerDivers, Sex.DIVERS.Equals(ue23Model.LebensPartnerPersonalien.Geschlecht));
+            this.SetField(PartnerMaennlich, Sex.Male.Equals(ue23Model.LebensPartnerPersonalien.Geschlecht));
+            this.SetField(PartnerWeiblich, Sex.Female.Equals(ue23Model.LebensPartnerPersonalien.Geschlecht));
+            this.SetField(PartnerDivers, Sex.Diverse.Equals(ue23Model.LebensPartnerPersonalien.Geschlecht));
 
             if (ue23Model.LebensPartnerPersonalien.LichtbildDaten != null && ue23Model.LebensPartnerPersonalien.LichtbildDaten.Image != null && ue23Model.LebensPartnerPersonalien.LichtbildDaten.Image.Length != 0)
             {
@@ -206,13 +206,13 @@ namespace Else.Report.Mapper
             this.SetField(PartnerWohnsitzeKeine, ue23Model.LebensPartnerWohnsitzeDeutschland.Keine);
             var allPartnerDeutschland = new List<WohnsitzDeutschlandItem>(ue23Model.LebensPartnerWohnsitzeDeutschland.Wohnsitze);
             allPartnerDeutschland.Sort(WohnsitzDeutschlandItem.CompareForNormalReport);
-            this.SetList(allPartnerDeutschland, LAENGE_WOHNSITZE_DEU, ergaenzendeUeberlaufItems, this.Ueberschuss, isPartner: true);
+            this.SetList(allPartnerDeutschland, LAENGE_WOHNSITZE_DEU, ergaenzendeUeberlaufItems, this.Ueberschuss, partner: true);
             this.SetField(PartnerWohnsitzeFortsetzung, ue23Model.LebensPartnerWohnsitzeDeutschland.Wohnsitze.Count > LAENGE_WOHNSITZE_DEU);
 
             this.SetField(PartnerWohnsitzeAuslandKeine, ue23Model.LebensPartnerWohnsitzeAusland.Keine);
             var allPartnerAusland = ue23Model.LebensPartnerWohnsitzeAusland.Wohnsitze;
             allPartnerAusland.Sort(WohnsitzAuslandItem.CompareForNormalReport);
-            this.SetList(allPartnerAusland, LAENGE_WOHNSITZE_AUSLAND, ergaenzendeUeberlaufItems, this.Ueberschuss, isPartner: true);
+            this.SetList(allPartnerAusland, LAENGE_WOHNSITZE_AUSLAND, ergaenzendeUeberlaufItems, this.Ueberschuss, partner: true);
             this.SetField(PartnerWohnsitzeAuslandFortsetzung, allPartnerAusland.Count > LAENGE_WOHNSITZE_AUSLAND);
 
             this.SetField(WeiterePersonenEntfaellt, ue23Model.WeiterePersonalien.Entfaellt);

@@ -841,9 +841,9 @@ namespace Else.Report.Mapper
                         | SetField(FieldID.KinderWohntBeiBP, idx, GetBoolValue(kind.WohntBeiBP))
                         ;
 
-                    SetField(FieldID.KinderGeschlechtMaennlich, idx, GetBoolValue(kind.Geschlecht == Sex.Maennlich));
-                    SetField(FieldID.KinderGeschlechtWeiblich, idx, GetBoolValue(kind.Geschlecht == Sex.Weiblich));
-                    SetField(FieldID.KinderGeschlechtDivers, idx, GetBoolValue(kind.Geschlecht == Sex.Divers));
+                    SetField(FieldID.KinderGeschlechtMaennlich, idx, GetBoolValue(kind.Geschlecht == Sex.Male));
+                    SetField(FieldID.KinderGeschlechtWeiblich, idx, GetBoolValue(kind.Geschlecht == Sex.Female));
+                    SetField(FieldID.KinderGeschlechtDivers, idx, GetBoolValue(kind.Geschlecht == Sex.Diverse));
 
                     if (ueberlauf)
                     {
@@ -879,9 +879,9 @@ namespace Else.Report.Mapper
 
                     if (!wp.IstGeschwister)
                     {
-                        SetField(FieldID.WeiterePersonenGeschlechtMaennlich, idx, GetBoolValue(wp.Geschlecht == Sex.Maennlich));
-                        SetField(FieldID.WeiterePersonenGeschlechtWeiblich, idx, GetBoolValue(wp.Geschlecht == Sex.Weiblich));
-                        SetField(FieldID.WeiterePersonenGeschlechtDivers, idx, GetBoolValue(wp.Geschlecht == Sex.Divers));
+                        SetField(FieldID.WeiterePersonenGeschlechtMaennlich, idx, GetBoolValue(wp.Geschlecht == Sex.Male));
+                        SetField(FieldID.WeiterePersonenGeschlechtWeiblich, idx, GetBoolValue(wp.Geschlecht == Sex.Female));
+                        SetField(FieldID.WeiterePersonenGeschlechtDivers, idx, GetBoolValue(wp.Geschlecht == Sex.Diverse));
                     }
 
                     if (ueberlauf)
@@ -957,7 +957,7 @@ namespace Else.Report.Mapper
                 {
                     ueberschuss.Add(new UeberlaufItem(rp.ParentModel.DocumentId, Resources.propname_AuskunftspersonModel_GeburtsDatum + numberInfo, gdString) { ParentModel = rp.ParentModel });
                 }
-                string goString = CSUtils.Join(", ", rp.Geburtsort, rp.Geburtskreis, rp.Geburtsbundesland, rp.GeburtsstaatText);
+                string goString = CSUtils.Join(", ", rp.Geburtsort, rp.Geburtskreis, rp.Geburtsbundesland?.Text, rp.GeburtsstaatText);
                 if (SetField(partner ? FieldID.PartnerAuskunftspersonGeburtsort : FieldID.AuskunftspersonGeburtsort, idx, goString))
                 {
                     ueberschuss.Add(new UeberlaufItem(rp.ParentModel.DocumentId, Resources.propname_ReferenzPersonModel_Geburtsort + numberInfo, goString) { ParentModel = rp.ParentModel });
@@ -978,7 +978,7 @@ namespace Else.Report.Mapper
             }
         }
 
-        protected void SetList(List<ReiseItem> l, int anzahl, List<IReportListItem> fortsetzung, List<IReportListItem> ueberschuss, bool showPerson)
+        protected void SetList(List<ReiseItem> l, int anzahl, List<IReportListItem> fortsetzung, List<IReportListItem> ueberschuss, bool showPerson = false)
         {
             if (l == null)
             {
@@ -1022,15 +1022,15 @@ namespace Else.Report.Mapper
                 foreach (var a in l)
                 {
                     a.Category = ((a as ErgaenzendeAngabenItem) != null)
-                        ? (((ErgaenzendeAngabenItem)a).Generiert ? ReportListItemCategory.ErgaenzendeAngabenGenerated : ReportListItemCategory.ErgaenzendeAngabenEntered)
-                        : ReportListItemCategory.None;
+                        ? (((ErgaenzendeAngabenItem)a).Generiert ? ReportListItemCategory.Generated : ReportListItemCategory.Manually)
+                        : ReportListItemCategory.Undefined;
                 }
             }
             if (fortsetzung != null)
             {
                 foreach (var a in fortsetzung)
                 {
-                    a.Category = ReportListItemCategory.ErgaenzendeAngabenFortsetzung;
+                    a.Category = ReportListItemCategory.Continued;
                 }
             }
             tmp.AddRange((IEnumerable<IReportListItem>)fortsetzung ?? new IReportListItem[] { });
@@ -1138,11 +1138,11 @@ namespace Else.Report.Mapper
                 }
                 SetField(FieldID.RefPersonGeburtsdatum, idx, $"{rp.GeburtsDatum:dd.MM.yyyy}");
 
-                SetField(FieldID.RefPersonGeschlechtWeiblich, idx, GetBoolValue(rp.Geschlecht == Sex.Weiblich));
-                SetField(FieldID.RefPersonGeschlechtMaennlich, idx, GetBoolValue(rp.Geschlecht == Sex.Maennlich));
-                SetField(FieldID.RefPersonGeschlechtDivers, idx, GetBoolValue(rp.Geschlecht == Sex.Divers));
+                SetField(FieldID.RefPersonGeschlechtWeiblich, idx, GetBoolValue(rp.Geschlecht == Sex.Female));
+                SetField(FieldID.RefPersonGeschlechtMaennlich, idx, GetBoolValue(rp.Geschlecht == Sex.Male));
+                SetField(FieldID.RefPersonGeschlechtDivers, idx, GetBoolValue(rp.Geschlecht == Sex.Diverse));
 
-                string goString = CSUtils.Join(", ", rp.Geburtsort, rp.Geburtskreis, rp.Geburtsbundesland, rp.GeburtsstaatText);
+                string goString = CSUtils.Join(", ", rp.Geburtsort, rp.Geburtskreis, rp.Geburtsbundesland?.Text, rp.GeburtsstaatText);
                 if (SetField(FieldID.RefPersonGeburtsort, idx, goString))
                 {
                     ueberschuss.Add(new UeberlaufItem(rp.DocumentId, Resources.propname_ReferenzPersonModel_Geburtsort + numberInfo, goString) { ParentModel = rp.ParentModel });
@@ -1256,7 +1256,7 @@ namespace Else.Report.Mapper
                         | SetField(FieldID.GerichtlicheBestrafungStrafmass, idx, v.Strafmass)
                         | SetField(FieldID.GerichtlicheBestrafungGericht, idx, v.StelleDaten)
                         | SetField(FieldID.GerichtlicheBestrafungAktenzeichen, idx, v.Aktenzeichen);
-                    SetField(FieldID.GerichtlicheBestrafungEinstellung, idx, GetBoolValue(v.Abschluss == Verfahrensabschluss.Einstellungsbescheid));
+                    SetField(FieldID.GerichtlicheBestrafungEinstellung, idx, GetBoolValue(v.Abschluss == Verfahrensabschluss.Einstellung));
                     SetField(FieldID.GerichtlicheBestrafungStrafbefehl, idx, GetBoolValue(v.Abschluss == Verfahrensabschluss.Strafbefehl));
                     SetField(FieldID.GerichtlicheBestrafungUrteil, idx, GetBoolValue(v.Abschluss == Verfahrensabschluss.Urteil));
 
@@ -1540,7 +1540,7 @@ namespace Else.Report.Mapper
             {
                 WohnsitzDeutschlandItem i = (WohnsitzDeutschlandItem)item;
 
-                retVal = CSUtils.Join(", ", CSUtils.Join(" ", i.Strasse, i.Hausnummer), CSUtils.Join(" ", i.Postleitzahl, i.Ort), i.Bundesland);
+                retVal = CSUtils.Join(", ", CSUtils.Join(" ", i.Strasse, i.Hausnummer), CSUtils.Join(" ", i.Postleitzahl, i.Ort), i.Bundesland?.Text);
 
                 if (Formatter.FormatKind.Full.Equals(format) || Formatter.FormatKind.FullWithLabel.Equals(format))
                 {
@@ -1594,8 +1594,8 @@ namespace Else.Report.Mapper
                 if (Formatter.FormatKind.Full.Equals(format) || Formatter.FormatKind.FullWithLabel.Equals(format))
                 {
                     string staatsangehoerigkeiten = (i.Staatsangehoerigkeiten == null ? "" : CSUtils.Join(", ", i.Staatsangehoerigkeiten.Select(x => NationalityItemToString(x, Formatter.FormatKind.Short)).ToArray()));
-                    string geschlecht = (i.IstGeschwister || i.Geschlecht == Sex.Unbekannt) ? "" : ResourceManager.GetEnumValueText(i.Geschlecht);
-                    string birth = CSUtils.Join(", ", i.GeburtsDatum.HasValue ? string.Format("Geb: {0:dd.MM.yyyy}", i.GeburtsDatum) : "", i.Geburtsort, i.Geburtskreis, i.Geburtsbundesland, i.GeburtsstaatText);
+                    string geschlecht = (i.IstGeschwister || i.Geschlecht == Sex.Undefined) ? "" : ResourceManager.GetEnumValueText(i.Geschlecht);
+                    string birth = CSUtils.Join(", ", i.GeburtsDatum.HasValue ? string.Format("Geb: {0:dd.MM.yyyy}", i.GeburtsDatum) : "", i.Geburtsort, i.Geburtskreis, i.Geburtsbundesland?.Text, i.GeburtsstaatText);
                     string wohnsitz = GetLabelItemString(Resources.propname_WeiterePersonModel_Wohnsitz, i.Wohnsitz);
                     retVal = string.Format("{0}{1}{2}{3}{4}", CSUtils.Join(", ", i.Beziehung, retVal), GetFormatedString(" ({0})", birth), GetFormatedString(" ({0})", staatsangehoerigkeiten), GetFormatedString(" ({0})", geschlecht), GetFormatedString(" ({0})", wohnsitz));
                 }
@@ -1613,10 +1613,10 @@ namespace Else.Report.Mapper
                 retVal = CSUtils.Join(", ", i.Name, GetFruehereNamen(i.FruehereNamen), rufname, GetWeitereVornamen(i.WeitereVornamen));
                 if (Formatter.FormatKind.Full.Equals(format) || Formatter.FormatKind.FullWithLabel.Equals(format))
                 {
-                    string beziehung = i.Beziehung != ChildRelation.Unbekannt ? ResourceManager.GetEnumValueText(i.Beziehung) : "";
+                    string beziehung = i.Beziehung != ChildRelation.Undefined ? ResourceManager.GetEnumValueText(i.Beziehung) : "";
                     string staatsangehoerigkeiten = (i.Staatsangehoerigkeiten == null ? "" : CSUtils.Join(", ", i.Staatsangehoerigkeiten.Select(x => NationalityItemToString(x, Formatter.FormatKind.Short)).ToArray()));
-                    string geschlecht = i.Geschlecht != Sex.Unbekannt ? ResourceManager.GetEnumValueText(i.Geschlecht) : "";
-                    string birth = CSUtils.Join(", ", i.GeburtsDatum.HasValue ? string.Format("Geb: {0:dd.MM.yyyy}", i.GeburtsDatum) : "", i.Geburtsort, i.Geburtskreis, i.Geburtsbundesland, i.GeburtsstaatText);
+                    string geschlecht = i.Geschlecht != Sex.Undefined ? ResourceManager.GetEnumValueText(i.Geschlecht) : "";
+                    string birth = CSUtils.Join(", ", i.GeburtsDatum.HasValue ? string.Format("Geb: {0:dd.MM.yyyy}", i.GeburtsDatum) : "", i.Geburtsort, i.Geburtskreis, i.Geburtsbundesland?.Text, i.GeburtsstaatText);
                     string trebp = i.WohntBeiBP.GetValueOrDefault(false) ? $"({Resources.propname_KindModel_WohntBeiBP})" : null;
                     string wohnsitz = GetLabelItemString(Resources.propname_KindPersonModel_Wohnsitz, CSUtils.Join(" ", i.Wohnsitz, trebp));
                     retVal = string.Format("{0}{1}{2}{3}{4}", CSUtils.Join(", ", beziehung, retVal), GetFormatedString(" ({0})", birth), GetFormatedString(" ({0})", staatsangehoerigkeiten), GetFormatedString(" ({0})", geschlecht), GetFormatedString(" ({0})", wohnsitz));
@@ -1651,11 +1651,11 @@ namespace Else.Report.Mapper
                 {
                     DeclarationCheckKind cKind = DocumentModel.GetInspectionType(i.GetParentModel());
                     string pers = cKind == DeclarationCheckKind.Ue2
-                        || cKind == DeclarationCheckKind.GrundUeberpruefung
-                        || cKind == DeclarationCheckKind.Wiederholungsueberpruefung
-                        || cKind == DeclarationCheckKind.Ernennung
-                        || cKind == DeclarationCheckKind.Ingewahrsamnahme
-                        || cKind == DeclarationCheckKind.GewerblichUeberpruefung ? $" ({ResourceManager.GetEnumValueText(i.Person)})" : "";
+                        || cKind == DeclarationCheckKind.Ue2Sabotage
+                        || cKind == DeclarationCheckKind.Ue2Erg
+                        || cKind == DeclarationCheckKind.Ue3
+                        || cKind == DeclarationCheckKind.Ue3Erg
+                        || cKind == DeclarationCheckKind.Ue3IE ? $" ({ResourceManager.GetEnumValueText(i.Person)})" : "";
                     retVal = string.Format("{0} - {1} {2}{3}", DateToFormattedString(i.VonDatum, "yyyy", i.VonDatumFormat), DateToFormattedString(i.BisDatum, "yyyy", i.BisDatumFormat), retVal, pers);
                 }
             }
@@ -1780,7 +1780,7 @@ namespace Else.Report.Mapper
             return retVal;
         }
 
-        public static string DateToFormattedString(DateTime? dateValue, string defaultFormat, string enteredFormat = null)
+        public static string DateToFormattedString(DateTime? dateValue, string defaultFormat = "ddmmyyyy", string enteredFormat = null)
         {
             if (!dateValue.HasValue)
             {
