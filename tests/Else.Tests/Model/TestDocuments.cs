@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using Else.Base.Model;
 using Else.Base.Types;
 using Else.Model.Items;
 using Else.Model.Models;
@@ -22,6 +25,21 @@ namespace Else.Tests.Model
             var germany = doc.Ue1Sicherheitserklaerung?.WohnsitzeDeutschland ?? doc.Ue23Sicherheitserklaerung.WohnsitzeDeutschland;
             germany.Wohnsitze = new List<WohnsitzDeutschlandItem>();
             (doc.Ue1Sicherheitserklaerung?.WohnsitzeAusland ?? doc.Ue23Sicherheitserklaerung.WohnsitzeAusland).Wohnsitze = new List<WohnsitzAuslandItem>();
+            return doc;
+        }
+
+        /// <summary>Gives every list of the document's models that no page has made yet an empty list, as the pages do.</summary>
+        public static T WithLists<T>(T doc) where T : IModel
+        {
+            ModelUtils.Walk(doc, (target, pi, key, userData) => target is IModel || target is IModelItem, (target, pi, key, userData) =>
+            {
+                foreach (var property in target.GetType().GetProperties().Where(p => p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && p.GetValue(target) == null))
+                {
+                    property.SetValue(target, Activator.CreateInstance(property.PropertyType));
+                }
+
+                return true;
+            });
             return doc;
         }
 
