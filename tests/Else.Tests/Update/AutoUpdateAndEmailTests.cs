@@ -48,6 +48,7 @@ namespace Else.Tests.Update
             File.WriteAllText(Path.Combine(folder, "AppData.data"), "<?xml version=\"1.0\"?><app_data Owner=\"X\"/>");
             Assert.Equal("CheckingUpdate,Error", Check(folder, "1.0"));
             Directory.Delete(folder, true);
+            Assert.Equal("CheckingUpdate,NoUpdateAvailable", Check(folder, "1.0"));
         }
 
         [Fact]

@@ -95,6 +95,11 @@ namespace Else.Base.AutoUpdate
                     Report(new AutoUpdateEventArgs(AutoUpdateState.NoUpdateAvailable, true));
                 }
             }
+            catch (WebException ex) when (ex.GetBaseException() is FileNotFoundException || ex.GetBaseException() is DirectoryNotFoundException)
+            {
+                // nothing published at the update source
+                Report(new AutoUpdateEventArgs(AutoUpdateState.NoUpdateAvailable, true));
+            }
             catch (Exception ex)
             {
                 logger.Error(ex);
