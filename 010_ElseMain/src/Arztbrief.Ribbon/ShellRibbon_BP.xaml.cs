@@ -185,7 +185,7 @@ namespace Else.Main.Views.Ribbon {
 
         public void RibbonOpenSaveDialog_Executed(object sender, ExecutedRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Save, UIStateFlag.Hidden)) {
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSave, UIStateFlag.Enabled, false)) {
                 if (this.ShellViewModel != null) {
                     this.ShellViewModel.Save();
                 }
@@ -194,13 +194,13 @@ namespace Else.Main.Views.Ribbon {
 
         private void RibbonOpenSaveDialog_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Save, UIStateFlag.Hidden);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSave, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
 
         public void RibbonOpenSaveAsDialog_Executed(object sender, ExecutedRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveAs, UIStateFlag.Hidden)) {
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveAs, UIStateFlag.Enabled, false)) {
                 bool isDlgSelected = this.amBtnSaveDlg.IsSelected;
                 this.amBtnSaveDlg.IsSelected = true;
                 this.bsFileMenu.IsOpen = true;
@@ -209,13 +209,13 @@ namespace Else.Main.Views.Ribbon {
 
         private void RibbonOpenSaveAsDialog_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveAs, UIStateFlag.Hidden);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveAs, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
 
         public void RibbonOpenPrintDialog_Executed(object sender, ExecutedRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Print, UIStateFlag.Hidden)) {
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellPrint, UIStateFlag.Enabled, false)) {
                 bool isDlgSelected = this.amBtnPrintDlg.IsSelected;
                 this.amBtnPrintDlg.IsSelected = true;
                 this.bsFileMenu.IsOpen = true;
@@ -227,13 +227,13 @@ namespace Else.Main.Views.Ribbon {
 
         private void RibbonOpenPrintDialog_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Print, UIStateFlag.Hidden);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellPrint, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
 
         public void RibbonOpenCreateDialog_Executed(object sender, ExecutedRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Create, UIStateFlag.Hidden)) {
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellCreate, UIStateFlag.Enabled, false)) {
                 bool isDlgSelected = this.amBtnCreateDlg.IsSelected;
                 this.amBtnCreateDlg.IsSelected = true;
                 this.bsFileMenu.IsOpen = true;
@@ -245,13 +245,13 @@ namespace Else.Main.Views.Ribbon {
 
         private void RibbonOpenCreateDialog_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Create, UIStateFlag.Hidden);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellCreate, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
 
         private void RibbonNavigationMoveNext_Executed(object sender, ExecutedRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Next, UIStateFlag.Hidden)) {
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMoveNext, UIStateFlag.Enabled, false)) {
                 if (this.ShellViewModel != null) {
                     this.ShellViewModel.MoveNext();
                 }
@@ -260,13 +260,13 @@ namespace Else.Main.Views.Ribbon {
 
         private void RibbonNavigationMoveNext_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Next, UIStateFlag.Hidden);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMoveNext, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
 
         private void RibbonNavigationMovePrev_Executed(object sender, ExecutedRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Back, UIStateFlag.Hidden)) {
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMovePrev, UIStateFlag.Enabled, false)) {
                 if (this.ShellViewModel != null) {
                     this.ShellViewModel.MovePrev();
                 }
@@ -275,7 +275,7 @@ namespace Else.Main.Views.Ribbon {
 
         private void RibbonNavigationMovePrev_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (!this.VisibilityAllowsExecution(e)) { return; }
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.Back, UIStateFlag.Hidden);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMovePrev, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
 
@@ -357,10 +357,10 @@ namespace Else.Main.Views.Ribbon {
         private const Int32 MaxErganzendeAngaben = 3;
         async private System.Threading.Tasks.Task<Boolean> ValidateDocumentModelFinally() {
             this.lstNationalitaetAbweichung = null;
-            await this.ShellViewModel.UpdateValidationResult(forceValidation: false, forceCheckItems: true);
+            await this.ShellViewModel.UpdateValidationResult(false, true);
             var validationResult = this.ShellViewModel.DocumentModelValidationResult;
             var lstWohnsitzErrors = validationResult.AllErrorsAndWarningsWithFailureInfo ?? new List<Base.Validation.ValidationFailure>();
-            lstWohnsitzErrors = lstWohnsitzErrors.Where(fi => fi.ValidationInfo != null && fi.ValidationInfo.Kind == Base.Validation.ValidationKind.PlausibilityError).ToList();
+            lstWohnsitzErrors = lstWohnsitzErrors.Where(fi => fi.ValidationInfo != null && fi.ValidationInfo.Kind == Base.Validation.ValidationKind.Warning).ToList();
             if (!validationResult.IsValid || validationResult.HasUnconfirmedWarnings || lstWohnsitzErrors.Count != (validationResult.AllErrors.Count + validationResult.AllWarningsWithoutConfirmed.Count)) {
                 if (!validationResult.IsValid || validationResult.HasUnconfirmedWarnings) {
                     Base.MessageBoxHandler.IMessageBoxHandler messageBoxHandler = Base.Utils.IoC.Get<Base.MessageBoxHandler.IMessageBoxHandler>();
@@ -377,7 +377,7 @@ namespace Else.Main.Views.Ribbon {
                     sMessage += Environment.NewLine + Environment.NewLine + Else.ResourceLib.Properties.Resources.dlg_ShellRibbonBP_MessageActionRequest;
                     await messageBoxHandler.ShowMessage(sCaption, sMessage);
                     this.ShellViewModel.DocumentModel.IsFinalCheck = false;
-                    await this.ShellViewModel.UpdateValidationResult(forceValidation: false, forceCheckItems: false);
+                    await this.ShellViewModel.UpdateValidationResult(false, false);
                     this.ShellViewModel.ShowValidationResult();
                     return false;
                 }
@@ -399,9 +399,9 @@ namespace Else.Main.Views.Ribbon {
                                 String buttonCaptionSource = null;
                                 String buttonCaptionTarget = null;
                                 String buttonCaptionForeign = null;
-                                Boolean isWohnsitzeDEOK = WsfError.ContainsWohnsitzBereich(Else.Model.WohnsitzRechner.WohnsitzBereich.WohnsitzeDeutschland, ref buttonCaptionSource);
-                                Boolean isWohnsitzeAUSOK = WsfError.ContainsWohnsitzBereich(Else.Model.WohnsitzRechner.WohnsitzBereich.WohnsitzeAusland, ref buttonCaptionTarget);
-                                Boolean isErgaenzendeAngabenOK = WsfError.ContainsWohnsitzBereich(Else.Model.WohnsitzRechner.WohnsitzBereich.ErgaenzendeAngaben, ref buttonCaptionForeign);
+                                Boolean isWohnsitzeDEOK = WsfError.ContainsWohnsitzBereich(Else.Model.WohnsitzRechner.WohnsitzBereich.Deutschland, out buttonCaptionSource);
+                                Boolean isWohnsitzeAUSOK = WsfError.ContainsWohnsitzBereich(Else.Model.WohnsitzRechner.WohnsitzBereich.Ausland, out buttonCaptionTarget);
+                                Boolean isErgaenzendeAngabenOK = WsfError.ContainsWohnsitzBereich(Else.Model.WohnsitzRechner.WohnsitzBereich.SMBS, out buttonCaptionForeign);
                                 var ButtonCaptionSourceOverride = ResourceManager.GetString("dlg_ShellRibbonBP_ButtonEditCaption_ID_" + buttonCaptionSource.Replace(".", "_"));
                                 var ButtonCaptionTargetOverride = ResourceManager.GetString("dlg_ShellRibbonBP_ButtonEditCaption_ID_" + buttonCaptionTarget.Replace(".", "_"));
                                 var ButtonCaptionForeignOverride = ResourceManager.GetString("dlg_ShellRibbonBP_ButtonEditCaption_ID_" + buttonCaptionForeign.Replace(".", "_"));
@@ -482,26 +482,26 @@ namespace Else.Main.Views.Ribbon {
                                 if (resultFailure.FailureInfoProvider != null) {
                                     switch (wftTarget) {
                                         case WohnsitzTargetType.WohnsitzeDeutschland:
-                                        selectItem = resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.Personalien1DeutschlandOder2Allgemein : Navigator.NavigatorItemId.Personalien2DeutschlandOder2HorcherWohnsitzInDeutschland;
+                                        selectItem = resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.WohnsitzeD_bP : Navigator.NavigatorItemId.WohnsitzeD_mbP;
                                         break;
                                         case WohnsitzTargetType.WohnsitzeAusland:
-                                        selectItem = resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.Personalien18BesondereAnschrift : Navigator.NavigatorItemId.Personalien19HorcherWohnsitzImAusland;
+                                        selectItem = resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.WohnsitzeAus_bP : Navigator.NavigatorItemId.WohnsitzeAus_mbP;
                                         break;
                                         case WohnsitzTargetType.SMBS:
-                                        selectItem = resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.VertreterVertretungsverhaeltnis : Navigator.NavigatorItemId.VertretungsverhaeltnisAllgemeineAngaben;
+                                        selectItem = resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.P13WohnsitzeBP : Navigator.NavigatorItemId.P13WohnsitzeMbP;
                                         break;
                                         case WohnsitzTargetType.ErgaenzendeAngaben:
-                                        selectItem = Navigator.NavigatorItemId.ErgaenzendeAngaben;
+                                        selectItem = Navigator.NavigatorItemId.ErgAngaben;
                                         break;
                                         default:
                                         break;
                                     }
                                     if (wftTarget == WohnsitzTargetType.ErgaenzendeAngaben) {
-                                        buttonItemsToCheck.Add(Navigator.NavigatorItemId.ErgaenzendeAngaben);
+                                        buttonItemsToCheck.Add(Navigator.NavigatorItemId.ErgAngaben);
                                     } else {
-                                        buttonItemsToCheck.Add(resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.Personalien1DeutschlandOder2Allgemein : Navigator.NavigatorItemId.Personalien2DeutschlandOder2HorcherWohnsitzInDeutschland);
-                                        buttonItemsToCheck.Add(resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.Personalien18BesondereAnschrift : Navigator.NavigatorItemId.Personalien19HorcherWohnsitzImAusland);
-                                        buttonItemsToCheck.Add(resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.VertreterVertretungsverhaeltnis : Navigator.NavigatorItemId.VertretungsverhaeltnisAllgemeineAngaben);
+                                        buttonItemsToCheck.Add(resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.WohnsitzeD_bP : Navigator.NavigatorItemId.WohnsitzeD_mbP);
+                                        buttonItemsToCheck.Add(resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.WohnsitzeAus_bP : Navigator.NavigatorItemId.WohnsitzeAus_mbP);
+                                        buttonItemsToCheck.Add(resultFailure.FailureInfoProvider.IsBP ? Navigator.NavigatorItemId.P13WohnsitzeBP : Navigator.NavigatorItemId.P13WohnsitzeMbP);
                                     }
                                 }
                                 if (selectItem != Navigator.NavigatorItemId.Undefined) {
@@ -558,7 +558,7 @@ namespace Else.Main.Views.Ribbon {
         private async void UpdatePrintDlgContent() {
             if (!this.bsFileMenu.IsOpen) { return; }
             if (this.isUpdatingPrintPreview) { return; }
-            if (!UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.PrintPreview, UIStateFlag.Hidden)) { return; }
+            if (!UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellPrintDraft, UIStateFlag.Enabled, false)) { return; }
             ProgressDialogController controller = null;
             Exception exInner = null;
             try {
@@ -568,7 +568,7 @@ namespace Else.Main.Views.Ribbon {
 
                 controller = await ElseDialogManager.ShowProgressDialog(Else.ResourceLib.Properties.Resources.dlg_ShellRibbonBP_UpdatePrintDlgTitle, Else.ResourceLib.Properties.Resources.dlg_ShellRibbonBP_UpdatePrintDlgMessage);
                 try {
-                    var mode = Else.Model.Report.Mode.AllDataWithPersonalien;
+                    var mode = Else.Model.Report.Mode.Draft;
 
                     using (System.IO.Stream report = Base.Utils.IoC.Get<Else.Model.Report.IModelReport>().CreateReport(this.ShellViewModel.DocumentModel, mode)) {
                         this.appMenuContentPrint.LoadPdfFromStream(report);
@@ -606,7 +606,7 @@ namespace Else.Main.Views.Ribbon {
                     if(this.ShellViewModel.DocumentModel != null && this.ShellViewModel.DocumentModel.VorgangsInformationen != null) {
                         this.ShellViewModel.DocumentModel.VorgangsInformationen.ClearBarcode();
                     }
-                    var mode = Else.Model.Report.Mode.ToFinalizeWithCheckboxes;
+                    var mode = Else.Model.Report.Mode.Final;
                     using(System.IO.Stream report = Base.Utils.IoC.Get<Else.Model.Report.IModelReport>().CreateReport(this.ShellViewModel.DocumentModel, mode)) {
                         this.appMenuContentCreate.LoadPdfFromStream(report);
                     }

@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using Else.Controls;
 using Else.Model;
-using Else.Model.Bp;
-using Else.Controls.Grid;
 using System.Windows;
 
 namespace Else.Main.Views.Parts

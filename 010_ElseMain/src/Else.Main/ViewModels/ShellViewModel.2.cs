@@ -52,7 +52,7 @@ namespace Else.Main.ViewModels
 
     private void SetMasterDataPersonKind(IDocumentModel docModel)
     {
-      var key = DeclarationPersonKind.Polizeibeamter;
+      var key = DeclarationPersonKind.EmployeeOrOfficial;
       if (docModel != null && docModel.VorgangsInformationen != null)
       {
         key = docModel.VorgangsInformationen.InspectionPerson;
@@ -101,10 +101,10 @@ namespace Else.Main.ViewModels
 
       DetermineAuftragsArt();
 
-      ValidateItem(NavigatorItemId.SolitaereOrtsangaben);
-      ValidateItem(NavigatorItemId.SolitaereZeitangaben);
-      ValidateItem(NavigatorItemId.BPDeliktAgg);
-      ValidateItem(NavigatorItemId.BPDeliktBand);
+      ValidateItem(NavigatorItemId.ErgAngaben);
+      ValidateItem(NavigatorItemId.ErgSicherMAD);
+      ValidateItem(NavigatorItemId.AnhaengigeVerfahren);
+      ValidateItem(NavigatorItemId.BeziehungenKriminelleVereinigungen);
 
       if (ShellValidationResult != null)
       {
@@ -313,7 +313,7 @@ namespace Else.Main.ViewModels
 
           if (CurrentItemIndex >= 0 && prevItem is INavigatorItem lastItem)
           {
-            ValidateItem(lastItem, false, false, false, NavigatorLevel.ItemGroup); // #649: immer auf L2-Ebene validieren
+            ValidateItem(lastItem, false, false, false, NavigatorLevel.Level2); // #649: immer auf L2-Ebene validieren
 
             // Die Ansicht muss entfernt werden, sobald ein anderes Item ausgewählt wird (nur in Verbindung mit Navigation entfernen/ausblenden)
             if (prevScreen != null && prevScreen != nextScreen)
@@ -394,7 +394,7 @@ namespace Else.Main.ViewModels
       INavigatorItem item = GetItem(itemId);
       if (item != null)
       {
-        ValidateItem(item, false, false, false, NavigatorLevel.ItemGroup);
+        ValidateItem(item, false, false, false, NavigatorLevel.Level2);
       }
     }
 
@@ -408,19 +408,19 @@ namespace Else.Main.ViewModels
 
       foreach (var ni in lstNavigatorItems)
       {
-        if (ni.ItemId.Equals(NavigatorItemId.BPWohnsitzeD))
+        if (ni.ItemId.Equals(NavigatorItemId.WohnsitzeD_bP))
         {
           niBpWohnsitzeD = ni;
         }
-        else if (ni.ItemId.Equals(NavigatorItemId.BPWohnsitzeA))
+        else if (ni.ItemId.Equals(NavigatorItemId.WohnsitzeAus_bP))
         {
           niBpWohnsitzeA = ni;
         }
-        else if (ni.ItemId.Equals(NavigatorItemId.BPWohnsitzeS))
+        else if (ni.ItemId.Equals(NavigatorItemId.P13WohnsitzeBP))
         {
           niBpWohnsitzeS = ni;
         }
-        else if (ni.ItemId.Equals(NavigatorItemId.BPWohnsitzeM))
+        else if (ni.ItemId.Equals(NavigatorItemId.MADAngWohnsitze))
         {
           niBpWohnsitzeM = ni;
         }
@@ -431,9 +431,9 @@ namespace Else.Main.ViewModels
     {
       if (niBpWohnsitzeM != null && niBpWohnsitzeD != null && niBpWohnsitzeA != null && niBpWohnsitzeS != null)
       {
-        if (item.ItemId.Equals(NavigatorItemId.BPWohnsitzeD) ||
-            item.ItemId.Equals(NavigatorItemId.BPWohnsitzeA) ||
-            item.ItemId.Equals(NavigatorItemId.BPWohnsitzeS))
+        if (item.ItemId.Equals(NavigatorItemId.WohnsitzeD_bP) ||
+            item.ItemId.Equals(NavigatorItemId.WohnsitzeAus_bP) ||
+            item.ItemId.Equals(NavigatorItemId.P13WohnsitzeBP))
         {
 
           ValidationState state = ValidationState.Invalid;
@@ -447,7 +447,7 @@ namespace Else.Main.ViewModels
           }
 
           // Zun#chst Status von M-Navigator-Item setzen und dann valdieren.
-          niBpWohnsitzeM.SetStateAndValidate(state, i => ValidateItem(i));
+          niBpWohnsitzeM.SetStateAndValidate(state, i => ValidateItem(i, false, false));
 
         }
 

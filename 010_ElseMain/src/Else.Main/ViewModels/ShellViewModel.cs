@@ -28,14 +28,14 @@ namespace Else.Main.ViewModels
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.Name, 10);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.KeineFruehereNamen, 20);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.FruehereNamen, 30);
-            this.validationResultDisplayOrder.Add<PersonalienCommonModel>(typeof(FruehererNameItem), 40);
+            this.validationResultDisplayOrder.Add<PersonalienCommonModel>(typeof(FruehererNameItem), 40, null);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.Rufname, 41);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.KeineWeiterenVornamen, 45);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.WeitereVornamen, 50);
-            this.validationResultDisplayOrder.Add<PersonalienCommonModel>(typeof(VornameItem), 60);
+            this.validationResultDisplayOrder.Add<PersonalienCommonModel>(typeof(VornameItem), 60, null);
             this.validationResultDisplayOrder.Add<PersonalienbPmbPCommonModel>(x => x.KeineFruehereVornamen, 70);
             this.validationResultDisplayOrder.Add<PersonalienbPmbPCommonModel>(x => x.FruehereVornamen, 80);
-            this.validationResultDisplayOrder.Add<PersonalienbPmbPCommonModel>(typeof(FruehererVornameItem), 90);
+            this.validationResultDisplayOrder.Add<PersonalienbPmbPCommonModel>(typeof(FruehererVornameItem), 90, null);
             this.validationResultDisplayOrder.Add<PersonalienbPmbPCommonModel>(x => x.GeburtsDatumPKText, 100);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.GeburtsDatum, 110);
             this.validationResultDisplayOrder.Add<PersonalienCommonModel>(x => x.WohnhaftInDDR, 115);
@@ -56,10 +56,10 @@ namespace Else.Main.ViewModels
             // Weitere Personalien
             this.validationResultDisplayOrder.Add<WeiterePersonalienModel>(x => x.Entfaellt, 200);
             this.validationResultDisplayOrder.Add<WeiterePersonalienModel>(x => x.WeiterePersonen, 201);
-            this.validationResultDisplayOrder.Add<WeiterePersonalienModel>(typeof(WeiterePersonModel), 202);
+            this.validationResultDisplayOrder.Add<WeiterePersonalienModel>(typeof(WeiterePersonModel), 202, null);
 
             this.validationResultDisplayOrder.Add<WeiterePersonModel>(x => x.Staatsangehoerigkeiten, 205);
-            this.validationResultDisplayOrder.Add<WeiterePersonModel>(typeof(NationalityItem), 210);
+            this.validationResultDisplayOrder.Add<WeiterePersonModel>(typeof(NationalityItem), 210, null);
             this.validationResultDisplayOrder.Add<WeiterePersonModel>(x => x.Geschlecht, 250);
             this.validationResultDisplayOrder.Add<WeiterePersonModel>(x => x.Wohnsitz, 260);
             this.validationResultDisplayOrder.Add<PersonalienUe1Model>(x => x.AnzahlKinder, 270);
@@ -82,7 +82,7 @@ namespace Else.Main.ViewModels
             // Bezuege zu Staaten
             this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(x => x.ReisenInStaaten, 420);
             this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(x => x.Reisen, 425);
-            this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(typeof(ReiseItem), 426);
+            this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(typeof(ReiseItem), 426, null);
             this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(x => x.AngehoerigeInStaaten, 430);
             this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(x => x.BemerkungZuAngehoerigen, 435);
             this.validationResultDisplayOrder.Add<BeziehungenInStaatenModel>(x => x.SonstigeBeziehungenZuStaaten, 440);
@@ -92,11 +92,11 @@ namespace Else.Main.ViewModels
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(x => x.Keine, 100);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(x => x.Wohnsitze, 101);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(102);
-            this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(typeof(WohnsitzDeutschlandItem), 103);
+            this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(typeof(WohnsitzDeutschlandItem), 103, null);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(x => x.UIAnschrift, 104);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(x => x.WohnsitzeDDR, 105);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(x => x.KeineDDR, 106);
-            this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(typeof(WohnsitzDDRItem), 107);
+            this.validationResultDisplayOrder.Add<WohnsitzDeutschlandModel>(typeof(WohnsitzDDRItem), 107, null);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandItem>(x => x.VonDatum, 200);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandItem>(x => x.BisDatum, 205);
             this.validationResultDisplayOrder.Add<WohnsitzDeutschlandItem>(x => x.Strasse, 210);
@@ -110,7 +110,7 @@ namespace Else.Main.ViewModels
             this.validationResultDisplayOrder.Add<WohnsitzAuslandModel>(x => x.Keine, 100);
             this.validationResultDisplayOrder.Add<WohnsitzAuslandModel>(x => x.Wohnsitze, 101);
             this.validationResultDisplayOrder.Add<WohnsitzAuslandModel>(102);
-            this.validationResultDisplayOrder.Add<WohnsitzAuslandModel>(typeof(WohnsitzAuslandItem), 103);
+            this.validationResultDisplayOrder.Add<WohnsitzAuslandModel>(typeof(WohnsitzAuslandItem), 103, null);
             this.validationResultDisplayOrder.Add<WohnsitzAuslandItem>(x => x.VonDatum, 200);
             this.validationResultDisplayOrder.Add<WohnsitzAuslandItem>(x => x.BisDatum, 205);
             this.validationResultDisplayOrder.Add<WohnsitzAuslandItem>(x => x.AnlassDesAufenthalts, 210);

@@ -17,6 +17,7 @@ namespace Else.Main.ViewModels
 	using Else.Base.Validation;
 	using Else.Controls;
 	using Else.Main.Commands;
+	using Else.Main.Utils;
 	using Else.Main.Views;
 	using Else.Main.Views.Dialogs;
 	using Else.Model;
@@ -62,8 +63,8 @@ namespace Else.Main.ViewModels
 
 			Exception innerException = null;
 
-			var origCheckKind = DeclarationCheckKind.KindUnspecified;
-			var origPersonKind = DeclarationPersonKind.KindUnspecified;
+			var origCheckKind = DeclarationCheckKind.Undefined;
+			var origPersonKind = DeclarationPersonKind.Undefined;
 
 			string oldLastSaveFileName = null;
 			string oldLastSavePassword = null;
@@ -178,16 +179,16 @@ namespace Else.Main.ViewModels
 							}
 
 							if ((SessionData.HasUserRoleSiBe &&
-								SessionData.UserEnvironment == UserEnvironment.UserRoleMAD &&
-								origPersonKind == DeclarationPersonKind.OthersPerson)
+								SessionData.UserEnvironment == UserEnvironment.MAD &&
+								origPersonKind == DeclarationPersonKind.Other)
 							)
 							{
 								throw new InvalidOperationException(Resources.dlg_ShellViewModel_OpenDocumentInvalidPersonGroupMAD);
 							}
 
 							if ((SessionData.HasUserRoleSiBe &&
-								SessionData.UserEnvironment == UserEnvironment.UserRoleSiBe &&
-								origPersonKind != DeclarationPersonKind.OthersPerson)
+								SessionData.UserEnvironment == UserEnvironment.Other &&
+								origPersonKind != DeclarationPersonKind.Other)
 							)
 							{
 								throw new InvalidOperationException(Resources.dlg_ShellViewModel_OpenDocumentInvalidPersonGroupNotMAD);
@@ -715,7 +716,7 @@ namespace Else.Main.ViewModels
 		/// </summary>
 		public void Print()
 		{
-			PrintDocument(true, Mode.ContentValues);
+			PrintDocument(true, Mode.Draft);
 		}
 
 		/// <summary>
@@ -723,7 +724,7 @@ namespace Else.Main.ViewModels
 		/// </summary>
 		public void PrintBlank()
 		{
-			PrintDocument(true, Mode.Blank);
+			PrintDocument(true, Mode.Empty);
 		}
 
 		/// <summary>
@@ -731,7 +732,7 @@ namespace Else.Main.ViewModels
 		/// </summary>
 		public void PrintAsPdf()
 		{
-			Mode mode = Mode.ContentValues;
+			Mode mode = Mode.Draft;
 
 			PrintDocument(false, mode);
 		}
@@ -870,7 +871,7 @@ namespace Else.Main.ViewModels
 		/// </summary>
 		public async void PrintBlankBStU()
 		{
-			var tmpFilePath = IoC.Get<IModelReport>().GetTemplatePath(TemplateKind.BStU, Mode.Blank);
+			var tmpFilePath = IoC.Get<IModelReport>().GetTemplatePath(TemplateKind.C15, Mode.Empty);
 
 			if (!string.IsNullOrEmpty(tmpFilePath))
 			{

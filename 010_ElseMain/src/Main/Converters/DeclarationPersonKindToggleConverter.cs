@@ -8,7 +8,7 @@ namespace Else.Main.Converters
     {
         public DeclarationPersonKindToggleConverter()
         {
-            this.DefaultValue = DeclarationPersonKind.Worker;
+            this.DefaultValue = DeclarationPersonKind.EmployeeOrOfficial;
         }
     }
 }

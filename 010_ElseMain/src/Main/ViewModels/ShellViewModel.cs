@@ -1,32 +1,13 @@
-extern alias Else_Base;
-extern alias Else_Controls;
-extern alias Else_Help;
-extern alias Else_Model;
-extern alias Else_ViewModel;
-extern alias Else_ResourceLib;
-using Else_Base::Else.Base.AppData;
-using Else_Base::Else.Base.AutoUpdate;
-using Else_Base::Else.Base.DeclarationData;
-using Else_Base::Else.Base.DependencyInjection;
-using Else_Base::Else.Base.Exceptions;
-using Else_Base::Else.Base.Extensions;
-using Else_Base::Else.Base.Logging;
-using Else_Base::Else.Base.Translation;
-using Else_Base::Else.Base.Validation;
-using Else_Controls::Else.Controls.ItemsControls.Navigator;
-using Else_Controls::Else.Controls.Utils;
-using Else.Main.Services.Progressbar;
+using Else.Base.AppData;
+using Else.Base.AutoUpdate;
+using Else.Base.Logging;
+using Else.Base.Validation;
+using Else.Controls.Utils;
 using Else.Main.Views.Dialogs;
-using Else.Main.Views.Dialogs.UiView;
-using Else_Model::Else.Model.SessionData;
-using Else_Model::Else.Model.Sich.JaxbExtensions;
-using Else_ViewModel::Else.ViewModel.CollectionFilters;
-using Else_ViewModel::Else.ViewModel.Framework;
-using Else_ViewModel::Else.ViewModel.Interfaces;
-using Else_ViewModel::Else.ViewModel.Models;
-using Else_ViewModel::Else.ViewModel.Models.NavigatorItems.BP;
-using Else_ViewModel::Else.ViewModel.Models.NavigatorItems.SiBe;
-using Else_ViewModel::Else.ViewModel.Navigator;
+using Else.Model.SessionData;
+using Else.ViewModel.Framework;
+using Else.ViewModel.Interfaces;
+using Else.ViewModel.Navigator;
 using Caliburn.Micro;
 using System;
 using System.Collections.Generic;
@@ -37,23 +18,15 @@ using System.Windows;
 using MahApps.Metro.Controls;
 using Fluent;
 using System.Windows.Controls;
-using PdfiumViewer;
-using Else_Base::Else.Base.Messages;
-using RelayCommand = Else_ViewModel::Else.ViewModel.Commands.RelayCommand;
-using Else.Main.Services.FileHelper;
-using DevUtils = Else_Base::Else.Base.DevUtils.DevUtils;
-using Else_Help::Else.Help.HelpProvider;
 using System.Windows.Threading;
-using Else_Base::Else.Base.ProbandenDBService;
-using Else_Base::Else.Base.Exceptions.UserMessage;
 
 namespace Else.Main.ViewModels
 {
     public partial class ShellViewModel : Conductor<IScreen>, IChangeTracking, IShell, IShellBase, IDisposable, IConfirmedChangeTracking, IValidationResultOrderProvider
     {
-        private readonly string FileTypeElse = Else_ResourceLib::Else.ResourceLib.Properties.Resources.const_FileExtension_SichUe;
-        private readonly string FileTypeElseErkl = Else_ResourceLib::Else.ResourceLib.Properties.Resources.const_FileExtension_SichUeErkl;
-        private readonly string FileTypeElseAuftrag = Else_ResourceLib::Else.ResourceLib.Properties.Resources.const_FileExtension_SichUeAuftrag;
+        private readonly string FileTypeElse = Else.ResourceLib.Properties.Resources.const_FileExtension_SichUe;
+        private readonly string FileTypeElseErkl = Else.ResourceLib.Properties.Resources.const_FileExtension_SichUeErkl;
+        private readonly string FileTypeElseAuftrag = Else.ResourceLib.Properties.Resources.const_FileExtension_SichUeAuftrag;
         
 	private ObservableCollection<INavigatorItem> navigatorItems = new ObservableCollection<INavigatorItem>();
         private List<INavigatorItem> lstNavigatorItems = new List<INavigatorItem>();
@@ -90,7 +63,7 @@ namespace Else.Main.ViewModels
             };
             AutoUpdater.Progress += autoUpdater_Progress;
             Task.Run(() => AutoUpdater.CheckForUpdate());
-            Else_ViewModel::Else.ViewModel.Framework.ValidatableScreen.ShellBase = this;
+            Else.ViewModel.Framework.ValidatableScreen.ShellBase = this;
 
             // sort provider of helper classes
             ValidationResultOrderUtils.ValidationResultOrderProvider = this;

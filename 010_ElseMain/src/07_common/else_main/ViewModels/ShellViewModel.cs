@@ -22,6 +22,7 @@ using Else.ViewModel.Interfaces;
 using Else.ViewModel.Navigator;
 using Else.WpfBase.Authorization;
 using Version = Else.Base.Types.Version;
+using IoC = Else.Base.Utils.IoC;
 
 namespace Else.Main.ViewModels
 {
@@ -234,7 +235,7 @@ namespace Else.Main.ViewModels
             {
                 var sb = new StringBuilder();
                 sb.Append(this.AppInfo.Title);
-                if (SessionData.UserEnvironment == UserEnvironment.Intern)
+                if (SessionData.UserEnvironment == UserEnvironment.MAD)
                 {
                     sb.Append(" (");
                     sb.Append(Resources.const_MAD_intern);
@@ -244,9 +245,9 @@ namespace Else.Main.ViewModels
                 var checkKind = CurrentCheckKind;
                 var personKind = CurrentPersonKind;
 
-                if ((personKind != DeclarationPersonKind.NotDefined) && (checkKind != DeclarationCheckKind.NotDefined))
+                if ((personKind != DeclarationPersonKind.Undefined) && (checkKind != DeclarationCheckKind.Undefined))
                 {
-                    var suffix = (SessionData.UserRole == UserRole.Bundespolizei) ? "_bp" : "";
+                    var suffix = (SessionData.UserRole == UserRole.BP) ? "_bp" : "";
 
                     var caption = ResourceManager.GetEnumValueText(checkKind, true, suffix);
                     string piCaption = ResourceManager.GetEnumValueText(personKind, true, "");
@@ -384,26 +385,26 @@ namespace Else.Main.ViewModels
 
         private void DetermineAuftragsArt()
         {
-            this.auftragsArt = DeclarationForm.NotDefined;
-            var prior = DeclarationForm.NotDefined;
+            this.auftragsArt = DeclarationForm.Undefined;
+            var prior = DeclarationForm.Undefined;
             if (DocumentModel != null)
             {
                 if (DocumentModel.Nachbericht != null)
                 {
                     if (DocumentModel.Auftragsdaten == null)
                     {
-                        prior = DeclarationForm.Nachbericht;
+                        prior = DeclarationForm.C11_Actualized;
                     }
                 }
                 else if (DocumentModel.Auftragsdaten != null)
                 {
-                    if (DocumentModel.Auftragsdaten.UeberpruefungsModus == DeclarationModus.AktualisierteC4)
+                    if (DocumentModel.Auftragsdaten.UeberpruefungsModus == DeclarationModus.Actualized)
                     {
-                        prior = DeclarationForm.Nachbericht;
+                        prior = DeclarationForm.C11_Actualized;
                     }
                     else
                     {
-                        prior = DeclarationForm.Auftragsdaten;
+                        prior = DeclarationForm.C5_FirstOrRepeated;
                     }
                 }
             }
@@ -419,11 +420,11 @@ namespace Else.Main.ViewModels
 
         public async void ChangeAuftragsArtToFirstOrRepeated()
         {
-            await ChangeAuftragsArtTo(DeclarationForm.Auftragsdaten);
+            await ChangeAuftragsArtTo(DeclarationForm.C5_FirstOrRepeated);
         }
         public async void ChangeAuftragsArtToActualized()
         {
-            await ChangeAuftragsArtTo(DeclarationForm.Nachbericht);
+            await ChangeAuftragsArtTo(DeclarationForm.C11_Actualized);
         }
         public async Task ChangeAuftragsArtTo(DeclarationForm value)
         {
@@ -433,7 +434,7 @@ namespace Else.Main.ViewModels
             {
                 if (documentModel.AuftragSicherheitserklaerung != null && documentModel.AuftragSicherheitserklaerung.FromSecurityDeclaration)
                 {
-                    if (value == DeclarationForm.Auftragsdaten)
+                    if (value == DeclarationForm.C5_FirstOrRepeated)
                     {
                         if (documentModel.Nachbericht != null)
                         {
@@ -452,7 +453,7 @@ namespace Else.Main.ViewModels
                             AuftragsArt = value;
                         }
                     }
-                    else if (value == DeclarationForm.Nachbericht)
+                    else if (value == DeclarationForm.C11_Actualized)
                     {
                         if (documentModel.Auftragsdaten != null)
                         {
@@ -499,7 +500,7 @@ namespace Else.Main.ViewModels
                     {
                         if (documentModel.AuftragSicherheitserklaerung != null && documentModel.AuftragSicherheitserklaerung.FromSecurityDeclaration)
                         {
-                            if (value == DeclarationForm.Auftragsdaten)
+                            if (value == DeclarationForm.C5_FirstOrRepeated)
                             {
                                 if (documentModel.Nachbericht != null)
                                 {
@@ -513,7 +514,7 @@ namespace Else.Main.ViewModels
                                     documentModel.Auftragsdaten.LichtbildArtMbp = documentModel.TechnischeDaten.LichtbildArtMbp;
                                 }
                             }
-                            else if (value == DeclarationForm.Nachbericht)
+                            else if (value == DeclarationForm.C11_Actualized)
                             {
                                 if (documentModel.Auftragsdaten != null)
                                 {
@@ -559,23 +560,23 @@ namespace Else.Main.ViewModels
                             if (aud != null)
                             {
                                 aud.Model = this.documentModel.Auftragsdaten;
-                                aud.UeberpruefungsModus = DeclarationModus.Unbestimmt;
-                                this.ValidateItem(ni);
+                                aud.UeberpruefungsModus = DeclarationModus.Undefined;
+                                this.ValidateItem(ni, false, false);
                             }
                             if (model != null)
                             {
                                 model.Model = this.documentModel.Nachbericht;
-                                this.ValidateItem(ni);
+                                this.ValidateItem(ni, false, false);
                             }
                             i++;
                         }
-                        if (this.auftragsArt == DeclarationForm.Nachbericht)
+                        if (this.auftragsArt == DeclarationForm.C11_Actualized)
                         {
                             if (this.CurrentItemIndex == indexAuftragsdaten)
                             {
                                 if (indexNachbericht >= 0)
                                 {
-                                    this.SelectItemAsync(indexNachbericht);
+                                    this.SelectItemAsync(indexNachbericht, false);
                                 }
                             }
                         }
@@ -585,7 +586,7 @@ namespace Else.Main.ViewModels
                             {
                                 if (indexAuftragsdaten >= 0)
                                 {
-                                    this.SelectItemAsync(indexAuftragsdaten);
+                                    this.SelectItemAsync(indexAuftragsdaten, false);
                                 }
                             }
                         }
@@ -594,13 +595,13 @@ namespace Else.Main.ViewModels
                             var sd = this.navigatorItems[indexSecurityDec].GetOrCreateScreen(this.DocumentModel) as IAuftragSicherheitserklaerung;
                             if (sd != null)
                             {
-                                sd.DienstgradSichtbar = value != DeclarationForm.Nachbericht;
+                                sd.DienstgradSichtbar = value != DeclarationForm.C11_Actualized;
                             }
                         }
                     }
 
                     this.NotifyOfPropertyChange(() => this.AuftragsArt);
-                    Else.Model.Models.DocumentModel.ValidateNavigator(this.DocumentModel, NavigatorItemId.NavAuftragNachbericht);
+                    Else.Model.Models.DocumentModel.ValidateNavigator(this.DocumentModel, NavigatorItemId.SiBe_Nachbericht);
                 }
             }
         }
@@ -635,7 +636,7 @@ namespace Else.Main.ViewModels
                 if (DocumentModel != null)
                 {
                     if (DocumentModel.VorgangsInformationen != null &&
-                        DocumentModel.VorgangsInformationen.InspectionPerson == DeclarationPersonKind.MADBewerber &&
+                        DocumentModel.VorgangsInformationen.InspectionPerson == DeclarationPersonKind.VoluntaryMilitaryService &&
                         DocumentModel.VorgangsInformationen.InspectionType == DeclarationCheckKind.Ue1)
                     {
                         return false;
@@ -823,14 +824,14 @@ namespace Else.Main.ViewModels
         {
             get
             {
-                return this.CurrentPersonKind == DeclarationPersonKind.MAD;
+                return this.CurrentPersonKind == DeclarationPersonKind.MADEmployee;
             }
         }
         public bool IsMADUe23Erg
         {
             get
             {
-                var cca = this.CurrentPersonKind == DeclarationPersonKind.MAD && (this.CurrentCheckKind == DeclarationCheckKind.Ue2 || this.CurrentCheckKind == DeclarationCheckKind.Ue3Erg);
+                var cca = this.CurrentPersonKind == DeclarationPersonKind.MADEmployee && (this.CurrentCheckKind == DeclarationCheckKind.Ue2 || this.CurrentCheckKind == DeclarationCheckKind.Ue3Erg);
                 return cca;
             }
         }
@@ -838,7 +839,7 @@ namespace Else.Main.ViewModels
         {
             get
             {
-                var cca = this.CurrentCheckKind == DeclarationCheckKind.Ue3Ie;
+                var cca = this.CurrentCheckKind == DeclarationCheckKind.Ue3IE;
                 return cca;
             }
         }
@@ -847,7 +848,7 @@ namespace Else.Main.ViewModels
         {
             get
             {
-                if (!IsSiBe || UserEnvironment != UserEnvironment.Bwi)
+                if (!IsSiBe || UserEnvironment != UserEnvironment.EVVATO)
                     return null;
                 return Resources.tooltip_Bwi_CreateAsFile;
             }
@@ -856,7 +857,7 @@ namespace Else.Main.ViewModels
         {
             get
             {
-                if (!IsSiBe || UserEnvironment != UserEnvironment.Bwi)
+                if (!IsSiBe || UserEnvironment != UserEnvironment.EVVATO)
                     return null;
                 return Resources.tooltip_Bwi_CreateAsMail;
             }
@@ -865,7 +866,7 @@ namespace Else.Main.ViewModels
         {
             get
             {
-                if (!IsSiBe || UserEnvironment != UserEnvironment.Bwi)
+                if (!IsSiBe || UserEnvironment != UserEnvironment.EVVATO)
                     return null;
                 return Resources.tooltip_Bwi_CreatePrintOnly;
             }

@@ -1,4 +1,3 @@
-using Else.Base.ElseResult;
 using Else.Base.Validation;
 using Else.Controls.Utils;
 using Else.Main.ViewModels;

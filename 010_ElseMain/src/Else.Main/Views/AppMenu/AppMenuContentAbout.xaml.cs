@@ -8,13 +8,10 @@ using Else.Base.MasterData;
 using Else.Base.Settings;
 using Else.Base.Utils;
 using Else.Controls;
-using Else.Main.Help;
 using Else.Main.Properties;
 using Else.Main.ViewModels;
 using Else.Main.Views.AppMenu.BP;
-using Else.Main.Views.ViewHelpers;
 using Else.Model.WohnsitzRechner;
-using Else.Xli;
 
 namespace Else.Main.Views.AppMenu
 {

@@ -6,10 +6,7 @@ using Else.Base.MasterData;
 using Else.Base.Settings;
 using Else.Base.Utils;
 using Else.Controls;
-using Else.Controls.Domain;
 using Else.Controls.Utils;
-using Else.Main.MasterDataImport.Base.Utils;
-using Else.Main.Views.ViewHelpers;
 using Else.Base.Persistence;
 using Else.Main.Utils;
 

@@ -89,8 +89,8 @@ namespace Else.Main.Views.Dialogs
         protected override void OnLoaded()
         {
             base.OnLoaded();            
-            txtCaption.Text = Resources.const_AutoUpdate_Available;
-            SetButtonState(AutoUpdateState.ReadyForDownload);
+            txtCaption.Text = Else.ResourceLib.Properties.Resources.const_AutoUpdate_Available;
+            SetButtonState(AutoUpdateState.UpdateAvailable);
         }
 
         public ElseUpdateDialog(object dataContext)
@@ -144,7 +144,7 @@ namespace Else.Main.Views.Dialogs
 
             if (captionText == null)
             {
-                captionText = Resources.const_AutoUpdate_Checking;
+                captionText = Else.ResourceLib.Properties.Resources.const_AutoUpdate_Checking;
             }
 
             var customDialog = new ElseUpdateDialog(dataContext);
@@ -184,11 +184,11 @@ namespace Else.Main.Views.Dialogs
 
             long fileSize = 14 * 1000 * 1000;
 
-            if (e.TotalBytes.HasValue)
+            if (e.TotalBytes > 0)
             {
-                if (e.TotalBytes.Value > 0)
+                if (e.TotalBytes > 0)
                 {
-                    fileSize = e.TotalBytes.Value;
+                    fileSize = e.TotalBytes;
                 }
             }
                 
@@ -204,8 +204,8 @@ namespace Else.Main.Views.Dialogs
                 {
                     txtCaption.Text = 
                         e.Error!=null ? 
-                            Resources.const_AutoUpdate_DownloadFailed : 
-                            Resources.const_AutoUpdate_ReadyForInstall;
+                            Else.ResourceLib.Properties.Resources.const_AutoUpdate_DownloadFailed : 
+                            Else.ResourceLib.Properties.Resources.const_AutoUpdate_ReadyForInstall;
                     
                 }, System.Windows.Threading.DispatcherPriority.ApplicationIdle);
             }
@@ -217,7 +217,7 @@ namespace Else.Main.Views.Dialogs
         {
             if (!isDownloadFinished)
             {
-                txtCaption.Text = Resources.const_AutoUpdate_Downloading;
+                txtCaption.Text = Else.ResourceLib.Properties.Resources.const_AutoUpdate_Downloading;
                 SetButtonState(AutoUpdateState.Downloading);
                 RaiseEvent(new RoutedEventArgs(ButtonDownloadClickEvent));
                 WpfUtils.InvokeDelayed(async () =>
@@ -227,8 +227,8 @@ namespace Else.Main.Views.Dialogs
             }
             else
             {
-                txtCaption.Text = Resources.const_AutoUpdate_ReadyForInstall;
-                SetButtonState(AutoUpdateState.ReadyForInstall);
+                txtCaption.Text = Else.ResourceLib.Properties.Resources.const_AutoUpdate_ReadyForInstall;
+                SetButtonState(AutoUpdateState.Downloaded);
             }
 
         }
@@ -239,15 +239,15 @@ namespace Else.Main.Views.Dialogs
                 
             if (isDownloadFinished)
             {
-                txtCaption.Text = Resources.const_AutoUpdate_ReadyForInstall;
-                SetButtonState(AutoUpdateState.ReadyForInstall);
+                txtCaption.Text = Else.ResourceLib.Properties.Resources.const_AutoUpdate_ReadyForInstall;
+                SetButtonState(AutoUpdateState.Downloaded);
                 this.Canceled = false;
                 RaiseEvent(new RoutedEventArgs(ButtonInstallClickEvent));
                 ElseDialogManager.HideMetroDialogAsync(this);
             }
             else
             {
-                txtCaption.Text = Resources.const_AutoUpdate_Downloading;
+                txtCaption.Text = Else.ResourceLib.Properties.Resources.const_AutoUpdate_Downloading;
                 SetButtonState(AutoUpdateState.Downloading);
             }
         }
@@ -257,13 +257,13 @@ namespace Else.Main.Views.Dialogs
         {
             if (this.isDownloading)
             {
-                txtCaption.Text = Resources.const_AutoUpdate_Available;
-                SetButtonState(AutoUpdateState.ReadyForDownload);
+                txtCaption.Text = Else.ResourceLib.Properties.Resources.const_AutoUpdate_Available;
+                SetButtonState(AutoUpdateState.UpdateAvailable);
                 AutoUpdater.Cancel();
             }
             else
             {
-                SetButtonState(AutoUpdateState.NotAvailable);
+                SetButtonState(AutoUpdateState.UpdateSkipped);
                 this.Canceled = true;
                 RaiseEvent(new RoutedEventArgs(ButtonCancelClickEvent));
                 ElseDialogManager.HideMetroDialogAsync(this);
@@ -300,20 +300,20 @@ namespace Else.Main.Views.Dialogs
             bool enableCancel = false;
             switch(state)
             {
-                case AutoUpdateState.NotAvailable:
+                case AutoUpdateState.UpdateSkipped:
                     showCancel = enableCancel = true;
                     break;
-                case AutoUpdateState.Checking:
+                case AutoUpdateState.CheckingUpdate:
                     showCancel = enableCancel = true;
                     break;
-                case AutoUpdateState.UpdateNotFound:
+                case AutoUpdateState.NoUpdateAvailable:
                     showCancel = enableCancel = true;
                     break;
-                case AutoUpdateState.ReadyForDownload:
+                case AutoUpdateState.UpdateAvailable:
                     showDownload = enableDownload = true;
                     showCancel = enableCancel = true;
                     break;
-                case AutoUpdateState.DownloadFailed:
+                case AutoUpdateState.Error:
                     showCancel = enableCancel = true;
                     break;
                 case AutoUpdateState.Downloading:
@@ -321,7 +321,7 @@ namespace Else.Main.Views.Dialogs
                     enableDownload = false;
                     showCancel = enableCancel = true;
                     break;
-                case AutoUpdateState.ReadyForInstall:
+                case AutoUpdateState.Downloaded:
                     showInstall = enableInstall = true;
                     showCancel = enableCancel = true;
                     break;

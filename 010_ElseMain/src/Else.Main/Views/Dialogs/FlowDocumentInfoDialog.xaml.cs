@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Documents;
-using Else.Controls.Binding;
 using MahApps.Metro.Controls.Dialogs;
 using System.Windows.Controls;
 using System.Windows.Input;

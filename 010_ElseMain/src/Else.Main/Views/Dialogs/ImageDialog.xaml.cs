@@ -125,7 +125,7 @@ namespace Else.Main.Views.Dialogs
             var customDialog = new ImageDialog();
             customDialog.HelpFileImageEditor = @"HelpFiles\Common\ImageEditor.rtf";
             customDialog.Editor.Init(previousData);
-            customDialog.Caption = captionText ?? Resources.dlg_ImageDialog_CaptionText;
+            customDialog.Caption = captionText ?? Else.ResourceLib.Properties.Resources.dlg_ImageDialog_CaptionText;
             MahApps.Metro.Controls.Dialogs.MetroDialogSettings settings = new MahApps.Metro.Controls.Dialogs.MetroDialogSettings();
             settings.ColorScheme = MahApps.Metro.Controls.Dialogs.MetroDialogColorScheme.Theme;
 

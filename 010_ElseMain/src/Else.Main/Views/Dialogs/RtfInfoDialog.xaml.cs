@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows;
-using Else.Controls.Binding;
 using MahApps.Metro.Controls.Dialogs;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -6,13 +6,10 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Else.Base.Actions;
 using Else.Base.Types;
 using Else.Base.Validation;
-using Else.Main.Views.Controls;
 using Else.Model.Items;
 using Else.Model.Types;
-using Else.Model.Utils;
 using Else.ResourceLib.Properties;
 using MahApps.Metro.Controls.Dialogs;
 using Else.WpfBase.Utils;
@@ -58,7 +55,7 @@ namespace Else.Main.Views.Dialogs
 		}
 		public static readonly DependencyProperty DialogTitleProperty =
 				DependencyProperty.Register( "DialogTitle", typeof( string ), typeof( WohnsitzeFehlerDialog ),
-				new UIPropertyMetadata( Resources.dlg_WohnsitzeFehlerDialog_DialogTitle ) );
+				new UIPropertyMetadata( Else.ResourceLib.Properties.Resources.dlg_WohnsitzeFehlerDialog_DialogTitle ) );
 
 		public List<WohnsitzFehler> ErrorMessages
 		{
@@ -197,7 +194,7 @@ namespace Else.Main.Views.Dialogs
 		{
 			if( e.Property.Name == "AllowFinalize" || ( e.Property.Name == "ErrorMessages" && ErrorMessages != null ) )
 			{
-				var showErrorResult = ErrorMessages != null && ErrorMessages.Where(err => err.ValidationKind == ValidationKind.Failure ).Count() > 0;
+				var showErrorResult = ErrorMessages != null && ErrorMessages.Where(err => err.ValidationKind == ValidationKind.Error ).Count() > 0;
 				btnAngabenSindOK.Visibility = showErrorResult || !AllowFinalize ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
 			}
 			base.OnPropertyChanged( e );

@@ -2,7 +2,6 @@ namespace Else.Main.Views.Parts
 {
   using System.Windows;
   using Else.Controls;
-  using Else.Controls.Validation;
 
   public partial class WohnsitzDeutschlandView : ElseFormControl
   {

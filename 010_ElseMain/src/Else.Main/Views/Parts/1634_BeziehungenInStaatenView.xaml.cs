@@ -5,7 +5,6 @@ namespace Else.Main.Views.Parts
   using Caliburn.Micro;
   using Commands;
   using Else.Controls;
-  using Else.Controls.Validation;
 
   public partial class BeziehungenInStaatenView
   {

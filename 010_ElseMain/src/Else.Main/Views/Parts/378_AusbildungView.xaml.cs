@@ -3,7 +3,6 @@ namespace Else.Main.Views.Parts
   using System.Windows;
   using System.Windows.Controls;
   using Else.Controls;
-  using Else.Controls.Validation;
 
   public partial class AusbildungView : ElseFormControl
   {

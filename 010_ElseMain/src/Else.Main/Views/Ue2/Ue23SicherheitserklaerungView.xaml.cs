@@ -62,9 +62,9 @@ namespace Else.Main.Views {
             {
                 switch (rl.Name)
                 {
-                    case "wd": await ShellViewModel.SelectItemAsync(Else.ViewModel.Navigator.NavigatorItemId.WohnsitzeDeutschlandMAD); break;
-                    case "wa": await ShellViewModel.SelectItemAsync(Else.ViewModel.Navigator.NavigatorItemId.WohnsitzeAuslandMAD); break;
-                    case "ws": await ShellViewModel.SelectItemAsync(Else.ViewModel.Navigator.NavigatorItemId.WeitereAuskunft); break;
+                    case "wd": await ShellViewModel.SelectItemAsync(Else.ViewModel.Navigator.NavigatorItemId.WohnsitzeD_bP); break;
+                    case "wa": await ShellViewModel.SelectItemAsync(Else.ViewModel.Navigator.NavigatorItemId.WohnsitzeAus_bP); break;
+                    case "ws": await ShellViewModel.SelectItemAsync(Else.ViewModel.Navigator.NavigatorItemId.P13WohnsitzeBP); break;
                     default: break;
                 }
             }

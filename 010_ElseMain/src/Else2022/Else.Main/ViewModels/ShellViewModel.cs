@@ -33,7 +33,7 @@ namespace Else.Main.ViewModels
         public async void PrintBlankC19()
         {
             var ModelReport = IoC.Get<IModelReport>();
-            var pathBlankC19 = ModelReport.GetTemplatePath(TemplateKind.BlankC19, Mode.Document);
+            var pathBlankC19 = ModelReport.GetTemplatePath(TemplateKind.C19, Mode.Empty);
             if (!string.IsNullOrEmpty(pathBlankC19))
             {
                 Exception exOccured = null;
@@ -197,7 +197,7 @@ namespace Else.Main.ViewModels
             if (delayUntilIdle)
             {
                 TraceLog(() => $"{nameof(ShellViewModel)}.{nameof(CheckAsync)} >> Queueing validation until ApplicationIdle");
-                await updateUI.InvokeDelayed(this, result, DispatcherPriority.ApplicationIdle);
+                await WpfUtils.InvokeDelayed(updateUI, this, result, DispatcherPriority.ApplicationIdle);
             }
             else
             {
@@ -342,7 +342,7 @@ namespace Else.Main.ViewModels
             {
                 foreach (var item in lstNavigatorItems)
                 {
-                    if (item.State == ValidationState.Error)
+                    if (item.State == ValidationState.Invalid)
                         return false;
                 }
                 return true;
@@ -390,7 +390,7 @@ namespace Else.Main.ViewModels
 
                 if (bShow)
                 {
-                    await IoC.Get<IMessageBoxHandler>().ShowMessage(message: text);
+                    await IoC.Get<IMessageBoxHandler>().ShowMessage(null, text);
                 }
             }
         }
@@ -407,7 +407,7 @@ namespace Else.Main.ViewModels
 
         public async void CreateAsMail()
         {
-            if (SessionData.UserEnvironment == UserEnvironment.Normal)
+            if (SessionData.UserEnvironment == UserEnvironment.Other)
             {
                 var mb_result = await IoC.Get<IMessageBoxHandler>().AskContinueCancel(
                     Else.ResourceLib.Properties.Resources.dlg_ShellViewModel_CreateOrderDlgLoNoTitle,
@@ -452,8 +452,8 @@ namespace Else.Main.ViewModels
         {
             string helpFilePath = HelpProvider.GetHelpFilePath(HelpProvider.HelpCategory.AppHelp, "AbschlussInfo", useSiBeFilesIfAppropriate: false);
             await RtfInfoDialog.ShowDialog(this, helpFilePath,
-                title: Else.ResourceLib.Properties.Resources.dlg_ShellViewModel_CreateOrderDlgClosingNoteTitle,
-                buttonCaption: Else.ResourceLib.Properties.Resources.dlg_ShellViewModel_CreateOrderDlgClosingNoteButtonCaption);
+                captionText: Else.ResourceLib.Properties.Resources.dlg_ShellViewModel_CreateOrderDlgClosingNoteTitle,
+                buttonText: Else.ResourceLib.Properties.Resources.dlg_ShellViewModel_CreateOrderDlgClosingNoteButtonCaption);
         }
 
         private async Task<string> CreateFileAsync(bool pdfOnly = false)
@@ -461,7 +461,7 @@ namespace Else.Main.ViewModels
             var extension = SessionData.HasUserRoleSiBe ? FileTypeElseAuftrag : FileTypeElseErkl;
             string saveFilePath = !string.IsNullOrEmpty(LastSaveFileName) ? LastSaveFileName :
                 Path.Combine(ElseDocsFolder, string.Format("SichUeb_{0}{1}_{2:yyyyMMdd_HHmmss}" + (pdfOnly ? ".pdf" : extension),
-                    (this.CurrentCheckKind == DeclarationCheckKind.Unspecified ? "" : this.CurrentCheckKind.ToString()),
+                    (this.CurrentCheckKind == DeclarationCheckKind.Undefined ? "" : this.CurrentCheckKind.ToString()),
                     (IsMad ? "_MAD" : ""), DateTime.Now));
 
             Func<string, string> mkFileName = new Func<string, string>(sfp1 =>
@@ -585,7 +585,7 @@ namespace Else.Main.ViewModels
                 }
             }
 
-            await PrintDocumentAsync(false, Mode.File, pdfFilePath);
+            await PrintDocumentAsync(false, Mode.Final, pdfFilePath);
 
             return saveFilePath;
         }
@@ -654,9 +654,9 @@ namespace Else.Main.ViewModels
                     }
                     else
                     {
-                        bool Einsichtsbogen = DocumentModel != null && DocumentModel.VorgangsInformationen != null && DocumentModel.VorgangsInformationen.InspectionPerson == DeclarationPersonKind.HardCopy;
-                        if ((UserEnvironment.Normal.Equals(SessionData.UserEnvironment) || UserEnvironment.MAD.Equals(SessionData.UserEnvironment) ||
-                            UserEnvironment.AGBw.Equals(SessionData.UserEnvironment)) && Einsichtsbogen && !string.IsNullOrEmpty(SessionData.DefaultMailTo))
+                        bool Einsichtsbogen = DocumentModel != null && DocumentModel.VorgangsInformationen != null && DocumentModel.VorgangsInformationen.InspectionPerson == DeclarationPersonKind.Other;
+                        if ((UserEnvironment.Other.Equals(SessionData.UserEnvironment) || UserEnvironment.MAD.Equals(SessionData.UserEnvironment) ||
+                            UserEnvironment.EVVATO.Equals(SessionData.UserEnvironment)) && Einsichtsbogen && !string.IsNullOrEmpty(SessionData.DefaultMailTo))
                         {
                             mailAdress = SessionData.DefaultMailTo;
                         }

@@ -446,7 +446,7 @@ namespace Else.Main.ViewModels
             {
                 foreach (var child in item.Children)
                 {
-                    if ((child.State == ValidationState.None) || (!onlyIfUndefined))
+                    if ((child.State == ValidationState.Undefined) || (!onlyIfUndefined))
                     {
                         ValidateItem(child, onlyIfUndefined, validateChildren, false, callSync: callSync);
                     }
@@ -455,7 +455,7 @@ namespace Else.Main.ViewModels
 
             if (!skipSelf)
             {
-                if ((item.State == ValidationState.None) || (!onlyIfUndefined))
+                if ((item.State == ValidationState.Undefined) || (!onlyIfUndefined))
                 {
                     var validationModel = item.GetValidationModel(DocumentModel);
                     if (validationModel != null)
@@ -464,7 +464,7 @@ namespace Else.Main.ViewModels
                         ValidationResult result = null;
                         if (item.PropertyGroupKey != null)
                         {
-                            if (!PropertyGroupKey.None.Equals(item.PropertyGroupKey))
+                            if (!PropertyGroupKey.Dummy.Equals(item.PropertyGroupKey))
                             {
                                 result = validator.ValidateModelProperties(validationModel, item.PropertyGroupKey);
                             }
@@ -486,7 +486,7 @@ namespace Else.Main.ViewModels
                         }
                         // für besonderen Hinweis in MAD-Zahlungsinformationsdetailbereich für Überschreitung von 5 Wohnsitzen bzw. 3 letzten Wohnsitzen
                         CalculateMADWohnsitzeValidationState(item);
-                        if (item.Parent != null && PropertyGroupKey.None.Equals(item.Parent.PropertyGroupKey))
+                        if (item.Parent != null && PropertyGroupKey.Dummy.Equals(item.Parent.PropertyGroupKey))
                         {
                             ValidateItem(item.Parent, false, false, false, callSync: false);
                         }

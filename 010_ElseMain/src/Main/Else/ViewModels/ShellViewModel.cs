@@ -6,45 +6,28 @@ using System.Windows.Threading;
 using Caliburn.Micro;
 using Else.Base;
 using Else.Base.AutoUpdate;
-using Else.Base.Exceptions;
 using Else.Base.Logging;
 using Else.Base.MessageBoxHandler;
 using Else.Base.Model;
-using Else.Base.Model.Note;
-using Else.Base.Model.RuleCheck;
-using Else.Base.Model.RuleCheck.Events;
-using Else.Base.Print.Interfaces;
 using Else.Base.Validation;
 using Else.Controls;
-using Else.Main.Setup;
 using Else.Main.Views;
 using Else.Main.Views.Dialogs;
 using Else.Model;
-using Else.Model.Enumeration;
 using Else.Model.Interfaces;
 using Else.Model.Persistence;
-using Else.Model.SecuritySearch;
 using Else.Model.SessionData;
-using Else.Model.SessionData.LoQ;
 using Else.Model.Types;
 using Else.Model.WohnsitzRechner;
 using Else.ResourceLib.Properties;
-using Else.Util;
 using Else.ViewModel.Interfaces;
-using Else.ViewModel.Rdc;
-using Else.WpfBase.Attributes;
 using Else.WpfBase.Utils;
-using Else.WpfBase.Validation;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using Screen = Caliburn.Micro.Screen;
 using Screens = System.Collections.Generic.IEnumerable<Caliburn.Micro.IScreen>;
 using Else.ViewModel.Navigator;
-using Else.ViewModel.Screens;
 using System.Linq;
-using PdfiumViewer;
-using Else.Model.Types.RuleCheck;
-using Else.Base.Model.RuleCheck.Criteria;
 using System.Collections.ObjectModel;
 
 
@@ -64,7 +47,7 @@ namespace Else.Main.ViewModels
 
             if (e.Error != null)
             {
-                if (e.State == AutoUpdateState.LaunchFailed)
+                if (e.State == AutoUpdateState.LastUpdateFailed)
                 {
                     WpfUtils.InvokeDelayed(
                         async () =>
@@ -81,7 +64,7 @@ namespace Else.Main.ViewModels
                 return;
             }
 
-            if (e.State == AutoUpdateState.UpdateFound)
+            if (e.State == AutoUpdateState.UpdateAvailable)
             {
                 WpfUtils.InvokeDelayed(async () =>
                 {
@@ -120,8 +103,8 @@ namespace Else.Main.ViewModels
                 navigatorItems = value;
                 currentItemIndex = -1;
                 BuildLinearItemList();
-                NavigatorFactory.CollectNavigatorNumbers(lstNavigatorItems, VerwendungInEAs.Standard, NavigatorFactory.ReferableNavigatorNumbers);
-                NavigatorFactory.CollectNavigatorNumbers(lstNavigatorItems, VerwendungInEAs.Mad, NavigatorFactory.ReferableMADNavigatorNumbers);
+                NavigatorFactory.CollectNavigatorNumbers(lstNavigatorItems, VerwendungInEAs.Verwendet, NavigatorFactory.ReferableNavigatorNumbers);
+                NavigatorFactory.CollectNavigatorNumbers(lstNavigatorItems, VerwendungInEAs.MADVerwendet, NavigatorFactory.ReferableMADNavigatorNumbers);
                 CacheNavigatorItems();
                 NotifyOfPropertyChange(() => NavigatorItems);
             }
@@ -221,7 +204,7 @@ namespace Else.Main.ViewModels
                     {
                         if (!suspendedValidateItemOnHasErrorsChanged)
                         {
-                            ValidateItem(item, false, false, false, NavigatorLevel.Item, false);
+                            ValidateItem(item, false, false, false, NavigatorLevel.Level1, false);
                             return;
                         }
                         validatedItemsDuringSuspend.Add(item);
@@ -330,7 +313,7 @@ namespace Else.Main.ViewModels
                 INavigatorItem previousItem = lstNavigatorItems[currentItemIndex];
                 if (previousItem != null && previousItem != item)
                 {
-                    ValidateItem(previousItem, false, false, false, NavigatorLevel.Item, false);
+                    ValidateItem(previousItem, false, false, false, NavigatorLevel.Level1, false);
                     currentItemIndex = index;
                 }
             }
@@ -397,7 +380,7 @@ namespace Else.Main.ViewModels
                     {
                         OrderKind orderKind = NewOrder.InitialOrderKind;
                         currentItemIndex = -1;
-                        AuftragsArt = DeclarationForm.None;
+                        AuftragsArt = DeclarationForm.Undefined;
                         DocumentModel.InitAuftrag(orderKind);
                     }
                     else
@@ -443,7 +426,7 @@ namespace Else.Main.ViewModels
         private IDienststellenAngaben GetCurrentDienststellenAngabenVieModel()
         {
             IDienststellenAngaben dienststellenAngaben = null;
-            INavigatorItem item = GetItem(NavigatorItemId.DienststellenAngaben);
+            INavigatorItem item = GetItem(NavigatorItemId.SiBe_Dienstelle);
             if (item != null)
             {
                 dienststellenAngaben = item.GetCachedScreen() as IDienststellenAngaben;

@@ -53,6 +53,7 @@ namespace Else.Main.Views.Dialogs
         public string ErrorMessage { get; private set; }
         public List<ErgaenzendeAngabenItem> ErrorDetails { get; private set; }
         public WohnsitzTargetType ResultErrorTarget { get; private set; }
+        public string Hash => SortKey + "|" + ErrorLocation + "|" + ErrorMessage;
 
     }
 }

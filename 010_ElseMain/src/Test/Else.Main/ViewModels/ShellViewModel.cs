@@ -8,13 +8,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
+using IoC = Else.Base.Utils.IoC;
 using Else.Base.MessageBoxHandler;
 using Else.Base.Utils;
 using Else.Base.Validation;
 using Else.Controls.Utils;
 using Else.Main.Views;
 using Else.Main.Views.Dialogs;
-using Else.Model.Document;
 using Else.Model.Types;
 using Else.ResourceLib.Properties;
 using Else.ViewModel;
@@ -38,38 +38,38 @@ namespace Else.Main.ViewModels
 			// ==============================
 			// Create state rules
 
-			uiStateVisibleWhenDocumentOpened = new UIStateValue(UIStateKeysShell.VisibleWhenDocumentOpened, UIStateFlag.Visibility);
-			uiStateNewDocument               = new UIStateValue(UIStateKeysShell.NewDocument);
-			uiStateOpenDocument              = new UIStateValue(UIStateKeysShell.OpenDocument);
-			uiStateSave                      = new UIStateValue(UIStateKeysShell.Save);
-			uiStateSaveAs                    = new UIStateValue(UIStateKeysShell.SaveAs);
-			uiStateSaveAsUnprotected         = new UIStateValue(UIStateKeysShell.SaveAsUnprotected, UIStateFlag.Visibility);
-			uiStateSaveAsProtected           = new UIStateValue(UIStateKeysShell.SaveAsProtected, UIStateFlag.Visibility);
-			uiStateCanSaveProtectedOnly      = new UIStateValue(UIStateKeysShell.CanSaveProtectedOnly, UIStateFlag.Visibility);
-			uiStateSaveSiBe                  = new UIStateValue(UIStateKeysShell.SaveSiBe, UIStateFlag.Visibility);
-			uiStateSaveAsSiBe                = new UIStateValue(UIStateKeysShell.SaveAsSiBe, UIStateFlag.Visibility);
+			uiStateVisibleWhenDocumentOpened = new UIStateValue(UIStateKeysShell.ShellVisibleWhenDocumentOpened, UIStateFlag.Visible);
+			uiStateNewDocument               = new UIStateValue(UIStateKeysShell.ShellNewDocument);
+			uiStateOpenDocument              = new UIStateValue(UIStateKeysShell.ShellOpenDocument);
+			uiStateSave                      = new UIStateValue(UIStateKeysShell.ShellSave);
+			uiStateSaveAs                    = new UIStateValue(UIStateKeysShell.ShellSaveAs);
+			uiStateSaveAsUnprotected         = new UIStateValue(UIStateKeysShell.ShellSaveAsUnprotected, UIStateFlag.Visible);
+			uiStateSaveAsProtected           = new UIStateValue(UIStateKeysShell.ShellSaveAsProtected, UIStateFlag.Visible);
+			uiStateCanSaveProtectedOnly      = new UIStateValue(UIStateKeysShell.ShellCanSaveProtectedOnly, UIStateFlag.Visible);
+			uiStateSaveSiBe                  = new UIStateValue(UIStateKeysShell.ShellSaveSiBe, UIStateFlag.Visible);
+			uiStateSaveAsSiBe                = new UIStateValue(UIStateKeysShell.ShellSaveAsSiBe, UIStateFlag.Visible);
 
-			uiStatePrint                                     = new UIStateValue(UIStateKeysShell.Print);
-			uiStatePrintDraft                                = new UIStateValue(UIStateKeysShell.PrintDraft);
-			uiStatePrintBlank                                = new UIStateValue(UIStateKeysShell.PrintBlank);
-			uiStateCheck                                     = new UIStateValue(UIStateKeysShell.Check);
-			uiStateCreate                                    = new UIStateValue(UIStateKeysShell.Create);
-			uiStateCreateAndSend                             = new UIStateValue(UIStateKeysShell.CreateAndSend, UIStateFlag.Visibility);
-			uiStateCreateAndSendByMail                       = new UIStateValue(UIStateKeysShell.CreateAndSendByMail, UIStateFlag.Visibility);
-			uiStateCreatePrintOnly                           = new UIStateValue(UIStateKeysShell.CreatePrintOnly, UIStateFlag.Visibility);
-			uiStateHelpBPCreateAndSend                       = new UIStateValue(UIStateKeysShell.HelpBPCreateAndSend, UIStateFlag.Visibility);
-			uiStateHelpSiBeCreateAndSend                     = new UIStateValue(UIStateKeysShell.HelpSiBeCreateAndSend, UIStateFlag.Visibility);
-			uiStateHelpSiBeCreatePrintOnlyWithDeclaration    = new UIStateValue(UIStateKeysShell.HelpSiBeCreatePrintOnlyWithDeclaration, UIStateFlag.Visibility);
-			uiStateHelpSiBeCreatePrintOnlyWithoutDeclaration = new UIStateValue(UIStateKeysShell.HelpSiBeCreatePrintOnlyWithoutDeclaration, UIStateFlag.Visibility);
+			uiStatePrint                                     = new UIStateValue(UIStateKeysShell.ShellPrint);
+			uiStatePrintDraft                                = new UIStateValue(UIStateKeysShell.ShellPrintDraft);
+			uiStatePrintBlank                                = new UIStateValue(UIStateKeysShell.ShellPrintBlank);
+			uiStateCheck                                     = new UIStateValue(UIStateKeysShell.ShellCheck);
+			uiStateCreate                                    = new UIStateValue(UIStateKeysShell.ShellCreate);
+			uiStateCreateAndSend                             = new UIStateValue(UIStateKeysShell.ShellCreateAndSend, UIStateFlag.Visible);
+			uiStateCreateAndSendByMail                       = new UIStateValue(UIStateKeysShell.ShellCreateAndSendByMail, UIStateFlag.Visible);
+			uiStateCreatePrintOnly                           = new UIStateValue(UIStateKeysShell.ShellCreatePrintOnly, UIStateFlag.Visible);
+			uiStateHelpBPCreateAndSend                       = new UIStateValue(UIStateKeysShell.ShellHelpBPCreateAndSend, UIStateFlag.Visible);
+			uiStateHelpSiBeCreateAndSend                     = new UIStateValue(UIStateKeysShell.ShellHelpSiBeCreateAndSend, UIStateFlag.Visible);
+			uiStateHelpSiBeCreatePrintOnlyWithDeclaration    = new UIStateValue(UIStateKeysShell.ShellHelpSiBeCreatePrintOnlyWithDeclaration, UIStateFlag.Visible);
+			uiStateHelpSiBeCreatePrintOnlyWithoutDeclaration = new UIStateValue(UIStateKeysShell.ShellHelpSiBeCreatePrintOnlyWithoutDeclaration, UIStateFlag.Visible);
 
-			uiStateMovePrev    = new UIStateValue(UIStateKeysShell.MovePrev);
-			uiStateMoveNext    = new UIStateValue(UIStateKeysShell.MoveNext);
-			uiStateExit        = new UIStateValue(UIStateKeysShell.Exit);
-			uiStateHelp        = new UIStateValue(UIStateKeysShell.Help);
-			uiStateHelpAsPdf   = new UIStateValue(UIStateKeysShell.HelpAsPdf);
-			uiStateTerminate   = new UIStateValue(UIStateKeysShell.Terminate);
-			uiStateSettings    = new UIStateValue(UIStateKeysShell.Settings);
-			uiStateAbout       = new UIStateValue(UIStateKeysShell.About);
+			uiStateMovePrev    = new UIStateValue(UIStateKeysShell.ShellMovePrev);
+			uiStateMoveNext    = new UIStateValue(UIStateKeysShell.ShellMoveNext);
+			uiStateExit        = new UIStateValue(UIStateKeysShell.ShellExit);
+			uiStateHelp        = new UIStateValue(UIStateKeysShell.ShellHelp);
+			uiStateHelpAsPdf   = new UIStateValue(UIStateKeysShell.ShellHelpAsPdf);
+			uiStateTerminate   = new UIStateValue(UIStateKeysShell.ShellTerminate);
+			uiStateSettings    = new UIStateValue(UIStateKeysShell.ShellSettings);
+			uiStateAbout       = new UIStateValue(UIStateKeysShell.ShellAbout);
 
 
 			// ==============================
@@ -91,22 +91,22 @@ namespace Else.Main.ViewModels
 			uiStateCheck.AutoRule(this, () => HasDocumentModel);
 			uiStateCreate.AutoRule(this, () => HasPrintableDocumentModel);
 			uiStateCreateAndSend.AutoRule(this, () => HasDocumentModel && HasValidDocumentModelValidationResult && (!IstAuftragOderNachbericht || HasNettoDaten) && !IstAnschreibenC1 && !IstAnschreibenC4);
-			uiStateCreateAndSendByMail.AutoRule(this, () => HasDocumentModel && HasValidDocumentModelValidationResult && (!IstAuftragOderNachbericht || IstAuftragOderNachberichtMitNettodaten) && !IstAnschreibenC1 && !IstAnschreibenC4 && !(IsSiBe && UserEnvironment == UserEnvironment.IT_Stelle));
+			uiStateCreateAndSendByMail.AutoRule(this, () => HasDocumentModel && HasValidDocumentModelValidationResult && (!IstAuftragOderNachbericht || IstAuftragOderNachberichtMitNettodaten) && !IstAnschreibenC1 && !IstAnschreibenC4 && !(IsSiBe && UserEnvironment == UserEnvironment.Undefinded));
 
 			uiStateCreatePrintOnly.AutoRule(this,
 				() => HasDocumentModel && HasValidDocumentModelValidationResult &&
 					  (IstAuftragOderNachbericht && !HasNettoDaten || IstAnschreibenC1 || IstAnschreibenC4));
 			uiStateHelpBPCreateAndSend.AutoRule(this, () => HasDocumentModel && HasValidDocumentModelValidationResult && !IsSiBe && !IsMad);
 			uiStateHelpSiBeCreateAndSend.AutoRule(this,
-				() => HasDocumentModel && HasValidDocumentModelValidationResult && IsSiBe && UserEnvironment == UserEnvironment.SiBe_Gutachter &&
+				() => HasDocumentModel && HasValidDocumentModelValidationResult && IsSiBe && UserEnvironment == UserEnvironment.EVVATO &&
 					  (!IstAuftragOderNachbericht || IstAuftragOderNachberichtMitNettodaten) && !IstAnschreibenC1 && !IstAnschreibenC4);
 			uiStateHelpSiBeCreatePrintOnlyWithDeclaration.AutoRule(this,
-				() => HasDocumentModel && HasValidDocumentModelValidationResult && IsSiBe && UserEnvironment == UserEnvironment.SiBe_Gutachter &&
+				() => HasDocumentModel && HasValidDocumentModelValidationResult && IsSiBe && UserEnvironment == UserEnvironment.EVVATO &&
 					  !IstAuftragOderNachberichtMitNettodaten &&
-					  (IstAuftrag && AuftragsArt == E_Berichtsart.Auftrag || IstNachbericht && AuftragsArt == E_Berichtsart.Nachbericht && IstAktualisierung));
+					  (IstAuftrag && AuftragsArt == DeclarationForm.C5_FirstOrRepeated || IstNachbericht && AuftragsArt == DeclarationForm.C11_Actualized && IstAktualisierung));
 			uiStateHelpSiBeCreatePrintOnlyWithoutDeclaration.AutoRule(this,
-				() => HasDocumentModel && HasValidDocumentModelValidationResult && IsSiBe && UserEnvironment == UserEnvironment.SiBe_Gutachter &&
-					  !IstAuftragOderNachberichtMitNettodaten && (IstNachbericht && AuftragsArt == E_Berichtsart.Nachbericht && !IstAktualisierung));
+				() => HasDocumentModel && HasValidDocumentModelValidationResult && IsSiBe && UserEnvironment == UserEnvironment.EVVATO &&
+					  !IstAuftragOderNachberichtMitNettodaten && (IstNachbericht && AuftragsArt == DeclarationForm.C11_Actualized && !IstAktualisierung));
 		  
 			uiStateMovePrev.AutoRule(this, () => HasDocumentModel && CurrentItemIndex > 0);
 			uiStateMoveNext.AutoRule(this, () => HasDocumentModel && CurrentItemIndex < lstNavigatorItems.Count - 1);
@@ -295,7 +295,7 @@ namespace Else.Main.ViewModels
 			suspendedValidateItemOnHasErrorsChanged = false;
 			foreach (NavigatorItem i in validatedItemsDuringSuspend)
 			{
-				ValidateItem(i, false, false, false, NavigatorLevel.Model, false);
+				ValidateItem(i, false, false, false, NavigatorLevel.Level0, false);
 			}
 			validatedItemsDuringSuspend.Clear();
 		}
@@ -331,7 +331,7 @@ namespace Else.Main.ViewModels
 					{
 						if (!suspendedValidateItemOnHasErrorsChanged)
 						{
-							ValidateItem(item, false, false, false, NavigatorLevel.Model, false);
+							ValidateItem(item, false, false, false, NavigatorLevel.Level0, false);
 						}
 						else
 						{

@@ -5,40 +5,25 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
-using Else.Base.Extensions;
-using Else.Base.Helpers;
 using Else.Base.Model;
 using Else.Base.Validation;
-using Else.Base.WPF.Extensions;
-using Else.Base.WPF.Interfaces;
-using Else.Base.WPF.ViewModels;
 using Else.Main.Commands;
-using Else.Main.Events;
-using Else.Main.States;
 using Else.Main.Utils;
 using Else.Main.Views;
 using Else.Model;
-using Else.Model.DataContract;
 using Else.Model.Interfaces;
 using Else.Model.Models;
 using Else.Model.Persistence;
 using Else.Model.SessionData;
 using Else.Model.Types;
 using Else.ViewModel.Interfaces;
-using Else.ViewModel.Models;
 using Else.ViewModel.Navigator;
-using log4net;
 using MahApps.Metro.Controls.Dialogs;
-using Else.ViewModel.Validation;
 using Else.Help;
 using MahApps.Metro;
 using System.Windows.Threading;
 using Else.ResourceLib.Properties;
-using Else.ViewModel.TagInfo;
 using System.Net.NetworkInformation;
-using Else.Model.Validation.Checks;
-using Else.ViewModel.HelpParser;
-using Else.Base.Validation.Legacy;
 using Fluent;
 
 namespace Else.Main.ViewModels
@@ -53,7 +38,7 @@ namespace Else.Main.ViewModels
 
     #region Methods
 
-    private async Task UpdateUI_AB_AG_EX(IDocumentModel docModel)
+    private async Task LoadNavigatorAsync(IDocumentModel docModel)
     {
       this.isSelectingItem = true;
 
@@ -78,7 +63,7 @@ namespace Else.Main.ViewModels
 
       if (docModel != null)
       {
-        await SelectItemAsync(startIndex: 0, forced: false, toFirstPage: true);
+        await SelectItemAsync(0, false, true);
         AcceptChanges();
       }
 
@@ -89,7 +74,7 @@ namespace Else.Main.ViewModels
 
       // now validate all nav items initially
       foreach (INavigatorItem item in NavigatorItems)
-        ValidateItem(item, skipSelf: false, validateChildren: true, callSync: false, validateFromParentLevel: NavigatorLevel.Level3, onlyIfUndefined: true);
+        ValidateItem(item, skipSelf: false, validateChildren: true, callSync: false, navigatorLevel: NavigatorLevel.LevelN, onlyIfUndefined: true);
 
 
       await CloseAppMenuAsync(); // close AppMenu in order to display corresponding NavigatorContent
@@ -110,6 +95,7 @@ namespace Else.Main.ViewModels
     #endregion
 
     #region IShell Members
+#if UPDATEUI_DE_DBLOAD // older copy of PrepareShellViewModelAsync (ShellViewModel.2.cs), left out of the build
     // called when loading a new db
     public async Task UpdateUI_DE_DBLOAD(IDocumentModel docModel)
     {
@@ -174,6 +160,7 @@ namespace Else.Main.ViewModels
           ictDAVm.SetIsChanged(ictDataFound);
       }
     }
+#endif
 
     #endregion
   }

@@ -1,14 +1,12 @@
 using System.Windows;
 using Else.Base.MasterData;
 using Else.Base.Settings;
-using Else.Base.SessionData;
 using Else.Base.Utils;
 using Else.Controls;
 using Else.Controls.Utils;
 using Else.Main.Properties;
 using Else.Main.Views.Dialogs;
 using Else.Model.SessionData;
-using Else.Model.Workflows;
 using Else.ResourceLib;
 using System.Windows.Input;
 

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Windows;
 using Else.Base.Settings;
+using Else.Controls;
 using Else.Controls.Utils;
 using Else.Main.Properties;
 using Else.Main.Views.Dialogs;

@@ -7,7 +7,6 @@ using Else.Main.Properties;
 using Else.Main.ViewModels;
 using Else.Main.Views.Dialogs;
 using System.Windows.Controls;
-using Else.Model.Workflows;
 using Else.Model.SessionData;
 
 

@@ -7,12 +7,10 @@ using Else.Help;
 using Else.Main.Utils;
 using Else.Main.ViewModels;
 using Else.Main.Views.Dialogs;
-using Else.Model.Navigator;
 using Else.Model.Report;
 using Else.ResourceLib.Properties;
 using Else.ViewModel;
 using Else.ViewModel.Navigator;
-using Else.ViewModel.Settings;
 using Else.ViewModel.ViewModels;
 using Else.WpfBase.Authorization;
 using Else.WpfBase.Utils;
@@ -220,8 +218,8 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveButtonEnabled, UIStateFlag.Enabled, false)
-                && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveButtonEnabled, UIStateFlag.Visible, false))
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveSiBe, UIStateFlag.Enabled, false)
+                && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveSiBe, UIStateFlag.Visible, false))
             {
                 if (ShellViewModel != null)
                     ShellViewModel.Save();
@@ -233,8 +231,8 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveButtonEnabled, UIStateFlag.Enabled, false)
-                        && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveButtonEnabled, UIStateFlag.Visible, false);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveSiBe, UIStateFlag.Enabled, false)
+                        && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveSiBe, UIStateFlag.Visible, false);
             e.Handled = true;
         }
         #endregion
@@ -245,8 +243,8 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveAsButtonEnabled, UIStateFlag.Enabled, false)
-                && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveAsButtonEnabled, UIStateFlag.Visible, false))
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveAsSiBe, UIStateFlag.Enabled, false)
+                && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveAsSiBe, UIStateFlag.Visible, false))
             {
                 amBtnSaveDlg.IsSelected = true;
                 bsFileMenu.IsOpen = true;
@@ -258,8 +256,8 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveAsButtonEnabled, UIStateFlag.Enabled, false)
-                        && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.SaveAsButtonEnabled, UIStateFlag.Visible, false);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveAsSiBe, UIStateFlag.Enabled, false)
+                        && UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellSaveAsSiBe, UIStateFlag.Visible, false);
             e.Handled = true;
         }
         #endregion
@@ -270,7 +268,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.PrintButtonEnabled, UIStateFlag.Enabled, false))
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellPrint, UIStateFlag.Enabled, false))
             {
                 bool wasSelected = amBtnPrintDlg.IsSelected;
                 amBtnPrintDlg.IsSelected = true;
@@ -286,7 +284,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.PrintButtonEnabled, UIStateFlag.Enabled, false);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellPrint, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
         #endregion
@@ -297,7 +295,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.CreateButtonEnabled, UIStateFlag.Enabled, false))
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellCreate, UIStateFlag.Enabled, false))
             {
                 bool wasSelected = amBtnCreateDlg.IsSelected;
                 amBtnCreateDlg.IsSelected = true;
@@ -313,7 +311,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.CreateButtonEnabled, UIStateFlag.Enabled, false);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellCreate, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
         #endregion
@@ -344,7 +342,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.NextButtonEnabled, UIStateFlag.Enabled, false))
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMoveNext, UIStateFlag.Enabled, false))
             {
                 if (ShellViewModel != null)
                     ShellViewModel.MoveNext();
@@ -356,7 +354,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.NextButtonEnabled, UIStateFlag.Enabled, false);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMoveNext, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
         #endregion
@@ -367,7 +365,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.BackButtonEnabled, UIStateFlag.Enabled, false))
+            if (UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMovePrev, UIStateFlag.Enabled, false))
             {
                 if (ShellViewModel != null)
                     ShellViewModel.MovePrev();
@@ -379,7 +377,7 @@ namespace Else.Main.Views.Ribbon
             if (!VisibilityAllowsExecution(e))
                 return;
 
-            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.BackButtonEnabled, UIStateFlag.Enabled, false);
+            e.CanExecute = UIStateBehavior.GetUIStateOrDefault(UIStateKeysShell.ShellMovePrev, UIStateFlag.Enabled, false);
             e.Handled = true;
         }
         #endregion
@@ -534,7 +532,7 @@ namespace Else.Main.Views.Ribbon
             if (e.PropertyName == CSUtils.PN(() => ShellViewModel.CurrentItemIndex))
             {
                 var currentItem = ShellViewModel.CurrentNavigatorItem;
-                if (currentItem != null && currentItem.ItemId == NavigatorItemId.Policeauthority)
+                if (currentItem != null && currentItem.ItemId == NavigatorItemId.SiBe_Dienstelle)
                     DienststellenAngaben = currentItem.GetCachedScreen() as DienststellenAngabenViewModel;
                 else
                     DienststellenAngaben = null;
@@ -612,23 +610,23 @@ namespace Else.Main.Views.Ribbon
                 {
                     IMessageBoxHandler messageBoxHandler = IoC.Get<IMessageBoxHandler>();
 
-                    var message = Resources.dlg_ShellRibbonSiBe_Message;
+                    var message = Else.ResourceLib.Properties.Resources.dlg_ShellRibbonSiBe_Message;
                     message += System.Environment.NewLine;
 
                     if (result.IsValid == false)
                     {
-                        message += System.Environment.NewLine + Resources.dlg_ShellRibbonSiBe_MessageCauseIncomplete;
-                        message += System.Environment.NewLine + Resources.dlg_ShellRibbonSiBe_MessageCauseErrors;
+                        message += System.Environment.NewLine + Else.ResourceLib.Properties.Resources.dlg_ShellRibbonSiBe_MessageCauseIncomplete;
+                        message += System.Environment.NewLine + Else.ResourceLib.Properties.Resources.dlg_ShellRibbonSiBe_MessageCauseErrors;
                     }
 
                     if (result.HasUnconfirmedWarnings)
                     {
-                        message += System.Environment.NewLine + Resources.dlg_ShellRibbonSiBe_MessageCauseWarnings;
+                        message += System.Environment.NewLine + Else.ResourceLib.Properties.Resources.dlg_ShellRibbonSiBe_MessageCauseWarnings;
                     }
 
-                    message += System.Environment.NewLine + System.Environment.NewLine + Resources.dlg_ShellRibbonSiBe_MessageActionRequest;
+                    message += System.Environment.NewLine + System.Environment.NewLine + Else.ResourceLib.Properties.Resources.dlg_ShellRibbonSiBe_MessageActionRequest;
 
-                    await messageBoxHandler.ShowMessage(Resources.dlg_ShellRibbonSiBe_Caption, message);
+                    await messageBoxHandler.ShowMessage(Else.ResourceLib.Properties.Resources.dlg_ShellRibbonSiBe_Caption, message);
 
                     ShellViewModel.ShowValidationResult();
 
@@ -648,7 +646,7 @@ namespace Else.Main.Views.Ribbon
                 return;
 
             if (!UIStateBehavior.GetUIStateOrDefault(
-                UIStateKeysShell.MPlus,
+                UIStateKeysShell.ShellPrintDraft,
                 UIStateFlag.Enabled, false))
                 return;
 
@@ -670,7 +668,7 @@ namespace Else.Main.Views.Ribbon
                 {
                     IModelReport modelReport = IoC.Get<IModelReport>();
 
-                    using (var resultStream = modelReport.CreateReport(ShellViewModel.DocumentModel, Mode.Print))
+                    using (var resultStream = modelReport.CreateReport(ShellViewModel.DocumentModel, Mode.Draft))
                     {
                         appMenuContentPrint.LoadPdfFromStream(resultStream);
                     }
@@ -730,7 +728,7 @@ namespace Else.Main.Views.Ribbon
                 {
                     IModelReport modelReport = IoC.Get<IModelReport>();
 
-                    using (var resultStream = modelReport.CreateReport(ShellViewModel.DocumentModel, Mode.Create))
+                    using (var resultStream = modelReport.CreateReport(ShellViewModel.DocumentModel, Mode.Final))
                     {
                         appMenuContentCreate.LoadPdfFromStream(resultStream);
                     }

@@ -229,12 +229,12 @@ namespace Else.Main.Views.AppMenu.SiBe
                     
                     if (barCodeOrderDocs.Count == 0)
                     {
-                        barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Resources.dlg_AppMenuContentOpenSiBe_SearchResultNoFiles));
+                        barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Else.ResourceLib.Properties.Resources.dlg_AppMenuContentOpenSiBe_SearchResultNoFiles));
                     }
                 }
                 catch (OperationCanceledException)
                 {
-                    this.barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Resources.dlg_AppMenuContentOpenSiBe_SearchResultCanceled));
+                    this.barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Else.ResourceLib.Properties.Resources.dlg_AppMenuContentOpenSiBe_SearchResultCanceled));
                 }
                 catch (Exception)
                 {
@@ -310,7 +310,7 @@ namespace Else.Main.Views.AppMenu.SiBe
 
             if (String.IsNullOrEmpty(searchDir))
             {
-                errMsg = Resources.const_SuchverzeichnisAngeben;
+                errMsg = Else.ResourceLib.Properties.Resources.const_SuchverzeichnisAngeben;
             }
             else
             {
@@ -320,20 +320,20 @@ namespace Else.Main.Views.AppMenu.SiBe
                 }
                 catch
                 {
-                    errMsg = Resources.const_UngueltigerSuchverzeichnisName;
+                    errMsg = Else.ResourceLib.Properties.Resources.const_UngueltigerSuchverzeichnisName;
                 }
 
                 if (String.IsNullOrEmpty(errMsg))
                 {
                     if (!System.IO.Directory.Exists(searchDir))
                     {
-                        errMsg = Resources.const_KeinZugriffAufSuchverzeichnis;
+                        errMsg = Else.ResourceLib.Properties.Resources.const_KeinZugriffAufSuchverzeichnis;
                     }
                     else
                     {
                         if (String.IsNullOrEmpty(barcode) || barcode.Length != 8)
                         {
-                            errMsg = Resources.const_BarcodeSuchbegriffEingeben;
+                            errMsg = Else.ResourceLib.Properties.Resources.const_BarcodeSuchbegriffEingeben;
                         }
                     }
                 }
@@ -342,7 +342,7 @@ namespace Else.Main.Views.AppMenu.SiBe
 
             if (!String.IsNullOrEmpty(errMsg))
             {
-                await IoC.Get<IMessageBoxHandler>().ShowError(Resources.const_BarcodeSuche, errMsg);
+                await IoC.Get<IMessageBoxHandler>().ShowError(Else.ResourceLib.Properties.Resources.const_BarcodeSuche, errMsg);
                 return;
             }
 

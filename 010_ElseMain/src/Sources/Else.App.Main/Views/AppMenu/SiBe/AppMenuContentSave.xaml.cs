@@ -1,7 +1,5 @@
 using Else.Main.ViewModels;
 using Else.Main.Views.Dialogs;
-using Else.Main.Views.View;
-using Else.Model.Document;
 using Else.Controls;
 using Else.WpfBase.Utils;
 using System.Timers;
