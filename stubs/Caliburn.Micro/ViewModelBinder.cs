@@ -15,9 +15,9 @@ namespace Caliburn.Micro
     /// <summary>
     /// Binds a view to its view model: sets the DataContext, attaches the view to a screen and,
     /// once per view, applies the x:Name conventions the views rely on:
-    /// a Button named like a parameterless method of the model calls it on Click (and is enabled
-    /// by a bool property Can&lt;Name&gt;, if there is one); a ContentControl named like a property
-    /// shows that property's view model (View.Model); an ItemsControl named like a property
+    /// a button (also a check box) named like a parameterless method of the model calls it on Click
+    /// (and is enabled by a bool property Can&lt;Name&gt;, if there is one); a ContentControl named like
+    /// a property shows that property's view model (View.Model); an ItemsControl named like a property
     /// gets it as ItemsSource. Elements that set these properties themselves are left alone.
     /// </summary>
     internal static class ViewModelBinder
@@ -48,7 +48,7 @@ namespace Caliburn.Micro
             foreach (FrameworkElement element in NamedElements(root))
             {
                 string name = element.Name;
-                if (element is Button button)
+                if (element is ButtonBase button)
                 {
                     if (modelType.GetMethod(name, Type.EmptyTypes) != null && IsUnset(button, ButtonBase.CommandProperty))
                     {
@@ -111,8 +111,9 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// The named elements of the view's logical tree. A nested element with its own XAML name
-        /// scope (another view) is included, but its inside is not.
+        /// The named elements of the view's logical tree, also inside nested controls with their own
+        /// XAML name scope (e.g. the app-menu pages of the shell's ribbon), but not below an element
+        /// that shows another model's view (View.Model).
         /// </summary>
         private static IEnumerable<FrameworkElement> NamedElements(FrameworkElement root)
         {
@@ -125,7 +126,7 @@ namespace Caliburn.Micro
                     yield return element;
                 }
 
-                if (NameScope.GetNameScope(current) == null)
+                if (current.ReadLocalValue(View.ModelProperty) == DependencyProperty.UnsetValue)
                 {
                     foreach (DependencyObject child in LogicalTreeHelper.GetChildren(current).OfType<DependencyObject>())
                     {

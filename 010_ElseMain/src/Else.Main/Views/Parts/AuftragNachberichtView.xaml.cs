@@ -1,0 +1,12 @@
+using Else.Controls;
+
+namespace Else.Main.Views.Parts
+{
+    public partial class AuftragNachberichtView : ElseFormControl
+    {
+        public AuftragNachberichtView()
+        {
+            InitializeComponent();
+        }
+    }
+}
