@@ -1,5 +1,7 @@
 using System.Windows.Controls;
 using Else.Controls;
+using System.Windows;
+using Else.ViewModel.ViewModels;
 
 namespace Else.Main.Views.Parts
 {
@@ -12,5 +14,10 @@ namespace Else.Main.Views.Parts
     {
       InitializeComponent();
     }
+
+    // The check boxes and radio buttons are not named after the model's methods, so the binder does not call them on click.
+    private void chkNoPenalties_Click(object sender, RoutedEventArgs e) => (DataContext as AbgeschlosseneVerfahrenViewModel)?.NoPenalties();
+
+    private void chkNoActions_Click(object sender, RoutedEventArgs e) => (DataContext as AbgeschlosseneVerfahrenViewModel)?.NoActions();
   }
 }

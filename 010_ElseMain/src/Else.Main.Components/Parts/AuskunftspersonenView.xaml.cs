@@ -1,5 +1,7 @@
 using System.Windows.Controls;
 using Else.Controls;
+using System.Windows;
+using Else.ViewModel.ViewModels;
 
 namespace Else.Main.Views.Parts
 {
@@ -12,5 +14,8 @@ namespace Else.Main.Views.Parts
     {
       InitializeComponent();
     }
+
+    // The check boxes and radio buttons are not named after the model's methods, so the binder does not call them on click.
+    private void chkObsoleteRefPersons_Click(object sender, RoutedEventArgs e) => (DataContext as AuskunftspersonenViewModel)?.ObsoleteRefPersons();
   }
 }

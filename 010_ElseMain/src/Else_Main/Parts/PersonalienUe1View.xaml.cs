@@ -1,5 +1,6 @@
 using Else.Controls;
 using System.Windows;
+using Else.ViewModel.ViewModels;
 
 namespace Else.Main.Views.Parts
 {
@@ -16,5 +17,14 @@ namespace Else.Main.Views.Parts
         }
 
         #endregion
+
+        // The check boxes and radio buttons are not named after the model's methods, so the binder does not call them on click.
+        private void chkNoPreviousNames_Click(object sender, RoutedEventArgs e) => (DataContext as PersonalienUe1ViewModel)?.NoPreviousNames();
+
+        private void chkNoFirstNames_Click(object sender, RoutedEventArgs e) => (DataContext as PersonalienUe1ViewModel)?.NoFirstNames();
+
+        private void chkNoPreviousFirstNames_Click(object sender, RoutedEventArgs e) => (DataContext as PersonalienUe1ViewModel)?.NoPreviousFirstNames();
+
+        private void chkNoFormerNationalities_Click(object sender, RoutedEventArgs e) => (DataContext as PersonalienUe1ViewModel)?.NoFormerNationalities();
     }
 }

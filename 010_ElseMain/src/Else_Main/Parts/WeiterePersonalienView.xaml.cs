@@ -1,4 +1,5 @@
 using System.Windows;
+using Else.ViewModel.ViewModels;
 using Else.Controls;
 
 namespace Else.Main.Views.Parts
@@ -16,5 +17,8 @@ namespace Else.Main.Views.Parts
         }
 
         #endregion
+
+        // The check boxes and radio buttons are not named after the model's methods, so the binder does not call them on click.
+        private void chkObsolete_Click(object sender, RoutedEventArgs e) => (DataContext as WeiterePersonalienViewModel)?.Obsolete();
     }
 }

@@ -1,6 +1,7 @@
 namespace Else.Main.Views.Parts
 {
   using System.Windows;
+  using Else.ViewModel.ViewModels;
   using Else.Controls;
 
   public partial class WohnsitzAuslandView : ElseFormControl
@@ -9,5 +10,8 @@ namespace Else.Main.Views.Parts
     {
       this.InitializeComponent();
     }
+
+    // The check boxes and radio buttons are not named after the model's methods, so the binder does not call them on click.
+    private void chkNoAlienResidence_Click(object sender, RoutedEventArgs e) => (DataContext as WohnsitzAuslandViewModel)?.NoResidence();
   }
 }
