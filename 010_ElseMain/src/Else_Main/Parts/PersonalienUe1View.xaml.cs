@@ -26,5 +26,7 @@ namespace Else.Main.Views.Parts
         private void chkNoPreviousFirstNames_Click(object sender, RoutedEventArgs e) => (DataContext as PersonalienUe1ViewModel)?.NoPreviousFirstNames();
 
         private void chkNoFormerNationalities_Click(object sender, RoutedEventArgs e) => (DataContext as PersonalienUe1ViewModel)?.NoFormerNationalities();
+
+        private async void btnSelectPhoto_Click(object sender, RoutedEventArgs e) { if (DataContext is PersonalienUe1ViewModel vm) vm.LichtbildDaten = await global::Else.Base.Utils.IoC.Get<global::Else.Base.ImageSelectHandler.IImageSelectHandler>().SelectImage(vm.LichtbildDaten) ?? vm.LichtbildDaten; }
     }
 }
