@@ -13,5 +13,7 @@ namespace Else.Main.Views.Parts
         {
             this.InitializeComponent();
         }
+
+        private async void btnSelectPhoto_Click(object sender, RoutedEventArgs e) { if (DataContext is Else.ViewModel.ViewModels.PersonalienLebenspartnerViewModel vm) vm.LichtbildDaten = await global::Else.Base.Utils.IoC.Get<global::Else.Base.ImageSelectHandler.IImageSelectHandler>().SelectImage(vm.LichtbildDaten) ?? vm.LichtbildDaten; }
     }
 }
