@@ -117,6 +117,7 @@ TEMPLATES = {"C1": ("Anschreiben C1", [C1]), "C4": ("Anschreiben C4 (Aktualisier
 for name, title in (("AnlageC1HinweiseBDSG", "Anlage zu C1: Hinweise BDSG"), ("AnlageC1HinweiseS\u00dcfinal", "Anlage zu C1: Hinweise S\u00dc"),
                     ("AnlageC4HinweiseBDSG", "Anlage zu C4: Hinweise BDSG"), ("AnlageC4HinweiseS\u00dcfinal", "Anlage zu C4: Hinweise S\u00dc")):
     TEMPLATES[name] = (title, [""])
+TEMPLATES["C19"] = ("Anhang - Datenschutzrechtliche Bestimmungen (C19)", [""])
 for mode, word in MODES.items():
     for name, title, spec in (("C2_Ue1", "Sicherheitserkl\u00e4rung \u00dc1 (C2)", UE1), ("C3_Ue2_Ue3", "Sicherheitserkl\u00e4rung \u00dc2/\u00dc3 (C3)", UE23),
                               ("C3_MAD", "Erg\u00e4nzende Angaben MAD (C3)", MAD), ("C2a_Ue2_Sab", "Sicherheitserkl\u00e4rung \u00dc2 Sabotageschutz (C2a)", SAB),

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-// Classes of the parameter file (ElseParameter.data) after the schema ElseParameter.xsd beside this file.
+// Classes of the parameter file (ElseParameter.data).
 namespace ElseParameter.Xsd
 {
     [XmlRoot("Parameter", IsNullable = false)]

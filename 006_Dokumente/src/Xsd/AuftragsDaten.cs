@@ -3,7 +3,7 @@ namespace AuftragsDaten.Xsd
     using System;
     using System.Xml.Serialization;
 
-    // Root of the order file (AuftragsDokument); schema: Else.AuftragsDaten.xsd.
+    // Root of the order file (AuftragsDokument).
     [XmlType(Namespace = "Else.AuftragsDaten")]
     [XmlRoot(Namespace = "Else.AuftragsDaten", IsNullable = false)]
     public partial class AuftragsDaten
@@ -142,7 +142,7 @@ namespace AuftragsDaten.Xsd
         public int UEMerkmal { get; set; }
     }
 
-    // Also the root of the office data file (DienststellenDaten); schema: Else.Dienststelle.xsd.
+    // Also the root of the office data file (DienststellenDaten).
     [XmlType(Namespace = "Else.Dienststelle")]
     [XmlRoot(Namespace = "Else.Dienststelle", IsNullable = false)]
     public partial class tDiensstelle

@@ -2,7 +2,7 @@ namespace Else.Xsd
 {
     using System.Xml.Serialization;
 
-    // Root of the declaration file (BruttoDokument); schema: Else.Internal.xsd (with Else.Personalien.xsd, Else.CommonTypes.xsd).
+    // Root of the declaration file (BruttoDokument).
     [XmlType(Namespace = "Else.Internal")]
     [XmlRoot(Namespace = "Else.Internal", IsNullable = false)]
     public partial class ELSE

@@ -3,7 +3,7 @@ namespace NettoDaten.Xsd
     using System;
     using System.Xml.Serialization;
 
-    // Root of the net data (NettoDokument, written only); schema: Else.NettoDaten.xsd.
+    // Root of the net data (NettoDokument, written only).
     [XmlType(Namespace = "Else.NettoDaten")]
     [XmlRoot(Namespace = "Else.NettoDaten", IsNullable = false)]
     public partial class NettoDaten

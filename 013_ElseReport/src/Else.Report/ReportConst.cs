@@ -15,6 +15,7 @@ namespace Else.Report
             { TemplateKind.AnhangBstu, "Anhang_BStU{0}.pdf" },
             { TemplateKind.AnhangC5, "Anhang_C5.pdf" },
             { TemplateKind.AnhangC11, "Anhang_C11.pdf" },
+            { TemplateKind.C19, "C19.pdf" },
         };
     }
 }

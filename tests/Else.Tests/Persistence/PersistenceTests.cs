@@ -81,6 +81,19 @@ namespace Else.Tests.Persistence
         }
 
         [Fact]
+        public void ReopenedMasterDataValuesAreFoundInTheirLists()
+        {
+            var md = IoC.Get<IModelMasterData>();
+            persistence.Save(FilledUe1(), file, false, null, UserRole.BP);
+
+            var nationality = persistence.Load(file, null, UserRole.BP).Ue1Sicherheitserklaerung.Personalien.Staatsangehoerigkeiten.Single().Nationality;
+
+            Assert.NotEqual(-1, md.States.ToList().IndexOf(nationality));
+            Assert.NotEqual(-1, md.FederalStatesDEU.ToList().IndexOf(md.FederalStatesDEU.First()));
+            File.Delete(file);
+        }
+
+        [Fact]
         public void DeclarationSavedWithPasswordOpensOnlyWithIt()
         {
             var doc = FilledUe1();

@@ -80,6 +80,20 @@ namespace Else.Tests.Report
         }
 
         [Fact]
+        public void DeclarationWithGreyscalePhotoPrintsThePhoto()
+        {
+            var doc = Ue1WithResidences();
+            // A one-channel (grey) JPEG, as the image editor saves a greyscale photo.
+            doc.Ue1Sicherheitserklaerung.Personalien.LichtbildDaten = new Else.Base.ImageSelectHandler.ImageData(System.Convert.FromBase64String(
+                "/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDAAgGBgcGBQgHBwcJCQgKDBQNDAsLDBkSEw8UHRofHh0aHBwgJC4nICIsIxwcKDcpLDAxNDQ0Hyc5PTgyPC4zNDL/wAALCAAQABABAREA/8QAHwAAAQUBAQEBAQEAAAAAAAAAAAECAwQFBgcICQoL/8QAtRAAAgEDAwIEAwUFBAQAAAF9AQIDAAQRBRIhMUEGE1FhByJxFDKBkaEII0KxwRVS0fAkM2JyggkKFhcYGRolJicoKSo0NTY3ODk6Q0RFRkdISUpTVFVWV1hZWmNkZWZnaGlqc3R1dnd4eXqDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJytLT1NXW19jZ2uHi4+Tl5ufo6erx8vP09fb3+Pn6/9oACAEBAAA/APN/B3/LOvoDwd/yzr5/8Hf8s6+gPB3/ACzr/9k="));
+
+            var pdf = new MemoryStream();
+            report.CreateReport(doc, Mode.Final).CopyTo(pdf);
+
+            Assert.Contains("/DeviceGray", Encoding.ASCII.GetString(pdf.ToArray()));
+        }
+
+        [Fact]
         public void ResidencesBeyondTheFormsRowsGoOnAContinuationPage()
         {
             var doc = WithLists(Ue1(DeclarationPersonKind.EmployeeOrOfficial, DeclarationCheckKind.Ue2));
@@ -155,6 +169,9 @@ namespace Else.Tests.Report
             {
                 Assert.True(string.IsNullOrEmpty(new Printed(file)["C15BpName"]));
             }
+
+            string c19 = report.GetTemplatePath(TemplateKind.C19, Mode.Empty);
+            Assert.StartsWith("%PDF", File.ReadAllText(c19));
 
             var blank = new Printed(report.CreateReport(Ue1WithResidences(), Mode.Empty));
             Assert.True(string.IsNullOrEmpty(blank["PersonVornamen"]));

@@ -38,6 +38,16 @@ namespace Else.Base.MasterData
             return string.Equals(a.Key, b.Key);
         }
 
+        public override bool Equals(object obj)
+        {
+            return obj is MDValue other && Equals(this, other);
+        }
+
+        public override int GetHashCode()
+        {
+            return Key == null ? 0 : Key.GetHashCode();
+        }
+
         /// <summary>The value of the named property as text (for display member paths).</summary>
         public virtual string ToString(string displayMemberPath)
         {

@@ -16,8 +16,7 @@ namespace Else.Base.Utils
         void GetHashFromFile();
         void GetHashFromFileW();
         void GetHashFromHandle();
-        void StrongNameCompressedSize();
-        void StrongNameErrorInfo();
+        void StrongNameCompareAssemblies();
         void StrongNameFreeBuffer();
         void StrongNameGetBlob();
         void StrongNameGetBlobFromImage();
