@@ -1,7 +1,8 @@
 // Stand-in for MahApps.Metro, written for the Else project from the program's callers
-// (ValidationFlyOut and HelpFlyOut: IsOpen, IsOpenChanged). Not the library's source.
+// (ValidationFlyOut and HelpFlyOut: IsOpen, IsOpenChanged; the close button in the header). Not the library's source.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace MahApps.Metro.Controls
 {
@@ -35,6 +36,15 @@ namespace MahApps.Metro.Controls
         {
             add { AddHandler(IsOpenChangedEvent, value); }
             remove { RemoveHandler(IsOpenChangedEvent, value); }
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (GetTemplateChild("PART_CloseButton") is ButtonBase closeButton)
+            {
+                closeButton.Click += (sender, e) => IsOpen = false;
+            }
         }
 
         private static void OnIsOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -458,6 +458,21 @@ namespace Else.Main.ViewModels
             }
         }
 
+        /// <summary>
+        /// Opens a declaration file converted to the person and check kind chosen on the New page.
+        /// </summary>
+        public async void ImportDocument()
+        {
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.InitialDirectory = ElseDocsFolder;
+            openFileDialog.Filter = "ELSE|*" + FileTypeElse;
+            if (!openFileDialog.ShowDialog().GetValueOrDefault() ||
+                !await OpenDocumentAsync(openFileDialog.FileName, doc => Else.Model.Models.DocumentModel.Transform(doc, NewSecurityDeclaration.PersonKind, NewSecurityDeclaration.CheckKind, new DocumentIdMapper(), null)))
+            {
+                await CloseAppMenuAsync();
+            }
+        }
+
         public async Task OpenDocument(string fileName, string password = null)
         {
             if (!await OpenDocumentAsync(fileName, null, password))

@@ -30,6 +30,11 @@ namespace Else.Main.Views.AppMenu.BP
 			btnDocImport.Visibility = (btnDocImport.Visibility == Visibility.Collapsed) ? Visibility.Visible : Visibility.Collapsed;
 		}
 
+		private void btnDocImport_Click(object sender, RoutedEventArgs e)
+		{
+			(DataContext as Else.Main.ViewModels.ShellViewModel)?.ImportDocument();
+		}
+
 		private void RibbonDocumentImport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 		{
 			e.CanExecute = true;
