@@ -23,7 +23,8 @@ namespace Else.Tests.Update
         private static string Check(string folder, string localVersion)
         {
             var states = new List<AutoUpdateState>();
-            System.EventHandler<AutoUpdateEventArgs> handler = (s, e) => states.Add(e.State);
+            // WebClient may still post a download's progress (Downloading) after the download has ended.
+            System.EventHandler<AutoUpdateEventArgs> handler = (s, e) => { if (e.State != AutoUpdateState.Downloading) states.Add(e.State); };
             AutoUpdater.LocalAppData = new LocalData { AutoUpdateURL = folder, ElseVersion = localVersion };
             AutoUpdater.Progress += handler;
             AutoUpdater.CheckForUpdate();
