@@ -317,13 +317,14 @@ namespace Else.Base.Utils.PropertyUtils
                 {
                     return false;
                 }
-                IPropDesc pd = provider.GetPropertyDescriptor(target, out target);
+                object resolvedTarget;
+                IPropDesc pd = provider.GetPropertyDescriptor(target, out resolvedTarget);
                 if (pd == null)
                 {
                     return false;
                 }
 
-                if (!action(pd, target))
+                if (!action(pd, resolvedTarget))
                 {
                     return false;
                 }
