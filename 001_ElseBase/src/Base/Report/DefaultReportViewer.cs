@@ -32,6 +32,7 @@ namespace Else.Base.Report
 			catch (Exception ex)
 			{
 				logger.Error(ex);
+				throw;
 			}
 		}
 	}
