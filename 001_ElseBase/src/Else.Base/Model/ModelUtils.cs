@@ -124,6 +124,13 @@ namespace Else.Base.Model
                         dstProperty.SetValue(dst, dstList);
                     }
                 }
+                else if (value is IModel && dstValue == null && dstProperty.CanWrite && dstProperty.PropertyType.IsInstanceOfType(value))
+                {
+                    var copy = (IModel)Activator.CreateInstance(value.GetType());
+                    copy.ParentModel = dst as IModel;
+                    CopyModelProperties(value, copy, mapper, userData, dumper);
+                    dstProperty.SetValue(dst, copy);
+                }
                 else if (dstProperty.CanWrite && (value == null || dstProperty.PropertyType.IsInstanceOfType(value)))
                 {
                     dstProperty.SetValue(dst, value);
