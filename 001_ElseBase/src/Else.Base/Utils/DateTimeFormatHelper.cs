@@ -52,6 +52,7 @@ namespace Else.Base.Utils
             switch (format)
             {
                 case "yyyy": return date.Value.ToString("yyyy");
+                case @"MM\/yyyy":
                 case "mmyyyy": return date.Value.ToString(@"MM\/yyyy");
                 default: return date.Value.ToString("dd.MM.yyyy");
             }
