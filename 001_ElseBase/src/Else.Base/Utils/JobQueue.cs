@@ -48,7 +48,15 @@ namespace Else.Base.Utils
                     job = jobs.Dequeue();
                 }
 
-                job();
+                try
+                {
+                    job();
+                }
+                catch (Exception)
+                {
+                    // A failing job must not stop the worker or the queue.
+                }
+
                 if (SleepMs > 0)
                 {
                     Thread.Sleep(SleepMs);
