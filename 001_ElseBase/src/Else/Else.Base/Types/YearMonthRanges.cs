@@ -86,8 +86,12 @@ namespace Else.Base.Types
     {
       var timeline = new SortedDictionary<int, int>();
 
-      ToTimeLine(this.list, timeline);
-      ToTimeLine(other.list, timeline);
+      var self = new YearMonthRanges(this);
+      self.Normalize();
+      var normalizedOther = new YearMonthRanges(other);
+      normalizedOther.Normalize();
+      ToTimeLine(self.list, timeline);
+      ToTimeLine(normalizedOther.list, timeline);
       return new YearMonthRanges(ToYearMonthRanges(timeline, (i) => { return i > 1; }));
     }
 
@@ -155,7 +159,7 @@ namespace Else.Base.Types
       {
         for (var i = timeline.list.Count - 1; i > 0; i--)
         {
-          if (timeline.list[i].FromMonthCount - timeline.list[i - 1].ToMonthCount <= maxGap)
+          if (timeline.list[i].FromMonthCount - timeline.list[i - 1].ToMonthCount - 1 <= maxGap)
           {
             timeline.list[i - 1].ToMonthCount = timeline.list[i].ToMonthCount;
             timeline.list.RemoveAt(i);
