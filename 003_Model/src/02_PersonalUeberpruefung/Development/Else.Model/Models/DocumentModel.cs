@@ -1366,7 +1366,7 @@ namespace Else.Model.Models
                         var finsit = target as IFinanzielleSituationModel;
                         if (finsit != null)
                         {
-                            if (finsit.Verpflichtungen.GetValueOrDefault())
+                            if (finsit.Verpflichtungen.GetValueOrDefault() == false)
                             {
                                 finsit.Verpflichtungen = null;
                             }
