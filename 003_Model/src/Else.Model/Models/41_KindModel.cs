@@ -82,7 +82,7 @@ namespace Else.Model.Models
             get
             {
                 List<string> list = new List<string>();
-                foreach (NationalityItem nationality in this.Staatsangehoerigkeiten)
+                foreach (NationalityItem nationality in this.Staatsangehoerigkeiten ?? new List<NationalityItem>())
                 {
                     if (!string.IsNullOrEmpty(nationality.NationalityText))
                     {
@@ -145,6 +145,10 @@ namespace Else.Model.Models
             if (!int.TryParse(i1.ReportData.DocumentId, out num) && int.TryParse(i2.ReportData.DocumentId, out num2))
             {
                 return -1;
+            }
+            if (int.TryParse(i1.ReportData.DocumentId, out num) && int.TryParse(i2.ReportData.DocumentId, out num2))
+            {
+                return num.CompareTo(num2);
             }
             return string.Compare(i1.ReportData.DocumentId, i2.ReportData.DocumentId);
         }
