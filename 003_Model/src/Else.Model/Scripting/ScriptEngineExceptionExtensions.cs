@@ -26,7 +26,7 @@ namespace Else.Model.Scripting
             string symbol = m.Groups["symbol"]?.Value;
             int.TryParse(m.Groups["line"].Value, out int row);
             int.TryParse(m.Groups["column"].Value, out int column);
-            var lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            var lines = text.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
 
             sb.Append("at ");
             if (!string.IsNullOrEmpty(symbol) && "unknown" != symbol)
@@ -34,7 +34,7 @@ namespace Else.Model.Scripting
                 sb.Append("'" + symbol + "' ");
             }
 
-            var srcLine = lines[row];
+            var srcLine = lines[row - 1];
 
             sb.Append($"[{row}:{column}] '");
             for (int i = column; i < srcLine.Length; i++) 
