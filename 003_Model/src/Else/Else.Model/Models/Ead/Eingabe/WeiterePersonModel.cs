@@ -79,7 +79,7 @@ namespace Else.Model.Models
 			get
 			{
 				var l = new List<string>();
-				foreach (var i in Staatsangehoerigkeiten)
+				foreach (var i in Staatsangehoerigkeiten ?? new List<NationalityItem>())
 				{
 					if (!string.IsNullOrEmpty(i.NationalityText))
 						l.Add(string.Format
@@ -124,6 +124,8 @@ namespace Else.Model.Models
 				return 1;
 			if (!int.TryParse(i1.ReportData.DocumentId, out id1) && int.TryParse(i2.ReportData.DocumentId, out id2))
 				return -1;
+			if (int.TryParse(i1.ReportData.DocumentId, out id1) && int.TryParse(i2.ReportData.DocumentId, out id2))
+				return id1.CompareTo(id2);
 			return string.Compare(i1.ReportData.DocumentId, i2.ReportData.DocumentId);
 		}
 
