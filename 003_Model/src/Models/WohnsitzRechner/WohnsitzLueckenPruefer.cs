@@ -718,12 +718,12 @@ namespace Else.Model.WohnsitzRechner
                 string[] titel = vorhanden.Select(x => x.Nummer).Distinct().ToArray();
 
                 string anzeigeText = string.Format(Resources.const_EA_Pruefen,
-                    Document.ErgaenzendeAngaben.DocumentId ?? "???", CSUtils.Concat(", ", Resources.const_oder, titel),
+                    Document.ErgaenzendeAngaben?.DocumentId ?? "???", CSUtils.Concat(", ", Resources.const_oder, titel),
                     IsBP ? Resources.const_Antragsteller : Resources.const_Partner);
 
                 anzeigeText += bHauptwohnsitzUeberlappungen ? Resources.const_Sachverhalt_Hauptwohnsitz_Ueberlappungen : Resources.const_Sachverhalt_Wohnsitz_Luecken;
 
-                angaben = new ErgaenzendeAngabenSammler(moeglich.ToArray(), vorhanden, Document.ErgaenzendeAngaben.DocumentId, anzeigeText, IsBP);
+                angaben = new ErgaenzendeAngabenSammler(moeglich.ToArray(), vorhanden, Document.ErgaenzendeAngaben?.DocumentId, anzeigeText, IsBP);
             }
 
             return angaben;
