@@ -431,10 +431,10 @@ namespace Else.Model.WohnsitzRechner
                 flags.Taetigkeit.Value = hatTaetigkeit;
                 scriptEngine.Script.x = flags;
 
-                if (sEinstUe.HasValue) flags.SEinstUe.Value = sEinstUe.Value;
-                if (beoHUe.HasValue) flags.BeoHUe.Value = beoHUe.Value;
-                if (dEinstUe.HasValue) flags.DEinstUe.Value = dEinstUe.Value;
-                if (funktSaboSchutz.HasValue) flags.FunktSaboSchutz.Value = funktSaboSchutz.Value;
+                flags.SEinstUe.Value = sEinstUe.GetValueOrDefault();
+                flags.BeoHUe.Value = beoHUe.GetValueOrDefault();
+                flags.DEinstUe.Value = dEinstUe.GetValueOrDefault();
+                flags.FunktSaboSchutz.Value = funktSaboSchutz.GetValueOrDefault();
             }
 
             Func<string, bool, bool> evaluateFlag = delegate (string script, bool value)
