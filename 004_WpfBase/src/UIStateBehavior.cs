@@ -250,7 +250,7 @@ namespace Else.WpfBase.Authorization
             var key = (string)GetKey(this.AssociatedObject);
 
             UIStateData uiStateData = null;
-            if (UIStateBehavior.uiStateData.TryGetValue(key, out uiStateData))
+            if (key != null && UIStateBehavior.uiStateData.TryGetValue(key, out uiStateData))
             {
                 uiStateData.UIState.Apply(this.AssociatedObject);                
             }
