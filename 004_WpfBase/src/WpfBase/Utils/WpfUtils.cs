@@ -235,7 +235,12 @@ namespace Else.WpfBase.Utils
             double height = 0.0;
             for (int n = 0; n < text.Length; n++)
             {
-                ushort glyphIndex = glyph.CharacterToGlyphMap[text[n]];
+                ushort glyphIndex;
+                if (!glyph.CharacterToGlyphMap.TryGetValue(text[n], out glyphIndex))
+                {
+                    // Character has no glyph in this font - use approximation
+                    return MeasureTextSize(text, fontFamily, fontStyle, fontWeight, fontStretch, fontSize);
+                }
                 double width = glyph.AdvanceWidths[glyphIndex] * fontSize;
                 double gheight = glyph.AdvanceHeights[glyphIndex] * fontSize;
                 if (gheight > height) // NOTE: take the tallest glyph in the string
