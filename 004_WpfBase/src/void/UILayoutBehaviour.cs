@@ -101,7 +101,7 @@ namespace Else.WpfBase.Layout {
         if (!string.IsNullOrEmpty(dataGrid.Name)) {
           var layoutState = new DataGridLayoutState();
           layoutState.RetrieveState(dataGrid);
-          dictControlStates.Add(dataGrid.Name, layoutState);
+          dictControlStates[dataGrid.Name] = layoutState;
         }
       }
     }
