@@ -246,8 +246,11 @@ namespace Else.ViewModel.Framework
 		public static DelayedInitValue<IPropDescProvider> EigeneAuskunftsPersonen = new DelayedInitValue<IPropDescProvider>(
 			() =>
 			{
-				var pdp = PropDesc<IModelContainer>.CreateCaseTargetType(new IPropDesc[] {
-					PropDesc<IMADErgaenzendeAngaben>.Create<IAuskunftspersonen>
+				var pdp = new PropDescPath(new IPropDescProvider[] {
+				PropDesc<IModelContainer>.CreateCaseTargetType(new IPropDesc[] {
+					PropDesc<IUe23Sicherheitserklaerung>.Create<IMADErgaenzendeAngaben>
+					(x => x.ErgaenzendeAngabenMAD) }),
+				PropDesc<IMADErgaenzendeAngaben>.Create<IAuskunftspersonen>
 					(x => x.EigeneAuskunftsPersonen) });
 				return pdp;
 			});
@@ -258,8 +261,11 @@ namespace Else.ViewModel.Framework
 		public static DelayedInitValue<IPropDescProvider> PartnerAuskunftsPersonen = new DelayedInitValue<IPropDescProvider>(
 			() =>
 			{
-				var pdp = PropDesc<IModelContainer>.CreateCaseTargetType(new IPropDesc[] {
-					PropDesc<IMADErgaenzendeAngaben>.Create<IAuskunftspersonen>
+				var pdp = new PropDescPath(new IPropDescProvider[] {
+				PropDesc<IModelContainer>.CreateCaseTargetType(new IPropDesc[] {
+					PropDesc<IUe23Sicherheitserklaerung>.Create<IMADErgaenzendeAngaben>
+					(x => x.ErgaenzendeAngabenMAD) }),
+				PropDesc<IMADErgaenzendeAngaben>.Create<IAuskunftspersonen>
 					(x => x.PartnerAuskunftsPersonen) });
 				return pdp;
 			});
