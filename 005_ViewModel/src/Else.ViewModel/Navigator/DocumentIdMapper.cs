@@ -75,8 +75,8 @@ namespace Else.ViewModel.Navigator
                             if (item.ItemId != 0 && item.AdditionalSuffixes != null && item.AdditionalSuffixes.Contains(resS))
                             {
                                 string destPId = null;
-                                dictDestItemIdToDocId.TryGetValue(item.ItemId, out destPId);
-                                res = $"{destPId}.{resS}";
+                                if (dictDestItemIdToDocId.TryGetValue(item.ItemId, out destPId))
+                                    res = $"{destPId}.{resS}";
                             }
                         }
                     }
