@@ -156,12 +156,12 @@ namespace Else.ViewModel.ViewModels
 
             if (Model != null)
             {
-                if(HatSicherMbP)
+                if(HatSicherMbP && MbPHatZugestimmt == null)
                 {
                     MbPHatZugestimmt = false;
                 }
 
-                if (HatSicherPartner)
+                if (HatSicherPartner && PartnerHatZugestimmt == null)
                 {
                     PartnerHatZugestimmt = false;
                 }
