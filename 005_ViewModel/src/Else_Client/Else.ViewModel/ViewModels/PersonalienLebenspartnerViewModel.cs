@@ -167,17 +167,17 @@ namespace Else.ViewModel.ViewModels
               ignoreUpdatePersonData = false;
             }
           }
+          else
+          {
+            if (Model != null)
+            {
+              Model.PartnerOhneDatenConfirmed.Confirmed = false;
+
+              this.ApplyToParent<IErgaenzendeAngabenCollector>((eac, userData) => { eac.AutomatischeErgaenzendeAngabenChanged(); return true; });
+            }
+          }
 
           UpdatePersonData(false).ContinueWith(o => {  });
-        }
-        else if (!value)
-        {
-          if (Model != null)
-          {
-            Model.PartnerOhneDatenConfirmed.Confirmed = false;
-
-            this.ApplyToParent<IErgaenzendeAngabenCollector>((eac, userData) => { eac.AutomatischeErgaenzendeAngabenChanged(); return true; });
-          }
         }
       }
     }
