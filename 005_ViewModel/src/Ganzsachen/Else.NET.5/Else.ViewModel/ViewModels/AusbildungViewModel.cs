@@ -217,6 +217,8 @@ namespace Else.ViewModel.ViewModels
                 {
                     selectedItem = value;
                     NotifyOfPropertyChange(() => SelectedItem);
+                    NotifyOfPropertyChange(() => Zips);
+                    NotifyOfPropertyChange(() => Cities);
                 }
             }
         }
