@@ -15,12 +15,12 @@ namespace Else.ViewModel.Items
         #region Konstruktoren
 
         public ErgaenzendeAngabenViewItem() :
-            base(new ErgaenzendeAngabenItem())
+            this(new ErgaenzendeAngabenItem())
         {
         }
 
         public ErgaenzendeAngabenViewItem(string nummer, string bemerkung, bool generiert) :
-            base(new ErgaenzendeAngabenItem())
+            this(new ErgaenzendeAngabenItem())
         {
             Nummer = nummer;
             Bemerkung = bemerkung;
