@@ -542,7 +542,7 @@ namespace Else.ViewModel.Navigator
                         screen = NavigatorContext.GetScreen(docModel, true);
                 }
 
-                if (screen == null && screenType != null)
+                if (screen == null && screenType != null && NavigatorContext != null)
                     screen = NavigatorContext.CreateScreen(screenType, GetScreenModel(docModel));
 
                 CachedScreen = screen;
