@@ -286,12 +286,12 @@ namespace Else.ViewModel.ViewModels
             base.OnModelLoaded();
             if (Model != null)
             {
-                if (HatSicherMbP)
+                if (HatSicherMbP && MbPHatZugestimmt == null)
                 {
                     MbPHatZugestimmt = false;
                 }
 
-                if (HatSicherPartner)
+                if (HatSicherPartner && PartnerHatZugestimmt == null)
                 {
                     PartnerHatZugestimmt = false;
                 }
