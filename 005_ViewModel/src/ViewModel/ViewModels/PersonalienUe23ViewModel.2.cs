@@ -248,7 +248,7 @@ namespace Else.ViewModel.ViewModels
                         lp.ValidatePersonenkennziffer();
                     }
                 }
-                else if (e.PropertyName.Equals(PN(() => this.Geburtsstaat)))
+                else if (e.PropertyName.Equals(PN(() => this.Geburtsstaat)) && this.Model != null)
                 {
                     ((PersonalienbPmbPCommonModel)this.Model).NationalityDiffersFromBirthStateConfirmed.Confirmed = false;
                 }
