@@ -203,6 +203,7 @@ namespace Else.Persistence
                         ergSue.Verfahren.Massnahmen[i].DisziplinAkte = item.Aktenzeichen;
                     }
                 }
+            }
 
                 #region Kontakte zu ausländischen Nachrichtendiensten
 
@@ -253,7 +254,7 @@ namespace Else.Persistence
                 {
                     ergSue.ErgAngaben = new tErgAngaben();
                     ergSue.ErgAngaben.AngabenKeine = ea.ErgaenzendeAngaben.Keine;
-                    if (ea.ErgaenzendeAngaben != null)
+                    if (ea.ErgaenzendeAngaben.ErgaenzendeAngaben != null)
                     {
                         var erg = ea.ErgaenzendeAngaben.ErgaenzendeAngaben.Where(x => x.Generiert == false).ToArray();
                         ergSue.ErgAngaben.Angaben = new tAngaben[erg.Length];
@@ -271,7 +272,6 @@ namespace Else.Persistence
                 }
 
                 #endregion Ergänzende Angaben
-            }
 
             #endregion Disziplinarmaßnahmen, Strafverfahren
         }
