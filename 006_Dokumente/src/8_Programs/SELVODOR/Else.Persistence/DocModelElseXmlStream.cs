@@ -41,11 +41,11 @@ namespace Else.Persistence
 
                         //PersonalienCommonModel (global)
                         p.KeineFruehereNamen = person.NamenFrueherKeine;
-                        if (person.NamenFrueher.Length > 0)
+                        if (person.NamenFrueher?.Length > 0)
                         {
                             p.FruehereNamen = new List<FruehererNameItem>();
                         }
-                        for (int i = 0; i < person.NamenFrueher.Length; i++)
+                        for (int i = 0; i < person.NamenFrueher?.Length; i++)
                         {
                             p.FruehereNamen.Add(new FruehererNameItem
                             {
@@ -92,12 +92,12 @@ namespace Else.Persistence
                         p.CityNotFromListConfirmed.Confirmed = person.OrtAbweichendBestaetigt;
 
                         //PersonalienCommonModel (global)
-                        if (person.Vornamen.Length > 0)
+                        if (person.Vornamen?.Length > 0)
                         {
                             p.WeitereVornamen = new List<VornameItem>();
                             p.KeineWeiterenVornamen = false;
                         }
-                        for (int v = 0; v < person.Vornamen.Length; v++)
+                        for (int v = 0; v < person.Vornamen?.Length; v++)
                         {
                             p.WeitereVornamen.Add(new VornameItem
                             {

@@ -36,9 +36,9 @@ namespace Else.Persistence
                         childModel.Unbekannt = child.Unbekannt;
                         childModel.Beziehung = PZDIdAttribute.GetEnumByPZDId<ChildRelation>(child.Beziehung);
                         childModel.KeineFruehereNamen = child.NamenFrueherKeine;
-                        if (child.NamenFrueher.Length > 0)
+                        if (child.NamenFrueher?.Length > 0)
                             childModel.FruehereNamen = new List<FruehererNameItem>();
-                        for (int i = 0; i < child.NamenFrueher.Length; i++)
+                        for (int i = 0; i < child.NamenFrueher?.Length; i++)
                             childModel.FruehereNamen.Add(new FruehererNameItem()
                             {
                                 Name = child.NamenFrueher[i].NameFrueher,
@@ -54,12 +54,12 @@ namespace Else.Persistence
                         childModel.Name = child.Name;
                         childModel.Rufname = child.Rufname;
                         childModel.KeineWeiterenVornamen = child.WeitereVornamenKeine;
-                        if (child.Vornamen.Length > 0)
+                        if (child.Vornamen?.Length > 0)
                         {
                             childModel.WeitereVornamen = new List<VornameItem>();
                             childModel.KeineWeiterenVornamen = false;
                         }
-                        for (int j = 0; j < child.Vornamen.Length; j++)
+                        for (int j = 0; j < child.Vornamen?.Length; j++)
                             childModel.WeitereVornamen.Add(new VornameItem()
                             {
                                 Vorname = child.Vornamen[j].Vorname,
@@ -110,9 +110,9 @@ namespace Else.Persistence
                         childModel.IstGeschwister = child.IstGeschwister;
                         childModel.Beziehung = child.Beziehung;
                         childModel.KeineFruehereNamen = child.NamenFrueherKeine;
-                        if (child.NamenFrueher.Length > 0)
+                        if (child.NamenFrueher?.Length > 0)
                             childModel.FruehereNamen = new List<FruehererNameItem>();
-                        for (int i = 0; i < child.NamenFrueher.Length; i++)
+                        for (int i = 0; i < child.NamenFrueher?.Length; i++)
                             childModel.FruehereNamen.Add(new FruehererNameItem()
                             {
                                 Name = child.NamenFrueher[i].NameFrueher,
@@ -128,12 +128,12 @@ namespace Else.Persistence
                         childModel.Name = child.Name;
                         childModel.Rufname = child.Rufname;
                         childModel.KeineWeiterenVornamen = child.WeitereVornamenKeine;
-                        if (child.Vornamen.Length > 0)
+                        if (child.Vornamen?.Length > 0)
                         {
                             childModel.WeitereVornamen = new List<VornameItem>();
                             childModel.KeineWeiterenVornamen = false;
                         }
-                        for (int i = 0; i < child.Vornamen.Length; i++)
+                        for (int i = 0; i < child.Vornamen?.Length; i++)
                             childModel.WeitereVornamen.Add(new VornameItem()
                             {
                                 Vorname = child.Vornamen[i].Vorname,
