@@ -29,15 +29,14 @@ namespace Else.Persistence
             // Personalien
             //
             persModel.JahrDesFotos = null;
-            if (pers.Sonstiges.JahrFotoSpecified)
+            if (pers.Sonstiges != null && pers.Sonstiges.JahrFotoSpecified)
             {
                 persModel.JahrDesFotos = (int)pers.Sonstiges.JahrFoto;
             }
 
-            persModel.PictureRequiredConfirmed.Confirmed = pers.Sonstiges.FotoHinweisBestaetigt;
-
             if (pers.Sonstiges != null)
             {
+                persModel.PictureRequiredConfirmed.Confirmed = pers.Sonstiges.FotoHinweisBestaetigt;
                 persModel.FamilienstandGemeinschaft = pers.Sonstiges.FamilienstandGemeinschaft ?? false;
                 persModel.FamilienstandGeschieden = pers.Sonstiges.FamilienstandGeschieden ?? false;
                 persModel.FamilienstandGetrennt = pers.Sonstiges.FamilienstandGetrennt ?? false;
@@ -78,7 +77,10 @@ namespace Else.Persistence
             // Staatsangehörigkeiten
             //
             persModel.Staatsangehoerigkeiten = new List<NationalityItem>();
-            persModel.KeineFrueherenStaatsangehoerigkeiten = pers.Sonstiges.FruehereStaatsAngKeine;
+            if (pers.Sonstiges != null)
+            {
+                persModel.KeineFrueherenStaatsangehoerigkeiten = pers.Sonstiges.FruehereStaatsAngKeine;
+            }
             persModel.FruehereStaatsangehoerigkeiten = new List<NationalityItem>();
             if (pers.Sonstiges != null && pers.Sonstiges.StaatsAng != null)
             {
