@@ -204,8 +204,8 @@ namespace Else.Persistence
 
             if (auftragXsd.mbP != null)
             {
-                docModel.AuftragSicherheitserklaerung.PartnerVorhanden = auftragXsd.mbP.PartnerVorhanden;
-                docModel.AuftragSicherheitserklaerung.MbPVorhanden = auftragXsd.mbP.mbPVorhanden;
+                docModel.AuftragSicherheitserklaerung.PartnerVorhanden = auftragXsd.mbP.PartnerVorhandenSpecified ? auftragXsd.mbP.PartnerVorhanden : (bool?)null;
+                docModel.AuftragSicherheitserklaerung.MbPVorhanden = auftragXsd.mbP.mbPVorhandenSpecified ? auftragXsd.mbP.mbPVorhanden : (bool?)null;
             }
 
             if (auftragXsd.TechnischeDaten != null)
