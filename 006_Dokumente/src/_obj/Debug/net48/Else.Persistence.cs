@@ -137,6 +137,9 @@ namespace Else.Persistence {
                     return true;
                 }
                 foreach (string f in val.From) {
+                    if (path.Exists(s => s.To.Equals(f))) {
+                        continue;
+                    }
                     path.Add(new VersionSteps.Step(f, to));
                     bool ok = this.FindPath(from, f, path);
                     if (ok) {
