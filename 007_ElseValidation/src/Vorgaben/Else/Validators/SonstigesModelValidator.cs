@@ -19,7 +19,8 @@ namespace Else.Validation.Validators
                 .NotNull();
 
             RuleFor(x => x.VorherigeUeberpruefung)
-            .NotNull();
+            .NotNull()
+            .Must((instance, value) => NeinOderVorherigeUeberpruefung(instance, value));
 
             RuleFor(x => x.Gespraech)
                 .NotNull();
