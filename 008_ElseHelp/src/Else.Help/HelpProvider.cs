@@ -549,6 +549,8 @@ namespace Else.Help
 
                 if (category != HelpCategory.Undefined)
                     helpFilePath = GetCachedHelpFilePath(category, files, suffix, isMAD, isMADUe23Erg, isUe3IE, isSiBe, useFileNotFound);
+                else
+                    helpFilePath = files[0];
                     
                 if (string.IsNullOrEmpty(helpFilePath) || !File.Exists(helpFilePath))
                     return false;
