@@ -10,7 +10,7 @@ namespace Else.Controls
     public class DatePickerDrillDown : DatePicker
     {
         public static readonly DependencyProperty IsDrillDownModeProperty =
-            DependencyProperty.Register(nameof(IsDrillDownMode), typeof(bool), typeof(ElseGroupBox), new UIPropertyMetadata(true));
+            DependencyProperty.Register(nameof(IsDrillDownMode), typeof(bool), typeof(DatePickerDrillDown), new UIPropertyMetadata(true));
 
         static DatePickerDrillDown()
         {
