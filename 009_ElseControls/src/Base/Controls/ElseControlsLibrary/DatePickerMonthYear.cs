@@ -8,7 +8,7 @@ namespace Else.Controls
     public class DatePickerMonthYear : DatePicker
     {
         public static readonly DependencyProperty PickYearOnlyProperty =
-            DependencyProperty.Register(nameof(PickYearOnly), typeof(bool), typeof(ElseGroupBox), new UIPropertyMetadata(false));
+            DependencyProperty.Register(nameof(PickYearOnly), typeof(bool), typeof(DatePickerMonthYear), new UIPropertyMetadata(false));
 
         static DatePickerMonthYear()
         {
