@@ -53,7 +53,7 @@ namespace Else.Controls
             if (isChangingItems)  //Don't trigger recursion loop
                 return;
 
-            if (DesignerProperties.GetIsInDesignMode(this))
+            if (DesignerProperties.GetIsInDesignMode(this) || ItemsSource != null)
                 return;
             isChangingItems = true;
             var itemsClone = new List<object>(); //This semi extra code is necessary to avoid collection modifying errors when splitting items
