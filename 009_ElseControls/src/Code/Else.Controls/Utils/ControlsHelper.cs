@@ -302,7 +302,7 @@ namespace Else.Controls.Utils
             T visualChild = default(T);
 
             // logical tree
-            foreach (DependencyObject child in LogicalTreeHelper.GetChildren(parent))
+            foreach (DependencyObject child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
             {
                 visualChild = child as T;
                 String controlName = (child as FrameworkElement)?.Name;
@@ -706,9 +706,10 @@ namespace Else.Controls.Utils
                             FrameworkElement parent = FindVisualParent(fe, validParentContainers) as FrameworkElement;
                             if (parent != null)
                             {
-                                scrollviewer = FindVisualParent<ScrollViewer>(parent, x => x.CanContentScroll && x.Name != "DG_ScrollViewer");
-                                if (scrollviewer != null)
+                                ScrollViewer parentScrollviewer = FindVisualParent<ScrollViewer>(parent, x => x.CanContentScroll && x.Name != "DG_ScrollViewer");
+                                if (parentScrollviewer != null)
                                 {
+                                    scrollviewer = parentScrollviewer;
                                     TraceLog(() => $"ControlsHelper.ScrollIntoView[{fe.GetType().Name}+{fe.Name}] >> Parent : [{parent?.GetType().Name}+{parent?.Name}]...");
 
                                     GeneralTransform transformParent = parent?.TransformToAncestor(scrollviewer);
@@ -741,11 +742,15 @@ namespace Else.Controls.Utils
                                         }
 
                                         current = parent;
-                                        parent = FindVisualParent(fe, validParentContainers) as FrameworkElement;
+                                        parent = FindVisualParent(current, validParentContainers) as FrameworkElement;
                                         if (parent == null)
                                             break;
 
-                                        scrollviewer = FindVisualParent<ScrollViewer>(parent, x => x.CanContentScroll && x.Name != "DG_ScrollViewer");
+                                        ScrollViewer nextScrollviewer = FindVisualParent<ScrollViewer>(parent, x => x.CanContentScroll && x.Name != "DG_ScrollViewer");
+                                        if (nextScrollviewer == null)
+                                            break;
+
+                                        scrollviewer = nextScrollviewer;
                                         if (scrollviewer != null)
                                         {
                                             TraceLog(() => $"ControlsHelper.ScrollIntoView[{fe.GetType().Name}+{fe.Name}] >> Parent : [{parent?.GetType().Name}+{parent?.Name}]...");
