@@ -160,7 +160,7 @@ namespace Else.Controls
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
-            if (NavigatorIdProperty.Name.Equals(e.Property.Name) || HideNavigatorIdProperty.Name.Equals(e.Property.Name))
+            if (NavigatorIdProperty.Name.Equals(e.Property.Name) || HideNavigatorIdProperty.Name.Equals(e.Property.Name) || ShowNavigatorIdValidityProperty.Name.Equals(e.Property.Name))
                 ShowNavigatorId = !HideNavigatorId && !string.IsNullOrEmpty(NavigatorId) && new Regex(ShowNavigatorIdValidity).IsMatch(NavigatorId);
             base.OnPropertyChanged(e);
         }
