@@ -64,6 +64,13 @@ namespace Else.Controls
                     if (btnDelete != null)
                         btnDelete.Visibility = Visibility.Collapsed;
                 }
+                else
+                {
+                    if (btnNew != null)
+                        btnNew.Visibility = Visibility.Visible;
+                    if (btnDelete != null)
+                        btnDelete.Visibility = this.CanUserDeleteRows ? Visibility.Visible : Visibility.Collapsed;
+                }
             }
         }
 
@@ -174,7 +181,8 @@ namespace Else.Controls
             if ((!this.IsReadOnly) && (this.ItemsSource != null))
             {
                 IList l = this.ItemsSource as IList;
-                l.Add(CreateNewItem());
+                if (l != null)
+                    l.Add(CreateNewItem());
             }
         }
 
@@ -183,8 +191,8 @@ namespace Else.Controls
             if ((this.CanUserDeleteRows) && (this.ItemsSource != null) && (this.SelectedIndex >= 0))
             {
                 IList l = this.ItemsSource as IList; 
-                if (this.SelectedIndex < l.Count)
-                    l.RemoveAt(this.SelectedIndex);
+                if (l != null && l.Contains(this.SelectedItem))
+                    l.Remove(this.SelectedItem);
             }
         }
 
