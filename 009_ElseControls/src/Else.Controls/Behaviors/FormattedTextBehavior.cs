@@ -128,6 +128,12 @@ namespace Else.Controls.Behaviors
 
 							// tagclose suchen
 							tagClose = formattedText.IndexOf('>', special);
+							if (tagClose < 0)
+							{
+								// kein vollständiges schließendes Tag: Rest als normalen Text übernehmen
+								runs.Add(new Run() { Text = formattedContent + formattedText.Substring(special) });
+								break;
+							}
 
 							// nach dem Chevron-Open-Dings muss ein ähnlicher Inhalt stehen wie im Chevron-Close-Dings
 							string formattingAgain = formattedText.Substring(special + 2, tagClose - special - 2);
