@@ -481,7 +481,7 @@ namespace Else.Controls.Utils
                     res = DateTime.TryParse(dateStr, CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out dt);
                 }
 
-                DateTime? dateTime = res == true ? dt : datePicker.SelectedDate;
+                DateTime? dateTime = res == true ? dt : (string.IsNullOrWhiteSpace(dateStr) ? (DateTime?)null : datePicker.SelectedDate);
                 if (dateTime != null)
                 {
                     dateTime = isEndDate ? DateTimeFormatHelper.GetEndDate(dateTime, formatStr) : DateTimeFormatHelper.GetStartDate(dateTime, formatStr);
