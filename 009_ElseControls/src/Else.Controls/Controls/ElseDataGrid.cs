@@ -410,6 +410,7 @@ namespace Else.Controls
 
             if (!IsKeyboardFocusWithin)
             {
+                base.OnItemsChanged(e);
                 return;
             }
 
@@ -493,7 +494,7 @@ namespace Else.Controls
                 return;
             }
 
-            if (!CanUserAddRows && ItemsSource != null)
+            if (CanUserAddRows && ItemsSource != null)
             {
                 ((IList)ItemsSource).Add(CreateNewItem());
             }
