@@ -342,9 +342,14 @@ namespace Else.Main.Views.Dialogs
                 // bissl warten
                 await Task.Delay(delayMSec);
 
-                action.Invoke();
-
-                await controller.CloseAsync();
+                try
+                    {
+                    action.Invoke();
+                    }
+                finally
+                    {
+                    await controller.CloseAsync();
+                    }
                 }
             finally
                 {
@@ -381,7 +386,7 @@ namespace Else.Main.Views.Dialogs
                 if (dlgContext == null)
                     throw new ArgumentNullException("context");
 
-                Task.Run(async () =>
+                Application.Current.Dispatcher.InvokeAsync(async () =>
                 {
                     _dialog = await MahApps.Metro.Controls.Dialogs.DialogCoordinator.Instance.GetCurrentDialogAsync<BaseMetroDialog>(dlgContext);
                     if (_dialog != null)
@@ -408,7 +413,7 @@ namespace Else.Main.Views.Dialogs
                     {
                     e.Handled = true;
                     _escHandlerResult = _resultOnEscape;
-                    Task.Run(async () =>
+                    Application.Current.Dispatcher.InvokeAsync(async () =>
                     {
                         if (_dialog != null)
                             await MahApps.Metro.Controls.Dialogs.DialogCoordinator.Instance.HideMetroDialogAsync(dlgContext, _dialog);
