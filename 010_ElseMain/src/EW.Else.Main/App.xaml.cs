@@ -93,7 +93,8 @@ namespace Else.Main
 				{
 					if (
 						arg.EndsWith(FileTypeElse, StringComparison.InvariantCultureIgnoreCase) ||
-						arg.EndsWith(FileTypeElseErkl, StringComparison.InvariantCultureIgnoreCase)
+						arg.EndsWith(FileTypeElseErkl, StringComparison.InvariantCultureIgnoreCase) ||
+						arg.EndsWith(FileTypeElseAuftrag, StringComparison.InvariantCultureIgnoreCase)
 						)
 					{
 						if (System.IO.File.Exists(arg))
