@@ -268,7 +268,6 @@ namespace Else.Main.Views.Dialogs
                 RaiseEvent(new RoutedEventArgs(ButtonCancelClickEvent));
                 ElseDialogManager.HideMetroDialogAsync(this);
             }
-            Application.Current.Shutdown();
         }
 
 
