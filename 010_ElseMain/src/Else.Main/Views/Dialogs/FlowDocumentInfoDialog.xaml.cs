@@ -271,7 +271,10 @@ namespace Else.Main.Views.Dialogs
         {
             if (e.Key == Key.Escape)
             {
-                btnDialogOK.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+                if (ShowButtonCancel)
+                    btnDialogCancel.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+                else
+                    btnDialogOK.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
                 e.Handled = true;
             }
             base.OnKeyDown(e);
