@@ -109,7 +109,10 @@ namespace Else.Main.ViewModels
                 isCheckingAsync = true;
             }
 
-            var result = await Task.Run(() =>
+            ValidatorResultCategory result;
+            try
+            {
+            result = await Task.Run(() =>
             {
                 long ticks0 = DateTime.Now.Ticks;
 
@@ -150,6 +153,15 @@ namespace Else.Main.ViewModels
 
                 return vrc;
             });
+            }
+            catch
+            {
+                lock (checkAsyncLock)
+                {
+                    isCheckingAsync = false;
+                }
+                throw;
+            }
 
             var updateUI = new Action<ShellViewModel, ValidatorResultCategory>((svm, vrc) =>
             {
