@@ -509,7 +509,8 @@ namespace Else.Main.Views.Ribbon
         #region ShellRibbon
         private void ShellRibbon_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            ShellViewModel.PropertyChanged += ShellViewModel_PropertyChanged;
+            if (ShellViewModel != null)
+                ShellViewModel.PropertyChanged += ShellViewModel_PropertyChanged;
             SetDefaultAppMenuTab(true);
         }
 
