@@ -212,7 +212,7 @@ namespace Else.Main.Views.AppMenu.SiBe
                 }
                 try
                 {
-                    this.barCodeOrderDocs.Clear();
+                    lock (barCodeOrderDocsLock) { this.barCodeOrderDocs.Clear(); }
                     foreach (var directory in directories)
                     {
                         await Else.Main.Utils.FileTypes.FindElseAuftragFilesAsync(barcode,
@@ -223,18 +223,21 @@ namespace Else.Main.Views.AppMenu.SiBe
                             {
                                 string path = ofn;
                                 string displayName = String.IsNullOrEmpty(rootDir) ? Path.GetFileName(ofn) : ofn.Remove(0, rootDir.Length).TrimStart('\\');
-                                this.barCodeOrderDocs.Add(new KeyValuePair<string, string>(path, displayName));
+                                lock (barCodeOrderDocsLock) { this.barCodeOrderDocs.Add(new KeyValuePair<string, string>(path, displayName)); }
                             });
                     }
                     
-                    if (barCodeOrderDocs.Count == 0)
+                    lock (barCodeOrderDocsLock)
                     {
-                        barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Else.ResourceLib.Properties.Resources.dlg_AppMenuContentOpenSiBe_SearchResultNoFiles));
+                        if (barCodeOrderDocs.Count == 0)
+                        {
+                            barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Else.ResourceLib.Properties.Resources.dlg_AppMenuContentOpenSiBe_SearchResultNoFiles));
+                        }
                     }
                 }
                 catch (OperationCanceledException)
                 {
-                    this.barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Else.ResourceLib.Properties.Resources.dlg_AppMenuContentOpenSiBe_SearchResultCanceled));
+                    lock (barCodeOrderDocsLock) { this.barCodeOrderDocs.Add(new KeyValuePair<string, string>(null, Else.ResourceLib.Properties.Resources.dlg_AppMenuContentOpenSiBe_SearchResultCanceled)); }
                 }
                 catch (Exception)
                 {
