@@ -102,7 +102,8 @@ namespace Else.Zip
         public Stream GetEntryStream(string entryName)
         {
             MemoryStream ms = null;
-            var zipArchiveEntry = zipArchive.Entries.FirstOrDefault(x => x.Name.Equals(entryName));
+            var zipArchiveEntry = zipArchive.Entries.FirstOrDefault(x => x.FullName.Equals(entryName))
+                ?? zipArchive.Entries.FirstOrDefault(x => x.Name.Equals(entryName));
             if (zipArchiveEntry != null)
             {
                 using (var s = zipArchiveEntry.Open())
