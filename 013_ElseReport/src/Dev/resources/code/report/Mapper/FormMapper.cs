@@ -454,6 +454,11 @@ namespace Else.Report.Mapper
                     
                 };
 
+                if (!gotFont)
+                {
+                    fontSize = FONTSIZE;
+                }
+
                 var textYOffset = (float)Math.Max(0, (field.Widgets[0].Box.Height - (ft.Count * fontSize)) / 2);
                 var blockTop = field.Widgets[0].Box.Top + textYOffset + 2;
                 var blockWidth = field.Widgets[0].Box.Width;
