@@ -107,7 +107,7 @@ C11 = " ".join([BARCODE, DIENSTSTELLE.format(o="DienststelleOrtDatum"), "Diensts
                 "?SicherheitTaetigkeitNie ?SicherheitTaetigkeitNichtMehr SicherheitTaetigkeitDatum ?AkteAufbew2817 ?AkteAufbew2817Taetigkeit ?AkteAufbew2817Zugestimmt ?AkteAufbew2818 ?AkteAufbew2818Zugestimmt",
                 "?AkteVernichtet AkteVernichtetDatumBestaetigungLaenge ?AkteAbgegeben AkteAbgegebenDatum AkteAbgegebenSiBe:8 ?SonstigesBeiblatt | SonstigeAngaben:8x4"])
 ANSCHREIBEN = DIENSTSTELLE.format(o="DienststellePLZOrtDatum") + " PersonAnredeKopf:4x3 | PersonAnrede:4 TaetigkeitAls:4 ?AnlageSiErklGefordert ?TaetigkeitDDR ?CheckElseGefordert ?CheckSicherheitserklaerung ?CheckDDR"
-C1 = ANSCHREIBEN + " ?DerzeitigeTaetigkeit ?SUeberpruefung ?WUeberpruefung " + C_UE + " ?CheckElektronischesLichtbild ?CheckPassbilder ?CheckReferenzpersonen ?CheckMbPAngaben ?CheckMbPZustimmung"
+C1 = ANSCHREIBEN + " ?DerzeitigeTaetigkeit ?ZukuenftigeTaetigkeit ?SUeberpruefung ?WUeberpruefung " + C_UE + " ?CheckElektronischesLichtbild ?CheckPassbilder ?CheckReferenzpersonen ?CheckMbPAngaben ?CheckMbPZustimmung"
 C4 = ANSCHREIBEN + " ?AnlageSiErkl AnlageSiErklDatum ?CheckAktualisierungSicherheitserklaerung"
 ZUSATZ = "ZusatzbelName:4 ZusatzbelRufname:4 ZusatzbelPKGD:4"
 MODES = {"Empty": "Leervorlage", "Draft": "Entwurf", "Final": "Endfassung"}

@@ -412,6 +412,7 @@ namespace Else.Report
         WohnsitzeInStaatenFortsetzung,
         WohnsitzeInStaatenNein,
         WohnsitzeKeine,
+        ZukuenftigeTaetigkeit,
         ZusatzbelName,
         ZusatzbelPKGD,
         ZusatzbelRufname,

@@ -47,7 +47,7 @@ namespace Else.Report.Mapper
 		    SetField( FieldID.AnlageSiErklGefordert, doc.AnschreibenC1.AnlageSiErklGefordert );
 		    SetField( FieldID.TaetigkeitDDR, doc.AnschreibenC1.AnlageC15Gefordert );
 			SetField( FieldID.PersonAnrede, doc.AnschreibenC1.Vorname + " " + doc.AnschreibenC1.Name );
-		    SetField( FieldID.DerzeitigeTaetigkeit, !doc.AnschreibenC1.DerzeitigeNichtZukuenftigeTaetigkeit);
+		    SetField( FieldID.ZukuenftigeTaetigkeit, !doc.AnschreibenC1.DerzeitigeNichtZukuenftigeTaetigkeit);
 		    SetField( FieldID.DerzeitigeTaetigkeit, doc.AnschreibenC1.DerzeitigeNichtZukuenftigeTaetigkeit);
 		    SetField( FieldID.TaetigkeitAls, doc.AnschreibenC1.Taetigkeit );
 		    
