@@ -132,6 +132,7 @@ namespace Else.Report.Mapper
 			{
 				textLine = Resources.const_FunktionalerSabotageschutz;
 				SetField(FieldID.UeMerkmalSabotageschutz, true);
+				found = true;
 			}
 
 			if (found)
