@@ -146,7 +146,7 @@ namespace Else.Report.Mapper
             else if (e is ConditionalExpression)
             {
                 var c = e as ConditionalExpression;
-                GetMemberExpressions((bool)GetValue(c) ? c.IfTrue : c.IfFalse, list);
+                GetMemberExpressions((bool)GetValue(c.Test) ? c.IfTrue : c.IfFalse, list);
             }
             else if (e is NewArrayExpression)
             {
