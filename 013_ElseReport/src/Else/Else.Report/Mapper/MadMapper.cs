@@ -98,8 +98,8 @@ namespace Else.Report.Mapper
                     SetAllFields(FieldID.KopfPersonenkennzifferZeichen, model.Personalien.GeburtsdatumOderPersonenKennfiffer.PIdRest1);
                     SetAllFields(FieldID.KopfPersonenkennzifferRest, model.Personalien.GeburtsdatumOderPersonenKennfiffer.PIdRest2);
                 }
-
-                SetAllFields(FieldID.KopfPersonenkennzifferDatum, DateToFormattedString(model.Personalien.GeburtsDatum));
+                else
+                    SetAllFields(FieldID.KopfPersonenkennzifferDatum, DateToFormattedString(model.Personalien.GeburtsDatum));
 
                 // Wohnsitze
                 List<IDatumsBereich> GesamteWohnsitze = new List<IDatumsBereich>();
