@@ -45,6 +45,14 @@ namespace Else.Tests.Base
             }
 
             Assert.Equal(20, done);
+
+            var single = new JobQueue();
+            using (var after = new ManualResetEventSlim())
+            {
+                single.Enqueue(() => throw new InvalidOperationException());
+                single.Enqueue(after.Set);
+                Assert.True(after.Wait(5000));
+            }
         }
 
         private class Version

@@ -34,6 +34,7 @@ namespace Else.Tests.Base
 
             Assert.Equal(Ranges((2010, 1, 2012, 1)), union);
             Assert.Equal(Ranges((2011, 6, 2011, 12)), Ranges((2011, 1, 2011, 12)).Intersection(Ranges((2011, 6, 2013, 1))));
+            Assert.Empty(Ranges((2011, 1, 2011, 12), (2011, 3, 2011, 4)).Intersection(Ranges((2012, 1, 2012, 12))));
         }
 
         [Fact]

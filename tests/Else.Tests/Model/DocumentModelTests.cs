@@ -72,6 +72,7 @@ namespace Else.Tests.Model
         {
             var ue1 = TestDocuments.Ue1();
             ue1.Ue1Sicherheitserklaerung.WohnsitzeDeutschland.Wohnsitze.Add(TestDocuments.Residence(30, 0));
+            ue1.Ue1Sicherheitserklaerung.FinanzielleSituation.Verpflichtungen = true;
 
             var ue2 = DocumentModel.Transform(ue1, DeclarationPersonKind.Undefined, DeclarationCheckKind.Ue2, new SameIds(), null);
 
@@ -84,6 +85,7 @@ namespace Else.Tests.Model
             Assert.Equal("Köln", residence.Ort);
             Assert.Same(ue2.Ue23Sicherheitserklaerung.WohnsitzeDeutschland, residence.ParentModel);
             Assert.NotSame(ue1.Ue1Sicherheitserklaerung.WohnsitzeDeutschland.Wohnsitze[0], residence);
+            Assert.True(ue2.Ue23Sicherheitserklaerung.FinanzielleSituation.Verpflichtungen);
         }
     }
 }

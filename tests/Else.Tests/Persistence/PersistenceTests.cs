@@ -39,6 +39,7 @@ namespace Else.Tests.Persistence
             personalien.Staatsangehoerigkeiten = new List<NationalityItem> { new NationalityItem { Nationality = md.Deutschland, Status = NationalityStatus.Currently } };
             personalien.LichtbildDaten = new ImageData(Photo);
             doc.Ue1Sicherheitserklaerung.WohnsitzeDeutschland.Wohnsitze.Add(Residence(30, 0));
+            doc.Ue1Sicherheitserklaerung.WeiterePersonalien.WeiterePersonen.Add(WithLists(new WeiterePersonModel { Name = "Muster", Rufname = "Erika" }));
             doc.Ue1Sicherheitserklaerung.WohnsitzeAusland.Wohnsitze.Add(new WohnsitzAuslandItem { VonDatum = ThisMonth.AddMonths(-40), BisDatum = ThisMonth.AddMonths(-31), Ort = "Wien", Staat = md.States.First(s => s.Key == "AUT") });
             doc.CheckParentReferences();
             return doc;
@@ -65,6 +66,7 @@ namespace Else.Tests.Persistence
             Assert.Equal(expected.Ue1Sicherheitserklaerung.WohnsitzeDeutschland.Wohnsitze[0].VonDatum, residence.VonDatum);
             Assert.Equal("Köln", residence.Ort);
             Assert.Equal("AUT", actual.Ue1Sicherheitserklaerung.WohnsitzeAusland.Wohnsitze.Single().Staat.Key);
+            Assert.Equal("Erika", actual.Ue1Sicherheitserklaerung.WeiterePersonalien.WeiterePersonen.Single().Rufname);
         }
 
         [Fact]
@@ -76,6 +78,9 @@ namespace Else.Tests.Persistence
 
             Assert.Contains("BruttoDokument0", Entries(file));
             Assert.False(persistence.HasEncryptedContent(file));
+            var reopened = persistence.Load(file, null, UserRole.BP);
+            AssertSamePerson(doc, reopened);
+            persistence.Save(reopened, file, false, null, UserRole.BP);
             AssertSamePerson(doc, persistence.Load(file, null, UserRole.BP));
             File.Delete(file);
         }

@@ -145,17 +145,22 @@ namespace Else.Tests.Report
             order.AuftragSicherheitserklaerung.Name = "Auftragmann";
             order.AuftragSicherheitserklaerung.Vorname = "Karl";
             order.DienststellenAngaben.DienststellenBezeichnung = "Amt für Test";
+            order.Auftragsdaten.FunktionalerSaboSchutz = true;
+            order.Auftragsdaten.SiBeDienststelle = "SiBe Amt für Test";
 
             var c5 = new Printed(report.CreateReport(order, Mode.Final));
             Assert.Equal("Auftragmann, Karl", c5["BpNameVorname"]);
+            Assert.Equal("SiBe Amt für Test", c5["SiBeDienststelle"]);
 
             var letter = new DocumentModel();
             letter.InitAuftrag(OrderKind.NewRequestC1);
             WithLists(letter);
             letter.AnschreibenC1.Vorname = "Berta";
             letter.AnschreibenC1.Name = "Brief";
+            letter.AnschreibenC1.DerzeitigeNichtZukuenftigeTaetigkeit = false;
             var c1 = new Printed(report.CreateReport(letter, Mode.Final));
             Assert.Equal("Berta Brief", c1["PersonAnrede"]);
+            Assert.Equal("/Yes", c1["ZukuenftigeTaetigkeit"]);
             Assert.Equal(3, c1.Pages.Count);
         }
 
