@@ -269,7 +269,6 @@ namespace Else.ViewModel.Framework
         {
             get
             {
-                // Issue #18124
                 var provider = ValidationResultOrderUtils.ValidationResultOrderProvider;
                 if (provider != null)
                 {

@@ -720,7 +720,7 @@ namespace Else.Controls.Utils
                                     TraceLog(() => $"ControlsHelper.ScrollIntoView[{fe.GetType().Name}+{fe.Name}] >> Would fit ({rectangle.Height} + ({rectangle.Top} - {rectangleParent.Top})) < {scrollviewer.ViewportHeight}? => {(rectangle.Height + (rectangle.Top - rectangleParent.Top)) < scrollviewer.ViewportHeight}");
                                     while (level > 0 && (parent != null) && ((rectangle.Height + (rectangle.Top - rectangleParent.Top)) < scrollviewer.ViewportHeight))
                                     {
-                                        if (parent is AccordionItem && !((parent as AccordionItem).IsExpanded)) // BUGFIX #7198
+                                        if (parent is AccordionItem && !((parent as AccordionItem).IsExpanded))
                                         {
                                             TraceLog(() => $"ControlsHelper.ScrollIntoView[{fe.GetType().Name}+{fe.Name}] >> BREAK: parent [{parent.GetType().Name}+{parent.Name}] is not expanded...");
                                             break;

@@ -313,7 +313,7 @@ namespace Else.Main.ViewModels
 
           if (CurrentItemIndex >= 0 && prevItem is INavigatorItem lastItem)
           {
-            ValidateItem(lastItem, false, false, false, NavigatorLevel.Level2); // #649: immer auf L2-Ebene validieren
+            ValidateItem(lastItem, false, false, false, NavigatorLevel.Level2); // immer auf L2-Ebene validieren
 
             // Die Ansicht muss entfernt werden, sobald ein anderes Item ausgewählt wird (nur in Verbindung mit Navigation entfernen/ausblenden)
             if (prevScreen != null && prevScreen != nextScreen)
