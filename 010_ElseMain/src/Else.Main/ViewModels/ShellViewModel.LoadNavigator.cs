@@ -95,9 +95,9 @@ namespace Else.Main.ViewModels
     #endregion
 
     #region IShell Members
-#if UPDATEUI_DE_DBLOAD // older copy of PrepareShellViewModelAsync (ShellViewModel.2.cs), left out of the build
+#if UPDATE_UI_AFTER_LOAD // older copy of PrepareShellViewModelAsync (ShellViewModel.Navigation.cs), left out of the build
     // called when loading a new db
-    public async Task UpdateUI_DE_DBLOAD(IDocumentModel docModel)
+    public async Task UpdateUIAfterLoadAsync(IDocumentModel docModel)
     {
       // keep editing dienststellenAngaben from current PMP-file because this shouldn't reset after executing 'Save Dienststelle'-command
 
