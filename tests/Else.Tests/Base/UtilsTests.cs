@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Else.Base.Utils;
 using Xunit;
@@ -53,6 +55,18 @@ namespace Else.Tests.Base
                 single.Enqueue(after.Set);
                 Assert.True(after.Wait(5000));
             }
+        }
+
+        [Fact]
+        public void VersionsSortAscendingAndEqualVersionsHashAlike()
+        {
+            var versions = new List<Else.Base.Types.Version> { new Else.Base.Types.Version("1.10"), new Else.Base.Types.Version("1.2"), new Else.Base.Types.Version("1.9.1") };
+            versions.Sort();
+            Assert.Equal(new[] { "1.2", "1.9.1", "1.10" }, versions.Select(v => v.ToString()).ToArray());
+            Assert.Equal(1, new Else.Base.Types.Version("1.0").CompareTo(null));
+
+            var known = new HashSet<Else.Base.Types.Version> { new Else.Base.Types.Version("1.2") };
+            Assert.Contains(new Else.Base.Types.Version("1.2.0"), known);
         }
 
         private class Version

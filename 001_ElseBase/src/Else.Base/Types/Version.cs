@@ -301,11 +301,11 @@ namespace Else.Base.Types
     {
       if (other == null || other < this)
       {
-        return -1;
+        return 1;
       }
       if (other > this)
       {
-        return 1;
+        return -1;
       }
       return 0;
     }
@@ -358,7 +358,7 @@ namespace Else.Base.Types
 
     public override int GetHashCode()
     {
-      return this.ToString().GetHashCode();
+      return string.Join(".", this.version.Reverse().SkipWhile(i => i == 0).Reverse()).GetHashCode();
     }
 
     #endregion implementation object
