@@ -70,7 +70,7 @@ namespace Else.Zip
 
         public bool HasEncryptedEntries()
         {
-            return zipArchive.Entries.Where(x => x.Name.EndsWith(FileNameDecryptedSuffix)).Count() > 0;
+            return zipArchive.Entries.Where(x => !x.Name.EndsWith(FileNameDecryptedSuffix) && IsEncryptedEntry(x.Name)).Count() > 0;
         }
 
         public bool IsEncryptedEntry(string entryName)

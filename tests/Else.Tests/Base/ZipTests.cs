@@ -35,6 +35,21 @@ namespace Else.Tests.Base
                 Assert.False(zip.HasEntry("Else.xml"));
                 Assert.True(zip.HasEntry("Else.xml", true));
                 Assert.Null(zip.GetEntryStream("missing"));
+                Assert.True(zip.HasEncryptedEntries());
+            }
+
+            var plainOnly = new MemoryStream();
+            using (var zip = new MSZip())
+            {
+                zip.Create(plainOnly);
+                zip.AddEntryStream("Else.xml" + MSZip.FileNameDecryptedSuffix, new MemoryStream(Encoding.UTF8.GetBytes("<plain/>")));
+                zip.Close();
+            }
+
+            using (var zip = new MSZip())
+            {
+                zip.Load(new MemoryStream(plainOnly.ToArray()));
+                Assert.False(zip.HasEncryptedEntries());
             }
 
             File.Delete(file);
