@@ -181,8 +181,8 @@ namespace Else.Controls
             if ((!this.IsReadOnly) && (this.ItemsSource != null))
             {
                 IList l = this.ItemsSource as IList;
-                if (l != null)
-                    l.Add(CreateNewItem());
+                if (l != null && CreateNewItem() is object newItem)
+                    l.Add(newItem);
             }
         }
 

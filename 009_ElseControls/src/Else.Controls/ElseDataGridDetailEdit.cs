@@ -494,9 +494,9 @@ namespace Else.Controls
                 return;
             }
 
-            if (CanUserAddRows && ItemsSource != null)
+            if (CanUserAddRows && ItemsSource != null && CreateNewItem() is object newItem)
             {
-                ((IList)ItemsSource).Add(CreateNewItem());
+                ((IList)ItemsSource).Add(newItem);
             }
         }
 
