@@ -207,7 +207,9 @@ namespace Else.WpfBase.Authorization
             {
                 var behavior = new UIStateBehavior() { AssociatedObject = obj };
                 instances[obj] = behavior;                
-
+            }
+            if (key != null)
+            {
                 UIStateData uiStateData = null;
                 if (!UIStateBehavior.uiStateData.TryGetValue(key, out uiStateData))
                 {
@@ -215,7 +217,7 @@ namespace Else.WpfBase.Authorization
                     UIStateBehavior.uiStateData.Add(key, uiStateData);
                 }
                 
-                uiStateData.AddUIStateBehavior(behavior);
+                uiStateData.AddUIStateBehavior(instances[obj]);
             }
             return instances[obj];
         }

@@ -33,7 +33,10 @@ namespace Else.WpfBase.Authorization
 
 		public void AddUIStateBehavior( UIStateBehavior pb )
 		{
-			uiStateBehaviors.Add( pb );
+			if ( !uiStateBehaviors.Contains( pb ) )
+			{
+				uiStateBehaviors.Add( pb );
+			}
 		}
 
 		public void ApplyUIState()
@@ -42,7 +45,7 @@ namespace Else.WpfBase.Authorization
 			for ( int i = 0; i < uiStateBehaviors.Count; i++ )
 			{
 				UIStateBehavior uiStateBehavior = uiStateBehaviors[ i ];
-				if ( uiStateBehavior.AssociatedObjectIsAlive == true )
+				if ( uiStateBehavior.AssociatedObjectIsAlive == true && this.Key.Equals( UIStateBehavior.GetKey( uiStateBehavior.AssociatedObject ) ) )
 				{
 					this.UIState.Apply( uiStateBehavior.AssociatedObject );
 				}
