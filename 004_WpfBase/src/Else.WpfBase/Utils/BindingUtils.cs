@@ -97,13 +97,13 @@ namespace Else.WpfBase.Utils
                         }
                     }
                 }
+            }
 
-                foreach (object child in LogicalTreeHelper.GetChildren(root))
-                {
-                    DependencyObject depChild = child as DependencyObject;
-                    if (depChild != null)
-                        GetBindingSourcesRecursive(comparer, propertyName, depChild, sources);
-                }
+            foreach (object child in LogicalTreeHelper.GetChildren(root))
+            {
+                DependencyObject depChild = child as DependencyObject;
+                if (depChild != null)
+                    GetBindingSourcesRecursive(comparer, propertyName, depChild, sources);
             }
         }
 
